@@ -1,0 +1,85 @@
+using UnityEngine;
+
+using UnityEngine.EventSystems;
+
+
+public class TouchDrag : MonoBehaviour
+{
+    public float prevMousePos,prevMousePos2,clickedX;
+    public static bool canMove;
+    public float scrollScale = 0.0011f, scrollScale2 = 0.0011f;
+
+    int threshold = 100;
+    
+    void OnMouseDown()
+    {
+
+        if (!EventSystem.current.IsPointerOverGameObject())
+        {
+
+            prevMousePos = Input.mousePosition.x;
+            prevMousePos2 = Input.mousePosition.y;
+            clickedX = prevMousePos;
+        }
+        else
+        {
+            canMove = false;
+        }
+
+
+    }
+
+    void OnMouseUp()
+    {
+        prevMousePos = 0;
+        prevMousePos2 = 0;
+
+        canMove = false;
+    }
+
+    void OnMouseDrag()
+    {
+        if (!EventSystem.current.IsPointerOverGameObject())
+        {
+                canMove = true;
+           
+
+        }
+        else
+        {
+
+            canMove = false;
+           
+        }
+
+        if (canMove)
+        {
+            float way = Input.mousePosition.x - prevMousePos;
+            float way2 = Input.mousePosition.y - prevMousePos2;
+
+            if (CameraController.Instance.transform.position.x < 0.6f && way > 0)
+            {
+                CameraController.Instance.transform.position += transform.right * way * scrollScale;
+            }
+            if (CameraController.Instance.transform.position.x > -0.5f && way < 0)
+            {
+                CameraController.Instance.transform.position += transform.right * way * scrollScale;
+            }
+            if (CameraController.Instance.transform.position.z < -0.05f && way2 > 0)
+            {
+                CameraController.Instance.transform.position += transform.forward * way2 * scrollScale2;
+            }
+            if (CameraController.Instance.transform.position.z > -0.5f && way2 < 0)
+            {
+                CameraController.Instance.transform.position += transform.forward * way2 * scrollScale2;
+            }
+            prevMousePos = Input.mousePosition.x;
+            prevMousePos2 = Input.mousePosition.y;
+
+        }
+
+
+
+    }
+
+}
