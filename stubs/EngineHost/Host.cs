@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace EngineHost
 {
-    public static class Host
+    public static partial class Host
     {
         /// <summary>Registers the builder that creates a scene's objects when the scene loads.</summary>
         public static void RegisterScene(string name, Action builder) => throw null;

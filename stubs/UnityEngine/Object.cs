@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         public string name { get => throw null; set => throw null; }
         public int GetInstanceID() => throw null;
@@ -31,7 +31,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => throw null;
     }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         public GameObject() => throw null;
         public GameObject(string name) => throw null;
@@ -62,7 +62,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) => throw null;
     }
 
-    public class Component : Object
+    public partial class Component : Object
     {
         public GameObject gameObject => throw null;
         public Transform transform => throw null;
@@ -77,13 +77,13 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => throw null;
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         public bool enabled { get => throw null; set => throw null; }
         public bool isActiveAndEnabled => throw null;
     }
 
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => throw null;
         public void StopCoroutine(IEnumerator routine) => throw null;
@@ -93,7 +93,7 @@ namespace UnityEngine
         public static void print(object message) => throw null;
     }
 
-    public class ScriptableObject : Object
+    public partial class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject, new() => throw null;
     }

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public partial class Transform : Component, IEnumerable
     {
         public Vector3 position { get => throw null; set => throw null; }
         public Vector3 localPosition { get => throw null; set => throw null; }
@@ -35,7 +35,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => throw null;
     }
 
-    public class RectTransform : Transform
+    public partial class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => throw null; set => throw null; }
         public Vector2 sizeDelta { get => throw null; set => throw null; }
