@@ -1,15 +1,31 @@
 // Stand-in for Unity's coroutine yield instructions. Not Unity.
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class YieldInstruction { }
 
-    public sealed class Coroutine : YieldInstruction { internal Coroutine() { } }
+    /// <summary>A running routine: its stack of nested enumerators and what it waits for.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal Coroutine() { }
+        internal MonoBehaviour owner;
+        internal IEnumerator root;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        internal Wait wait;
+        internal int frame;
+        internal double until;
+        internal object on;
+        internal List<Coroutine> waiters;
+    }
+    internal enum Wait { None, Frame, Seconds, EndOfFrame, Async, Custom, Child }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
-        public WaitForSeconds(float seconds) => throw null;
+        internal readonly float m_seconds;
+        public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
@@ -26,7 +42,9 @@ namespace UnityEngine
     /// <summary>Waited on until isDone (scene loads, web requests).</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public virtual bool isDone { get => throw null; protected set => throw null; }
+        bool m_done;
+        public virtual bool isDone { get => m_done; protected set => m_done = value; }
+        internal void SetDone() => isDone = true;
         public float progress => isDone ? 1f : 0f;
         public bool allowSceneActivation { get; set; } = true;
     }
