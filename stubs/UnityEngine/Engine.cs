@@ -321,7 +321,7 @@ namespace UnityEngine
             {
                 if (t == typeof(Object) || t == typeof(Component) || t == typeof(Transform) || t == typeof(MonoBehaviour)) continue;
                 if (t == typeof(Behaviour)) { ((Behaviour)dst).m_enabled = ((Behaviour)src).m_enabled; continue; }
-                foreach (var f in Fields(t)) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
+                foreach (var f in Fields(t)) if (!f.IsNotSerialized) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
             }
         }
 
@@ -358,12 +358,13 @@ namespace UnityEngine
 
         // ---- scenes ----
 
-        internal static void RequestLoad(string name, AsyncOperation op = null)
+        internal static bool RequestLoad(string name, AsyncOperation op = null)
         {
-            if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered."); return; }
+            if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered."); return false; }
             if (op != null) pendingLoadOps.Add(op);
             if (inFrame) pendingLoad = name;
             else LoadNow(name);
+            return true;
         }
 
         static void LoadNow(string name)
@@ -480,6 +481,7 @@ namespace UnityEngine
             Scheduler.Reset();
             Time.s_time = 0; Time.s_frame = 0;
             Input.Reset();
+            Random.s_rng = new System.Random(Random.Seed);
             GUI.Reset();
         }
     }
