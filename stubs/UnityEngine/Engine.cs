@@ -326,7 +326,7 @@ namespace UnityEngine
         }
 
         /// <summary>A field's value in the copy: references into the copied hierarchy point at the copies,
-        /// arrays and Lists are new ones, [Serializable] plain classes are copied as Unity does.</summary>
+        /// arrays and Lists are new ones, plain data classes are copied as Unity does.</summary>
         static object Remap(object v, Dictionary<Object, Object> map, int depth)
         {
             switch (v)
@@ -346,8 +346,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) list.Add(Remap(e, map, depth + 1));
                 return list;
             }
-            if (depth < 8 && t.IsClass && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
-                && (t.Namespace == null || !t.Namespace.StartsWith("System")))
+            if (depth < 8 && CopiedByValue(t))
             {
                 var copy = RuntimeHelpers.GetUninitializedObject(t);
                 CopyFields(v, copy, map, depth + 1);
@@ -355,6 +354,13 @@ namespace UnityEngine
             }
             return v;
         }
+
+        /// <summary>Plain data classes that a copy gets its own instance of: [Serializable] ones and the
+        /// engine's own (UnityEvent and the like); not delegates, routines or .NET's types.</summary>
+        static bool CopiedByValue(Type t) =>
+            t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && !typeof(YieldInstruction).IsAssignableFrom(t) && !typeof(IEnumerator).IsAssignableFrom(t)
+            && (t.Namespace == null || !t.Namespace.StartsWith("System"))
+            && (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace != null && t.Namespace.StartsWith("UnityEngine"));
 
         // ---- scenes ----
 
