@@ -115,6 +115,12 @@ namespace UnityEngine
             float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
             return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
         }
+        /// <summary>The unit quaternion in q's direction (identity for a zero one), as a Transform keeps it.</summary>
+        public static Quaternion Normalize(Quaternion q)
+        {
+            float n = (float)Math.Sqrt(Dot(q, q));
+            return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
         public static Quaternion Inverse(Quaternion q)
         {
             float n = Dot(q, q);

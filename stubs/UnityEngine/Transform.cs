@@ -23,9 +23,9 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => m_parent is null ? m_localRotation : m_parent.rotation * m_localRotation;
-            set => m_localRotation = m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value;
+            set => m_localRotation = Quaternion.Normalize(m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value);
         }
-        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
+        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = Quaternion.Normalize(value); }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
@@ -80,7 +80,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
+            if (relativeTo == Space.Self) localRotation = m_localRotation * q;
             else rotation = q * rotation;
         }
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
