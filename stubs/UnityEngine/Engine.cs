@@ -321,7 +321,7 @@ namespace UnityEngine
             {
                 if (t == typeof(Object) || t == typeof(Component) || t == typeof(Transform) || t == typeof(MonoBehaviour)) continue;
                 if (t == typeof(Behaviour)) { ((Behaviour)dst).m_enabled = ((Behaviour)src).m_enabled; continue; }
-                foreach (var f in Fields(t)) if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
+                foreach (var f in Fields(t)) if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
             }
         }
 
