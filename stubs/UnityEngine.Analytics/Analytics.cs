@@ -25,5 +25,10 @@ namespace EngineHost
         /// <summary>Every Analytics.CustomEvent call, in order (data is null when none was given).</summary>
         public static readonly List<(string name, IDictionary<string, object> data)> AnalyticsEvents =
             new List<(string name, IDictionary<string, object> data)>();
+
+#pragma warning disable CA2255 // registers with Host.Reset when the stand-in loads
+        [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
+        internal static void ClearAnalyticsOnReset() => OnReset += AnalyticsEvents.Clear;
     }
 }

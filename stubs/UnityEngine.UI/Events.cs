@@ -1,5 +1,7 @@
 // Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityAction). Not Unity: a plain list of
-// listeners, called in the order they were added.
+// listeners, called in the order they were added. Listeners added from code are not copied by
+// Instantiate, as in Unity.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -9,26 +11,28 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        [NonSerialized] List<UnityAction> listeners;
 
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
+        public void AddListener(UnityAction call) => (listeners ??= new List<UnityAction>()).Add(call);
+        public void RemoveListener(UnityAction call) => listeners?.Remove(call);
+        public void RemoveAllListeners() => listeners?.Clear();
         public void Invoke()
         {
+            if (listeners == null) return;
             foreach (var call in listeners.ToArray()) call();
         }
     }
 
     public class UnityEvent<T0>
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        [NonSerialized] List<UnityAction<T0>> listeners;
 
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
+        public void AddListener(UnityAction<T0> call) => (listeners ??= new List<UnityAction<T0>>()).Add(call);
+        public void RemoveListener(UnityAction<T0> call) => listeners?.Remove(call);
+        public void RemoveAllListeners() => listeners?.Clear();
         public void Invoke(T0 arg0)
         {
+            if (listeners == null) return;
             foreach (var call in listeners.ToArray()) call(arg0);
         }
     }

@@ -8,9 +8,6 @@ namespace EngineHost
 {
     public static partial class Host
     {
-        /// <summary>Whether the pointer is over UI (EventSystem.current.IsPointerOverGameObject); false unless set.</summary>
-        public static bool PointerOverUI { get; set; }
-
         /// <summary>
         /// The pointer goes down on target (an active object): the first object from target up its
         /// parents that has enabled IPointerDownHandler behaviours gets OnPointerDown on each of

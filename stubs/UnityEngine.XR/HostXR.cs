@@ -15,6 +15,11 @@ namespace EngineHost
         public static readonly List<(ActionBasedController controller, float amplitude, float duration)> HapticImpulses =
             new List<(ActionBasedController controller, float amplitude, float duration)>();
 
+#pragma warning disable CA2255 // registers with Host.Reset when the stand-in loads
+        [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
+        internal static void ClearHapticsOnReset() => OnReset += HapticImpulses.Clear;
+
         /// <summary>The interactor starts hovering target (which holds an XRBaseInteractable): fires hoverEntered.</summary>
         public static void XRHoverEnter(XRBaseInteractor interactor, GameObject target)
         {

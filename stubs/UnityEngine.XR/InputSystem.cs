@@ -8,10 +8,10 @@ namespace UnityEngine.InputSystem
     {
         public struct CallbackContext { }
 
-        public event Action<CallbackContext> performed;
-        public event Action<CallbackContext> canceled;
-
-        bool pressed;
+        // Subscribers and the pressed state are not copied by Instantiate.
+        [field: NonSerialized] public event Action<CallbackContext> performed;
+        [field: NonSerialized] public event Action<CallbackContext> canceled;
+        [NonSerialized] bool pressed;
 
         /// <summary>A press fires performed; pressing a held action does nothing.</summary>
         internal void Press()
