@@ -37,8 +37,8 @@ namespace UnityEngine.Networking
                 responseCode = r.Code;
                 isNetworkError = r.NetworkError;
                 error = r.Error;
-                if (r.Body != null && downloadHandler != null)
-                    error ??= downloadHandler.Receive(r.Body, url, r.Error == null);
+                string handlerError = r.Body == null ? null : downloadHandler?.Receive(r.Body, url, r.Error == null);
+                error ??= handlerError;
                 isDone = true;
             }
             return new UnityWebRequestAsyncOperation(this);
