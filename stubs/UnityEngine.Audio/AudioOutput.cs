@@ -23,7 +23,11 @@ namespace EngineHost
         static readonly Dictionary<Type, MethodInfo> filterMethods = new Dictionary<Type, MethodInfo>();
 
         [ModuleInitializer]
-        internal static void HookAudio() => AudioStep = RenderAudio;
+        internal static void HookAudio()
+        {
+            AudioStep = RenderAudio;
+            OnReset += () => { AudioFramesDone = AudioSteps = 0; LastOutput = new float[AudioSettings.BlockFrames * 2]; };
+        }
 
         /// <summary>Starts writing the summed output to a 16-bit stereo 48 kHz WAV file (replacing one
         /// already being written).</summary>
@@ -56,13 +60,14 @@ namespace EngineHost
             long start = AudioFramesDone;
             foreach (var go in ActiveObjects())
             {
+                var components = new List<Component>(go.Components);
                 var sources = new List<AudioSource>();
-                foreach (var c in go.Components)
+                foreach (var c in components)
                     if (c is AudioSource s && s.Sounds(start)) sources.Add(s);
                 if (sources.Count == 0) continue;
                 var block = new float[mix.Length];
                 foreach (var s in sources) s.Render(block, start);
-                foreach (var c in go.Components)
+                foreach (var c in components)
                 {
                     if (c is Behaviour b && !b.enabled) continue;
                     var m = FilterMethod(c.GetType());
