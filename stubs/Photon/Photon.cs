@@ -141,7 +141,8 @@ namespace Photon.Pun
         internal static void Enqueue(byte code, object content, int sender) =>
             queue.Add(new EventData { Code = code, CustomData = content, Sender = sender });
 
-        internal static void Reset()
+        /// <summary>On Host.Reset: disconnected, no queued events, no network prefabs, view IDs anew.</summary>
+        static void Reset()
         {
             IsConnected = false;
             queue.Clear();
@@ -149,8 +150,14 @@ namespace Photon.Pun
             nextViewID = 1001;
         }
 
+#pragma warning disable CA2255 // the stand-in hooks itself into the host's frame loop
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Init() => EngineHost.Host.FrameStarted += DeliverQueued;
+#pragma warning restore CA2255
+        internal static void Init()
+        {
+            EngineHost.Host.FrameStarted += DeliverQueued;
+            EngineHost.Host.OnReset += Reset;
+        }
 
         /// <summary>At the start of a frame: delivers the events queued before it.</summary>
         static void DeliverQueued()

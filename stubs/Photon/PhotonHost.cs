@@ -21,8 +21,5 @@ namespace EngineHost
             PhotonNetwork.Enqueue(code, content, sender);
             return true;
         }
-
-        /// <summary>Disconnects and forgets queued events, network prefabs and view IDs.</summary>
-        public static void ResetPhoton() => PhotonNetwork.Reset();
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.IO.Compression;
 
+#pragma warning disable CS8981 // the scripts call it by this name
 public static class lzip
 {
     /// <summary>Extracts every entry of the zip file into the folder, overwriting files already
