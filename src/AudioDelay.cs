@@ -3,7 +3,6 @@ using UnityEngine;
 
 using Random = UnityEngine.Random;
 
-using VertexBufferFactory;
 using IOspace2;
 
 #if UNITY_EDITOR

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using VertexBufferFactory;
 using IOspace2;
 #if UNITY_EDITOR
 using UnityEditor;

@@ -233,7 +233,7 @@ namespace IOspace2
             return paramName;
         }
 
-        public string[] BuildToolTip(string name, string val, string metric)
+        public string[] BuildToolTip(string name, string val, string metric = "")
         {
             string[] metaData = new string[3]{name, val, metric};
             return metaData;

@@ -82,9 +82,6 @@ namespace Rallenix
             
                 for(int i = 0; i < this.bufferStream.Length; i += 2)
                 {
-                    this.bufferStream[i] *= this.Gain;
-                    this.bufferStream[i+1] *= this.Gain;
-
                     // Only left samples, after gain, feed the peak hold.
                     MAX_gain = (MAX_gain > Mathf.Abs(bufferStream[i]))? MAX_gain : Mathf.Abs(bufferStream[i]);
                                 // set MAX_gain hold value if the new incoming signal is less than MAX_gain & incoming signal is >= 0

@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using KDSP;
 using Rallenix.Utils;
 using Photon.Pun;
 using System.Runtime.InteropServices;
@@ -113,7 +112,6 @@ namespace Rallenix
         public float auxGainB;
         public float auxGain;
         public float cueGain = 1.0f;
-        private Rallenix.Utils.LFO lfo = new Rallenix.Utils.LFO();
         public bool MixOn = false;
         public bool RecOn = false;
         public bool SoloOn = false;
