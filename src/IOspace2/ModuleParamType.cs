@@ -1,0 +1,41 @@
+/*
+ * The parameter a control's value is for; each node's ParamInput and GetParamValue switch on it.
+ */
+namespace IOspace2
+{
+    public enum ModuleParamType
+    {
+        Cue_Toggle,
+        Aux_Toggle,
+        Insert_Toggle,
+        Insert_PreEQ,
+        Mix_Toggle,
+        Rec_Toggle,
+        Cue_Gain,
+        Aux_Gain,
+        EQ_Freq,
+        EQ_Gain,
+        Pan,
+        Input_Gain,
+        EQ_Toggle,
+        Decay,
+        Delay,
+        WetDry,
+        PowerOnOff,
+        Size,
+        Rate,
+        Depth,
+        Ch_Gain,
+        Mono,
+        Ratio,
+        Threshold,
+        Release,
+        Dyn1_2,
+        Attack,
+        Solo_Toogle,
+        Mute_Toggle,
+        Tbus_Toggle,
+        Tbus_Pre,
+        Tbus_Pan
+    }
+}
