@@ -33,6 +33,7 @@ namespace IOspace2
         /// Its length bounds every loop below.
         /// </summary>
         [HideInInspector] public float[] bufferStream = new float[2048];
+        public const int BUFSIZE = 2048;    // the effects' copy buffers match bufferStream
         private float[] ClearedBuffer = new float[2048];
         private float[] ClearedBufferR = new float[2048];
         public bool toOutput;
