@@ -33,7 +33,6 @@ namespace IOspace2
         /// </summary>
         public override void ProcessBuffer()
         {
-            ProcessCount = 0;
             MaxProcessCount = 1;
             base.ProcessBuffer();
         }
