@@ -7,6 +7,7 @@ using System;
 
 namespace Rallenix.Utils
 {
+    [Serializable]
     public class Envelope
     {
         public float Attack;
