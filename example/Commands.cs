@@ -34,6 +34,8 @@ public static class Commands
             case "show": Console.WriteLine(Show(Need(a[1]), a.Length > 2 ? a[2] : null)); return true;
             case "touch": Host.Touch(Need(a[1]), Need(a[2])); break;
             case "leave": Host.Leave(Need(a[1]), Need(a[2])); break;
+            case "xr": Xr(Need(a[1]), a[2], a.Skip(3).ToArray()); break;
+            case "peer": Host.RaisePeerEvent(0, new object[] { int.Parse(a[1]), a[2], a[3] }); break;
             default: Console.Error.WriteLine("Unknown command: " + a[0]); return true;
         }
         Host.Frame();
@@ -70,6 +72,45 @@ public static class Commands
         Host.Guard(() => method.Invoke(comp, values));
     }
 
+    /// <summary>Plays an XR controller: hover/unhover/select/deselect TARGET, press/release
+    /// Component.action, move DX DY DZ, turn DX DY DZ (degrees about its own axes).</summary>
+    static void Xr(GameObject controller, string verb, string[] args)
+    {
+        var interactor = controller.GetComponentInChildren<UnityEngine.XR.Interaction.Toolkit.XRBaseInteractor>();
+        switch (verb)
+        {
+            case "hover": Host.XRHoverEnter(interactor, Need(args[0])); break;
+            case "unhover": Host.XRHoverExit(interactor, Need(args[0])); break;
+            case "select": Host.XRSelectEnter(interactor, Need(args[0])); break;
+            case "deselect": Host.XRSelectExit(interactor, Need(args[0])); break;
+            case "press": Host.PressAction(Action(controller, args[0])); break;
+            case "release": Host.ReleaseAction(Action(controller, args[0])); break;
+            case "move": controller.transform.position += new Vector3(F(args[0]), F(args[1]), F(args[2])); break;
+            case "turn": controller.transform.Rotate(F(args[0]), F(args[1]), F(args[2])); break;
+            default: throw new ArgumentException("Unknown xr verb " + verb);
+        }
+    }
+
+    static UnityEngine.InputSystem.InputAction Action(GameObject controller, string member)
+    {
+        object value = Member(controller, member);
+        var prop = value.GetType().GetProperty("action");
+        return (UnityEngine.InputSystem.InputAction)(prop != null ? prop.GetValue(value) : value);
+    }
+
+    static object Member(GameObject go, string member)
+    {
+        int dot = member.IndexOf('.');
+        object value = Comp(go, member.Substring(0, dot));
+        foreach (var part in member.Substring(dot + 1).Split('.'))
+        {
+            var t = value.GetType();
+            var f = t.GetField(part, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            value = f != null ? f.GetValue(value) : t.GetProperty(part, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(value);
+        }
+        return value;
+    }
+
     static object Convert(string s, Type t)
     {
         if (t == typeof(string)) return s;
@@ -85,14 +126,7 @@ public static class Commands
         if (member == null)
             return go.name + " active=" + go.activeInHierarchy + " position=" + go.transform.position
                 + " components=" + string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name));
-        int dot = member.IndexOf('.');
-        object value = Comp(go, member.Substring(0, dot));
-        foreach (var part in member.Substring(dot + 1).Split('.'))
-        {
-            var t = value.GetType();
-            var f = t.GetField(part, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            value = f != null ? f.GetValue(value) : t.GetProperty(part, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(value);
-        }
+        object value = Member(go, member);
         string text = value is System.Collections.IEnumerable e && !(value is string)
             ? "[" + string.Join(", ", e.Cast<object>()) + "]"
             : System.Convert.ToString(value, Inv);

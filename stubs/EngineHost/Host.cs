@@ -88,9 +88,12 @@ namespace EngineHost
         public static void Leave(GameObject obj, GameObject other) => Engine.SendTo(obj, "OnTriggerExit", other?.GetComponent<Collider>());
 
         /// <summary>Active-in-hierarchy scene objects in creation order.</summary>
+        /// <summary>A scene object by name, active or not (the start's commands name objects so).</summary>
+        public static GameObject FindAny(string name) => Engine.objects.FirstOrDefault(g => g.name == name);
+
         internal static IEnumerable<GameObject> ActiveObjects() => Engine.objects.Where(g => g.activeInHierarchy).ToList();
         /// <summary>Runs a, logging an exception as a message's exception is logged.</summary>
-        internal static void Guard(Action a)
+        public static void Guard(Action a)
         {
             if (a == null) return;
             try { a(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }

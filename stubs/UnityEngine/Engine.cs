@@ -439,7 +439,7 @@ namespace UnityEngine
 
         static GameObject s_over, s_pressed;
 
-        /// <summary>OnMouse* to the behaviours of the object the host points at.</summary>
+        /// <summary>OnMouse* (and OnPointerDown on a press) to the behaviours of the object the host points at.</summary>
         static void MouseMessages()
         {
             var target = EngineHost.Host.PointerTarget;
@@ -451,7 +451,7 @@ namespace UnityEngine
                 if (target is not null) SendTo(target, "OnMouseEnter");
             }
             if (target is not null) SendTo(target, "OnMouseOver");
-            if (Input.GetMouseButtonDown(0) && target is not null) { s_pressed = target; SendTo(target, "OnMouseDown"); }
+            if (Input.GetMouseButtonDown(0) && target is not null) { s_pressed = target; SendTo(target, "OnMouseDown"); EngineHost.Host.Guard(() => EngineHost.Host.UIPointerDown(target)); }
             else if (Input.GetMouseButton(0) && s_pressed is not null) SendTo(s_pressed, "OnMouseDrag");
             if (Input.GetMouseButtonUp(0) && s_pressed is not null)
             {
