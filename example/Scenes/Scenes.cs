@@ -19,9 +19,4 @@ public static partial class Scenes
         Host.RegisterScene("PUN_Lobby", BuildLobby);
         Host.RegisterScene("Launcher", BuildLauncher);
     }
-
-    static void BuildStudio() { }
-    static void BuildMainMenu() { }
-    static void BuildLobby() { }
-    static void BuildLauncher() { }
 }

@@ -1,0 +1,9 @@
+// The PUN_Lobby scene: the objects its scripts look up (shared SCENES.md).
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void BuildLobby()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// The NewRoom_Vive_12ch (the studio) scene: the objects its scripts look up (shared SCENES.md).
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void BuildStudio()
+    {
+    }
+}
