@@ -45,6 +45,7 @@ public class LauncherUI : MonoBehaviour
         txtUpdateAvailable.text = "";
         btnUpdate.interactable = false;
         btnUpdate.gameObject.SetActive(false);
+        btnLaunch.onClick.AddListener(Launch);
         txtVersionLauncher.text = "Launcher version: " + localVersion;
         userEmail = "";
         scrl.gameObject.SetActive(false);
@@ -386,7 +387,7 @@ public class LauncherUI : MonoBehaviour
     private IEnumerator Speak(string command) {
         ProcessStartInfo start = new ProcessStartInfo("/bin/bash") {
             WorkingDirectory = Application.persistentDataPath + "/Builds/",
-            Arguments = $"-c '{("chmod +x \"" + Application.persistentDataPath.Replace("'", "'\\''") + "/Builds/Virtual Studio.app/Contents/MacOS/Virtual Studio\"")}'", UseShellExecute = false,
+            Arguments = $"-c \"chmod +x '{Application.persistentDataPath.Replace("'", "'\\''")}/Builds/Virtual Studio.app/Contents/MacOS/Virtual Studio'\"", UseShellExecute = false,
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true

@@ -439,7 +439,7 @@ namespace UnityEngine
 
         static GameObject s_over, s_pressed;
 
-        /// <summary>OnMouse* (and OnPointerDown on a press) to the behaviours of the object the host points at.</summary>
+        /// <summary>OnMouse* (and OnPointerDown on a press, a Button's click on press and release) to the object the host points at.</summary>
         static void MouseMessages()
         {
             var target = EngineHost.Host.PointerTarget;
@@ -456,7 +456,7 @@ namespace UnityEngine
             if (Input.GetMouseButtonUp(0) && s_pressed is not null)
             {
                 SendTo(s_pressed, "OnMouseUp");
-                if (ReferenceEquals(s_pressed, target)) SendTo(target, "OnMouseUpAsButton");
+                if (ReferenceEquals(s_pressed, target)) { SendTo(target, "OnMouseUpAsButton"); EngineHost.Host.Guard(() => EngineHost.Host.ClickButton(target.GetComponent<UnityEngine.UI.Button>())); }
                 s_pressed = null;
             }
         }
