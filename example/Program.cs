@@ -23,6 +23,7 @@ public static class Program
         }
         Host.LoadScene(sceneName);
         if (wav != null) Host.StartWav(wav);
+        Host.Frame(); // the first frame (Starts run) comes before any input, as in the player
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
