@@ -13,7 +13,9 @@ public static class Commands
     /// <summary>Runs one command line; false for `quit`.</summary>
     public static bool Run(string line)
     {
-        string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // Words split at spaces; "double quotes" keep a name with spaces in one word.
+        string[] a = line.Trim().Split('"').SelectMany((part, i) => i % 2 == 1 ? new[] { part }
+            : part.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
         if (a.Length == 0 || a[0].StartsWith("#")) return true;
         switch (a[0])
         {

@@ -26,7 +26,8 @@ public static class Program
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            if (!Commands.Run(line)) break;
+            try { if (!Commands.Run(line)) break; }
+            catch (Exception e) { Console.Error.WriteLine(e.Message); }
         }
         if (wav != null) Host.StopWav();
         return 0;
