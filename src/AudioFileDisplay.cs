@@ -159,7 +159,7 @@ public class AudioFileDisplay : MonoBehaviour
     public IEnumerator FillAudioClips(string[] paths, int offset, bool isEmpty = false)
     {
 
-        if(paths[0] != "Empty"){
+        if(paths[0].StartsWith("file://")){
             paths[0] = paths[0].Substring(7);
             paths[0] = WWW.UnEscapeURL(paths[0]);
         }
