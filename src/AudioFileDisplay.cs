@@ -179,7 +179,7 @@ public class AudioFileDisplay : MonoBehaviour
             if (clipCount < dynAudioManager.GetComponent<DynAudioManager>().audioclips.Length)
             {
                 loadingSlider.GetComponent<Image>().fillAmount = (float)clipCount / 11.0f;
-                if (!isEmpty)
+                if (!isEmpty && path != "Empty") // a preset's slot with no file is cleared
                 {
                     
                     clip = AudioUtilities.Load(path);

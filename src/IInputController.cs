@@ -86,7 +86,7 @@ public abstract class IInputController : MonoBehaviour
     public void LoadFromPM(float val)
     {
         if (mType == InputType.Knob)
-            scaleVal = 6f;
+            scaleVal = 600f / 274f; // a knob's value is 0-100 over 274 degrees, moved 6 degrees a step
         else if (mType == InputType.Slider)
             scaleVal = 2f;
         var diff = val - pmValue;

@@ -121,7 +121,7 @@ public class ParamManager : MonoBehaviour
         foreach (var kvPair in jsObj)
         {
             // The array follows the enumeration order of jsObj, not the numbers in the keys.
-            audioFiles[i] = kvPair.Value;
+            audioFiles[i] = string.IsNullOrEmpty(kvPair.Value) ? "Empty" : kvPair.Value; // a slot saved with no file
             i++;
         }
        GameObject.Find("AudioFileDisplay").GetComponent<AudioFileDisplay>().LoadFromPM(audioFiles);
