@@ -28,11 +28,7 @@ public static class Commands
                 Host.PointerTarget = a[1] == "none" ? null : Need(a[1]);
                 Host.PointerOffset = a.Length >= 5 ? new Vector3(F(a[2]), F(a[3]), F(a[4])) : Vector3.zero;
                 break;
-            case "press":
-                Host.PressMouse();
-                // On a UI object the event system also sends it the pointer-down.
-                if (Host.PointerTarget != null && Host.PointerTarget.transform is RectTransform) Host.UIPointerDown(Host.PointerTarget);
-                break;
+            case "press": Host.PressMouse(); break;
             case "release": Host.ReleaseMouse(); break;
             case "scroll": Host.Scroll(F(a[1])); break;
             case "gui": Host.ClickGui(string.Join(" ", a.Skip(1))); break;

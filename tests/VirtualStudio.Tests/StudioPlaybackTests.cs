@@ -1,6 +1,7 @@
 // Playback in the studio: loaded tracks play through their channels to the output once the
 // engine's source runs; pause, stop and rewind; the demo and no-audio branches.
 using System;
+using System.IO;
 using System.Linq;
 using EngineHost;
 using UnityEngine;
@@ -33,19 +34,24 @@ public class StudioPlaybackTests
     [Fact]
     public void PlayCarriesTheTracksThroughTheirChannelsToTheOutput()
     {
-        var player = Ready(Load());
+        string dir = Load();
+        var player = Ready(dir);
         Assert.Equal(1f, player.masterVolGain, 3);
+        Host.StartWav(dir + "/out.wav");
         Run("key space");
         Host.RunSeconds(14.9f - Time.time);
         Assert.Equal(0, player.readerIndex);         // the engine's source starts 15 s after load
         RunUntilPlaying(player);
         Run("frames 10");
-        int r0 = player.readerIndex - 1024;
-        var output = Host.LastOutput;
-        for (int f = 0; f < 1024; f += 31)
+        Host.StopWav();
+        var wav = File.ReadAllBytes(dir + "/out.wav");
+        int played = player.readerIndex, start = (wav.Length - 44) / 4 - played;
+        float Out(int frame, int channel) => BitConverter.ToInt16(wav, 44 + frame * 4 + channel * 2) / 32767f;
+        Assert.Equal(0f, Out(start - 1, 0));
+        for (int f = 0; f < played; f += 31)
         {
-            Assert.InRange(output[2 * f] - (A(r0 + f) + B(r0 + f)), -1e-3f, 1e-3f);
-            Assert.Equal(output[2 * f], output[2 * f + 1]);
+            Assert.InRange(Out(start + f, 0) - (A(f) + B(f)), -1e-3f, 1e-3f);
+            Assert.Equal(Out(start + f, 0), Out(start + f, 1));
         }
 
         Run("key space");                            // pause: the position holds, nothing sounds
