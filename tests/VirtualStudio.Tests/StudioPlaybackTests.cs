@@ -110,4 +110,15 @@ public class StudioPlaybackTests
         Assert.False(player.ReadyToPlay);
         Assert.False(player.masterPlayButton.GetComponent<ButtonInputController>().engaged);
     }
+
+    [Fact]
+    public void PlaybackLoops5000SamplesBeforeTheEndOfTheLastTrack()
+    {
+        Load();                                      // the blank tracks: 240000 samples
+        var player = DynAudioManager.Instance;
+        Run("key space");
+        while (player.readerIndex < 234000 && Time.time < 30) Host.Frame();
+        Run("frames 1");
+        Assert.InRange(player.readerIndex, 0, 1024);
+    }
 }
