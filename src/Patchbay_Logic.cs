@@ -977,7 +977,7 @@ public class Patchbay_Logic : RayCastConsumer
                             }
 
                             //if the patchpoint is basic ***
-                            if (currentSource != null && tempPlogic != null && LicenseManager.Instance.isSubscribed) // routed for subscribed users, as with the mouse
+                            if (currentSource != null && tempPlogic != null)
                             {
                                 if (tempPpoint.GetComponent<PatchpointLogic>().LRindex == 0)
                                 {

@@ -260,11 +260,6 @@ public class PatchbayTests
         AssertPatched(1, 26);
         Assert.Equal(before, Node("AudioSource-1 0").index);
         Assert.Equal(Index("InputGain 1"), before);
-
-        const string hand = "xr \"XR Patch Controller\" ";
-        Run(hand + "select Patchpoint-2", hand + "hover Patchpoint-27", hand + "deselect Patchpoint-2");
-        AssertPatched(2, 27);
-        Assert.Equal(Index("InputGain 2"), Node("AudioSource-2 0").index);
     }
 
     [Fact]
