@@ -61,7 +61,7 @@ public class SwitchInputController : IInputController {
 		SendToPM();
 		SendtoIOModule();
 		String tempString = this.GetInstanceID() + "_" + engaged;
-		PunManager.Instance.SendPunEvent(this.name, engaged.ToString());
+		PunManager.Instance.SendPunEvent(this.name, Convert.ToInt32(engaged).ToString());
 	}
 
 	// Used to rotate the switch for VIVE
@@ -69,7 +69,7 @@ public class SwitchInputController : IInputController {
 	{
 		float rotationVal = -1;
 
-		if (addedNum == 1 && engaged) {
+		if ((addedNum == 1 || addedNum == -1) && engaged) {
 
 			engaged = false;
 			rotationVal = -70;
@@ -86,8 +86,9 @@ public class SwitchInputController : IInputController {
 			String tempString = this.GetInstanceID() + "_" + engaged;
 			SendToPM();
 			SendtoIOModule();
+			PunManager.Instance.isBroadcasting = forPun;
 			if (PunManager.Instance.isBroadcasting) {
-				PunManager.Instance.SendPunEvent (this.name, engaged.ToString());
+				PunManager.Instance.SendPunEvent (this.name, Convert.ToInt32(engaged).ToString());
 			}
 			PunManager.Instance.isBroadcasting = true;
 

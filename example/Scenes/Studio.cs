@@ -16,6 +16,8 @@ public static partial class Scenes
         BuildStudioControls();
         BuildStudioTransport();
         BuildStudioPatchbay();
+        BuildStudioPun();
+        BuildStudioXR();
     }
 
     // ---- shared helpers ----

@@ -21,6 +21,7 @@ namespace Linefy
 
 namespace Linefy.Primitives
 {
+    [System.Serializable]   // a copy of the component gets its own, as in the engine
     public class PolylineProperties
     {
         public Color colorMultiplier = Color.white;
