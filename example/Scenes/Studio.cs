@@ -17,6 +17,8 @@ public static partial class Scenes
         BuildStudioTransport();
         BuildStudioPatchbay();
         BuildStudioPatchbayXR();
+        BuildStudioPun();
+        BuildStudioXR();
     }
 
     // ---- shared helpers ----
