@@ -71,7 +71,20 @@ public static class Commands
         var values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
             values[i] = Convert(args[i], ps[i].ParameterType);
-        Host.Guard(() => method.Invoke(comp, values));
+        Host.Guard(() =>
+        {
+            // A coroutine (ShellCmd.ExecuteCommand) runs on its component; the text it yields is shown.
+            if (method.Invoke(comp, values) is System.Collections.IEnumerator routine) ((MonoBehaviour)comp).StartCoroutine(Echo(routine));
+        });
+    }
+
+    static System.Collections.IEnumerator Echo(System.Collections.IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+            if (routine.Current is string text) Console.WriteLine(text);
+            yield return routine.Current;
+        }
     }
 
     /// <summary>Plays an XR controller: hover/unhover/select/deselect TARGET, press/release

@@ -54,7 +54,7 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
         var loader = new WWW(url);
         yield return loader;
         clip = loader.GetAudioClipCompressed();
-        buffer = new float[clip.samples];
+        buffer = new float[clip.samples * clip.channels];
         clip.GetData(buffer, 0);
     }
     void OnAudioFilterRead(float[] data, int channels)

@@ -24,6 +24,7 @@ public class Freeverb : MonoBehaviour {
     private void OnAudioFilterRead(float[] data,int channels)
     {
         //Gets mono input replaces with modified mono
+        for (int i = 0; i < data.Length; i++) data[i] *= fixedGain;
         Process(data, outputL, outputR);
         Array.Copy(outputL, data, Math.Min(outputL.Length, data.Length));
     }
@@ -150,7 +151,7 @@ public class Freeverb : MonoBehaviour {
             apf.Mute();
     }
 
-     private const float fixedGain = 1f;
+     private const float fixedGain = 0.015f;
 
      /// <summary>
      /// Controls are stored scaled: the public properties multiply on set and divide on get. So

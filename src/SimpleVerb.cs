@@ -14,7 +14,7 @@ public class SimpleVerb : MonoBehaviour
         int delayOffset = (int)(delayMilliseconds * 44.1f);
         for (int i=0; i < data.Length-delayOffset; i++)
         {
-            data[i+delayOffset] += (short)((float)data[i] * decay);
+            data[i+delayOffset] += data[i] * decay;
             if(!isOn)
             {
                 data[i] = 0;

@@ -56,7 +56,7 @@ public static partial class Scenes
         {
             var reverb = Node<Reverb2>("Device Reverb_" + i, devices, 0);
             reverb.gameObject.AddComponent<Reverb>();
-            Probes<AudioReverbFilter>(reverb.gameObject, out reverb.revIn, out reverb.revOut);
+            Probes<AudioReverbFilter>(reverb.gameObject, out reverb.revIn, out reverb.revOut, i == 1 ? typeof(Freeverb) : typeof(SimpleVerb));
         }
         var chorus = Node<Chorus>("Device Lmod-1", devices, 0);
         Probes<AudioChorusFilter>(chorus.gameObject, out chorus.revIn, out chorus.revOut);
@@ -76,13 +76,14 @@ public static partial class Scenes
     }
 
     /// <summary>An effect's engine side: one playing source whose block passes the input probe, the
-    /// engine filter, then the output probe.</summary>
-    static void Probes<TFilter>(GameObject device, out IO_Probe input, out IO_Probe output) where TFilter : Behaviour
+    /// engine filter, then the output probe; dsp (the reverbs' own script, StudioOutboard.cs) sits before the filter.</summary>
+    static void Probes<TFilter>(GameObject device, out IO_Probe input, out IO_Probe output, System.Type dsp = null) where TFilter : Behaviour
     {
         var probe = Obj("Probe", device);
         probe.AddComponent<AudioSource>().Play();
         input = probe.AddComponent<IO_Probe>();
         input.isInput = true;
+        if (dsp != null) probe.AddComponent(dsp);
         probe.AddComponent<TFilter>();
         output = probe.AddComponent<IO_Probe>();
     }
