@@ -150,21 +150,38 @@ public class OutboardTests
     }
 
     [Fact]
-    public void TheChorusAndDelayKnobsSetTheirEngineFilters()
+    public void ADelayIntoAChorusBlendsEachReturnWithItsDrySignalAndTheirKnobsSetTheirFilters()
     {
-        Load();
-        Run("wait 1");
+        Playing(Load(), i => 0.5f * MathF.Sin(i * 0.02f));
+        Click("chParam1_Aux1_Button");
+        Turn("chParam1_FXAgain", 230);
+        Patch(141, 185);    // aux master 1 -> delay 2 in (left)
+        Patch(209, 191);    // delay 2 out -> chorus in
+        Patch(215, 161);    // chorus out -> stereo return 1
+        Click("stRtn1Param_Mix_button");
+        Click("SDelayParam2_Power");
+        Click("LmodParam1_Power");
         Turn("LmodParam1_Delay", 60);       // 63 of 100
         Turn("LmodParam1_Rate", -60);       // 36
         Turn("LmodParam1_Depth", 120);      // 76
         Turn("SDelayParam2_Delay", -120);   // 23
         Turn("SDelayParam2_Decay", 60);     // 63
-        var chorus = Host.FindAny("Device Lmod-1").GetComponentInChildren<AudioChorusFilter>();
-        var echo = Host.FindAny("Device SDelay-2").GetComponentInChildren<AudioEchoFilter>();
-        Assert.Equal(63.037f, chorus.delay, 3);       // 0.1..100 ms
-        Assert.Equal(7.2f, chorus.rate, 3);           // 0..20 Hz
-        Assert.Equal(0.76f, chorus.depth, 3);
-        Assert.Equal(1157.7f, echo.delay, 1);         // 10..5000 ms
+        var delay = Host.FindAny("Device SDelay-2").GetComponent<AudioDelay>();
+        var chorus = Host.FindAny("Device Lmod-1").GetComponent<Chorus>();
+        var chorusFilter = chorus.GetComponentInChildren<AudioChorusFilter>();
+        var echo = delay.GetComponentInChildren<AudioEchoFilter>();
+        Assert.Equal(63.037f, chorusFilter.delay, 3);   // 0.1..100 ms
+        Assert.Equal(7.2f, chorusFilter.rate, 3);       // 0..20 Hz
+        Assert.Equal(0.76f, chorusFilter.depth, 3);
+        Assert.Equal(1157.7f, echo.delay, 1);           // 10..5000 ms
         Assert.Equal(0.63f, echo.decayRatio, 3);
+
+        // Dry/wet at 12 o'clock: each device passes half its input and half what its probes return.
+        for (int c = 0; c < 2048; c += 2)
+        {
+            Assert.InRange(chorus.revIn.buffer[c] - 0.5f * (delay.revIn.buffer[c] + delay.revOut.buffer[c]), -1e-5f, 1e-5f);
+            Assert.InRange(Host.LastOutput[c] - 0.5f * (chorus.revIn.buffer[c] + chorus.revOut.buffer[c]), -1e-5f, 1e-5f);
+        }
+        Assert.Contains(Host.LastOutput, x => Math.Abs(x) > 0.2f);
     }
 }
