@@ -44,8 +44,11 @@ public class ClickRotateOrbit : MonoBehaviour
 				velocityX += xSpeed * Input.GetAxis("Mouse X") * distance * 0.02f;
 				velocityY += ySpeed * Input.GetAxis("Mouse Y") * 0.02f;
 			}
-			rotationYAxis += velocityX;
-			rotationXAxis -= velocityY;
+			// Orbit from where the camera is now about the point distance ahead of it.
+			Vector3 angles = cam.transform.eulerAngles;
+			rotationYAxis = angles.y + velocityX;
+			rotationXAxis = (angles.x > 180 ? angles.x - 360 : angles.x) - velocityY;
+			Vector3 pivot = transform.position + transform.rotation * new Vector3(0, 0, distance);
 
 			rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 
@@ -58,7 +61,7 @@ public class ClickRotateOrbit : MonoBehaviour
 
 			Vector3 trueOffset = new Vector3(0, 0, -distance);
 
-			Vector3 position = toRotation * (trueOffset) + transform.position;
+			Vector3 position = toRotation * (trueOffset) + pivot;
 
 			transform.rotation = toRotation;
 			transform.position = position;

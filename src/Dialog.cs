@@ -30,7 +30,7 @@ public class Dialog : MonoBehaviour
         else
         {
             transform.GetChild(1).gameObject.SetActive(false);
-            transform.GetChild(0).GetComponent<ToolTipsGUI>().ExitLesson();
+            GetComponent<ToolTipsGUI>().ExitLesson();
         }
     }
 

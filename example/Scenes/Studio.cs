@@ -16,6 +16,7 @@ public static partial class Scenes
         BuildStudioControls();
         BuildStudioTransport();
         BuildStudioPatchbay();
+        BuildStudioLessons();
     }
 
     // ---- shared helpers ----

@@ -28,6 +28,7 @@ namespace UnityEngine
         static HashSet<int> s_down = new HashSet<int>(), s_up = new HashSet<int>();
         static HashSet<string> s_keysDown = new HashSet<string>();
         static float s_scroll;
+        static Vector3 s_lastMouse, s_mouseDelta;
         internal static bool s_double;
 
         internal static void BeginFrame()
@@ -36,6 +37,7 @@ namespace UnityEngine
             s_up = new HashSet<int>(s_nextUp); s_nextUp.Clear();
             s_keysDown = new HashSet<string>(s_nextKeys); s_nextKeys.Clear();
             s_scroll = s_nextScroll; s_nextScroll = 0;
+            s_mouseDelta = s_mouse - s_lastMouse; s_lastMouse = s_mouse;
             s_double = s_nextDouble; s_nextDouble = false;
             Event.current = new Event
             {
@@ -49,7 +51,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            s_mouse = Vector3.zero;
+            s_mouse = s_lastMouse = s_mouseDelta = Vector3.zero;
             s_held.Clear(); s_nextDown.Clear(); s_nextUp.Clear(); s_keysHeld.Clear(); s_nextKeys.Clear(); s_axes.Clear();
             s_nextScroll = 0; s_nextDouble = false;
             Event.current = new Event();
@@ -67,8 +69,10 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => GetKey(KeyName(key));
         public static bool GetKeyDown(string name) => s_keysDown.Contains(name);
         public static bool GetKeyDown(KeyCode key) => GetKeyDown(KeyName(key));
+        /// <summary>A set axis; else "Mouse X"/"Mouse Y" are the mouse's move this frame (sensitivity 0.1).</summary>
         public static float GetAxis(string axisName) =>
-            axisName == "Mouse ScrollWheel" && s_scroll != 0 ? s_scroll : s_axes.TryGetValue(axisName, out var v) ? v : 0f;
+            axisName == "Mouse ScrollWheel" && s_scroll != 0 ? s_scroll : s_axes.TryGetValue(axisName, out var v) ? v
+            : axisName == "Mouse X" ? s_mouseDelta.x * 0.1f : axisName == "Mouse Y" ? s_mouseDelta.y * 0.1f : 0f;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
     }
