@@ -33,8 +33,10 @@ public static partial class Scenes
         foreach (var name in new[] { "Tip Mic", "Tip EQ", "Tip Pan", "Tip Fader" }) Obj(name, stripTips).SetActive(false);
         var mic = Obj("Mic #1", null, new Vector3(0, 1.2f, 4));
         Obj("Mic Highlight", mic).SetActive(false);                         // child 0
-        var particles = Obj("Dollhouse Particles", null, new Vector3(-3, 1.0f, 0));
+        // The doll house lies 1.5 m ahead of DollHousePos; the lesson's orbit turns about it.
+        var particles = Obj("Dollhouse Particles", null, new Vector3(-3, 0.64f, 0.15f));
         particles.SetActive(false);
+        GameObject.Find("Main Camera").GetComponent<ClickRotateOrbit>().distance = 1.5f;
 
         T Lesson<T>() where T : MonoBehaviour
         {
