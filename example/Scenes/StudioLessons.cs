@@ -31,8 +31,8 @@ public static partial class Scenes
         Obj("Title", vrTips);
         var stripTips = Obj("Channel Strip Tips", vrTips);                  // child 1
         foreach (var name in new[] { "Tip Mic", "Tip EQ", "Tip Pan", "Tip Fader" }) Obj(name, stripTips).SetActive(false);
-        var mic = Obj("Mic #1", null, new Vector3(0, 1.2f, 4));
-        Obj("Mic Highlight", mic).SetActive(false);                         // child 0
+        var mic = Shared("Mic #1", new Vector3(0, 1.2f, 4));
+        if (mic.transform.childCount == 0) Obj("Mic Highlight", mic).SetActive(false);   // child 0
         // The doll house lies 1.5 m ahead of DollHousePos; the lesson's orbit turns about it.
         var particles = Obj("Dollhouse Particles", null, new Vector3(-3, 0.64f, 0.15f));
         particles.SetActive(false);
