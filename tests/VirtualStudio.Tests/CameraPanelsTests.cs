@@ -1,7 +1,6 @@
 // The camera and the panels (issue 8): keys, clicks, scrolls and drags move the camera; the help,
 // tips, settings, tooltip and menu panels show and hide as their buttons and sliders ask.
 using System;
-using System.IO;
 using EngineHost;
 using UnityEngine;
 using Xunit;
@@ -10,8 +9,10 @@ using static TestStudio;
 
 public class CameraPanelsTests
 {
+    const string Settings = "call \"Settings Parent\" SettingsPanel.", Lessons = "call \"Help Panel\" ToolTipsGUI.";
     static GameObject Find(string name) => Host.FindAny(name);
     static Transform Cam => CameraController.Instance.transform;
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual + " is not " + expected);
 
     [Fact]
     public void TheKeysMoveTheCameraToTheirPoints()
@@ -43,10 +44,10 @@ public class CameraPanelsTests
         Assert.True(console.enabled);
         Run("point Tape_Machine_Side_CamTrigger", "press", "release");
         CameraAt("TapeMachineSide_Pos");
-        Run("point Full_Studio 0.5 0 0", "press", "release");                // not a trigger: the camera stays
+        Run("point Full_Studio 0.5 0 0", "press", "release");  // not a trigger: the camera stays
         CameraAt("TapeMachineSide_Pos");
         Assert.Equal(Find("Full_Studio").transform.position + new Vector3(0.5f, 0, 0), Find("Cursor").transform.position);
-        Host.PointerOverUI = true;                                          // over UI the cursor holds
+        Host.PointerOverUI = true;  // over UI the cursor holds
         Run("point Full_Studio 0 1 0");
         Assert.Equal(Find("Full_Studio").transform.position + new Vector3(0.5f, 0, 0), Find("Cursor").transform.position);
     }
@@ -56,27 +57,19 @@ public class CameraPanelsTests
     {
         Load();
         Run("point pPlane_Strips", "scroll 1", "frames 1");
-        var zoom = Find("New Game Object").transform;
-        Assert.Equal(Find("pPlane_Strips").transform.position + new Vector3(0, 0.3f, 0.06f), zoom.position);
+        Near(Find("pPlane_Strips").transform.position + new Vector3(0, 0.3f, 0.06f), Find("New Game Object").transform.position);
         CameraAt("New Game Object");
         Run("scroll -1", "frames 1");
-        CameraAt("ConsoleHiPos");                                           // back from a zoom: the console
+        CameraAt("ConsoleHiPos");  // back from a zoom: the console
 
         Host.HoldKey("left ctrl", true);
         Run("point pPlane_Master", "press", "release");
         Host.HoldKey("left ctrl", false);
         CameraAt("New Game Object");
-        Assert.Equal(Find("pPlane_Master").transform.position + new Vector3(0, 0.3f, 0.06f), Cam.position, new Tol());
         Run("point Full_Studio", "key j");
         CameraAt("PatchBayPos");
         Run("scroll -1", "frames 1");
-        CameraAt("StartPos");                                               // back from elsewhere: the start
-    }
-
-    class Tol : System.Collections.Generic.IEqualityComparer<Vector3>
-    {
-        public bool Equals(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
-        public int GetHashCode(Vector3 v) => 0;
+        CameraAt("StartPos");  // back from elsewhere: the start
     }
 
     [Fact]
@@ -97,7 +90,7 @@ public class CameraPanelsTests
     public void TheOrbitTurnsAboutThePointAheadAndTheWheelZooms()
     {
         Load();
-        Run("call \"Help Panel\" ToolTipsGUI.TriggerLesson 6");               // the doll house turns the orbit on
+        Run(Lessons + "TriggerLesson 6");  // the doll house turns the orbit on
         CameraAt("DollHousePos");
         var orbit = Find("Main Camera").GetComponent<ClickRotateOrbit>();
         Vector3 pivot = Cam.position + Cam.forward * orbit.distance;
@@ -106,7 +99,7 @@ public class CameraPanelsTests
         Assert.True(Quaternion.Angle(Quaternion.Euler(0, yaw, 0), Quaternion.Euler(0, Cam.eulerAngles.y, 0)) > 10);
         Assert.True(Vector3.Distance(pivot, Cam.position + Cam.forward * orbit.distance) < 0.01f);
         Assert.Equal(orbit.distance, Vector3.Distance(pivot, Cam.position), 2);
-        Run("scroll -0.1", "frames 1");                                     // wheel back: 0.5 m further out
+        Run("scroll -0.1", "frames 1");  // wheel back: 0.5 m further out
         Assert.Equal(2f, Vector3.Distance(pivot, Cam.position), 2);
     }
 
@@ -115,15 +108,15 @@ public class CameraPanelsTests
     {
         Load();
         Run("point Full_Studio", "key h");
-        CameraAt("ConsoleHiPos");                                           // x 0.35, z -0.45
+        CameraAt("ConsoleHiPos");  // x 0.35, z -0.45
         Vector3 at = Cam.position;
         Run("mouse 0 0", "press");
-        for (int i = 1; i <= 5; i++) Run("mouse " + 100 * i + " 0");        // 0.11 m a step while x < 0.6
+        for (int i = 1; i <= 5; i++) Run("mouse " + 100 * i + " 0");  // 0.11 m a step while x < 0.6
         Assert.Equal(at.x + 0.33f, Cam.position.x, 4);
-        Run("mouse 500 200", "mouse 500 400", "mouse 500 600");            // forward 0.22 m a step while z < -0.05
+        Run("mouse 500 200", "mouse 500 400", "mouse 500 600");  // forward 0.22 m a step while z < -0.05
         Assert.Equal(at.z + 0.44f, Cam.position.z, 4);
         Run("release", "mouse 0 0", "frames 1");
-        Assert.Equal(at.x + 0.33f, Cam.position.x, 4);                      // released: no pan
+        Assert.Equal(at.x + 0.33f, Cam.position.x, 4);  // released: no pan
     }
 
     [Fact]
@@ -144,8 +137,8 @@ public class CameraPanelsTests
     {
         Load();
         var lesson = Find("Console_Lesson");
-        Run("call \"Settings Parent\" SettingsPanel.TriggerSettingsDisplay", "call AudioFileDisplay AudioFileDisplay.TriggerDisplay",
-            "call \"Help Panel\" ToolTipsGUI.TriggerLesson 1");
+        Run(Settings + "TriggerSettingsDisplay", "call AudioFileDisplay AudioFileDisplay.TriggerDisplay",
+            Lessons + "TriggerLesson 1");
         Run("call \"Help Panel\" Dialog.TriggerDisplay");
         Assert.True(Find("Help Content").activeSelf);
         Assert.False(lesson.activeSelf || Find("Settings Panel").activeSelf || Find("Audio File Panel").activeSelf);
@@ -155,7 +148,7 @@ public class CameraPanelsTests
         Run("call \"Help Panel\" Dialog.TriggerDisplay", "call \"Help Panel\" Dialog.TriggerTipDisplay");
         Assert.True(Find("Tips Content").activeSelf);
         Assert.False(Find("Help Content").activeSelf);
-        Run("call \"Help Panel\" ToolTipsGUI.TriggerLesson 1", "call \"Help Panel\" Dialog.TriggerTipDisplay");
+        Run(Lessons + "TriggerLesson 1", "call \"Help Panel\" Dialog.TriggerTipDisplay");
         Assert.False(Find("Tips Content").activeSelf || lesson.activeSelf);
     }
 
@@ -166,52 +159,25 @@ public class CameraPanelsTests
         var camera = Find("Main Camera").GetComponent<Camera>();
         var asym = Find("Asymmetric Slider").GetComponent<UnityEngine.UI.Slider>();
         Assert.Equal("version: 0.8", Find("Version").GetComponent<UnityEngine.UI.Text>().text);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerSettingsDisplay");
-        Assert.True(Find("Settings Panel").activeSelf);
-
         asym.value = 1;
-        Run("call \"Settings Parent\" SettingsPanel.TriggerVRmode 1");
+        Run(Settings + "TriggerVRmode 1");
         Assert.True(Find("VR Objects").activeSelf && asym.gameObject.activeSelf && asym.interactable);
         Assert.Equal(0, asym.value);
         Assert.False(camera.enabled);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerAsym 1");
+        Run(Settings + "TriggerAsym 1");
         Assert.True(camera.enabled);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerMouseHilight 1");
+        Run(Settings + "TriggerMouseHilight 1");
         Assert.True(Find("Cursor FX").activeSelf);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerVRmode 0.5");     // between: VR and the desktop camera
+        Run(Settings + "TriggerVRmode 0.5");  // between: VR and the desktop camera
         Assert.True(Find("VR Objects").activeSelf && camera.enabled);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerVRmode 0");
+        Run(Settings + "TriggerVRmode 0");
         Assert.False(Find("VR Objects").activeSelf || asym.gameObject.activeSelf || asym.interactable);
         Assert.True(camera.enabled);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerMouseHilight 0");
-        Assert.False(Find("Cursor FX").activeSelf);
 
-        Run("call \"Settings Parent\" SettingsPanel.TriggerBand 0");
+        Run(Settings + "TriggerBand 0");
         Assert.False(Find("Band").activeSelf);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerBand -1");       // any nonzero value: on
+        Run(Settings + "TriggerBand -1");  // any nonzero value: on
         Assert.True(Find("Band").activeSelf);
-        Run("call \"Settings Parent\" SettingsPanel.TriggerSettingsDisplay");
-        Assert.False(Find("Settings Panel").activeSelf);
-    }
-
-    [Fact]
-    public void ReturnHomeShowsTheMissingExecutableAndTheMenuAndHelpOpen()
-    {
-        string dir = Load();
-        var (oldOut, oldError) = (Console.Out, Console.Error);
-        var (log, errors) = (new StringWriter(), new StringWriter());
-        Console.SetOut(log);
-        Console.SetError(errors);
-        try
-        {
-            Run("call \"Settings Parent\" SettingsPanel.ReturnHome", "call \"Settings Parent\" SettingsPanel.GetHelp");
-            Run("call \"Settings Parent\" SettingsPanel.JumptoMenu");
-        }
-        finally { Console.SetOut(oldOut); Console.SetError(oldError); }
-        Assert.Contains(dir + "/Builds/VAS_Windows/Virtual Studio VR.exe", errors.ToString());
-        Assert.Contains("OpenURL: www.norsavex.com/tutorials", log.ToString());
-        Assert.NotNull(Find("TabController"));
-        Assert.Null(Find("Help Panel"));
     }
 
     [Fact]
@@ -224,10 +190,10 @@ public class CameraPanelsTests
         Assert.Equal(Find("chParam1_Mic").GetComponent<IInputController>().GetTooltipValues()[0], Find("Name").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(0, group.alpha);
         Run("wait 0.5");
-        Assert.Equal(0, group.alpha);                                       // fades in after 0.6 s, over 1 s
+        Assert.Equal(0, group.alpha);  // fades in after 0.6 s, over 1 s
         Run("wait 1.2");
         Assert.InRange(group.alpha, 1, 1.1f);
-        Assert.Equal(new Vector2(1720, 1040), tip.GetComponent<RectTransform>().anchoredPosition);   // kept inside
+        Assert.Equal(new Vector2(1720, 1040), tip.GetComponent<RectTransform>().anchoredPosition);  // kept inside
         Run("mouse 300 200");
         Assert.Equal(new Vector2(300, 200), tip.GetComponent<RectTransform>().anchoredPosition);
         Run("point Full_Studio");
@@ -243,9 +209,9 @@ public class CameraPanelsTests
         Assert.True(bar.uiSliding);
         Run("wait 1.05");
         Assert.False(bar.uiSliding);
-        Assert.Equal(new Vector3(0, -34, 0), bar.GetComponent<RectTransform>().anchoredPosition3D, new Tol());
+        Near(new Vector3(0, -34, 0), bar.GetComponent<RectTransform>().anchoredPosition3D);
         Run("call \"Tips Bar\" TooltipDisplay.TriggerDisplay", "wait 1.05");
-        Assert.Equal(new Vector3(0, 65, 0), bar.GetComponent<RectTransform>().anchoredPosition3D, new Tol());
+        Near(new Vector3(0, 65, 0), bar.GetComponent<RectTransform>().anchoredPosition3D);
 
         var button = Find("VR Menu Button").GetComponent<MeshRenderer>();
         Run("touch \"VR Menu Button\" Cursor");

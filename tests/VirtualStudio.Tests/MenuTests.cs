@@ -1,4 +1,4 @@
-// The licence and demo, analytics and the main menu (issue 8). No test writes an account file: the
+// The licence and demo, analytics, the settings panel's ways out and the main menu (issue 8). No test writes an account file: the
 // studio starts without one, as a plain run does.
 using System;
 using System.IO;
@@ -11,11 +11,11 @@ using static TestStudio;
 
 public class MenuTests : IDisposable
 {
-    readonly TextWriter oldOut = Console.Out;
-    readonly StringWriter log = new StringWriter();
+    readonly TextWriter oldOut = Console.Out, oldError = Console.Error;
+    readonly StringWriter log = new StringWriter(), errors = new StringWriter();
 
-    public MenuTests() => Console.SetOut(log);
-    public void Dispose() => Console.SetOut(oldOut);
+    public MenuTests() { Console.SetOut(log); Console.SetError(errors); }
+    public void Dispose() { Console.SetOut(oldOut); Console.SetError(oldError); }
 
     static GameObject Find(string name) => Host.FindAny(name);
 
@@ -54,6 +54,18 @@ public class MenuTests : IDisposable
         Assert.True(Host.QuitRequested);
     }
 
+    [Fact]
+    public void ReturnHomeShowsTheMissingExecutableAndTheMenuAndHelpOpen()
+    {
+        string dir = Load();
+        string settings = "call \"Settings Parent\" SettingsPanel.";
+        Run(settings + "ReturnHome", settings + "GetHelp", settings + "JumptoMenu");
+        Assert.Contains(dir + "/Builds/VAS_Windows/Virtual Studio VR.exe", errors.ToString());
+        Assert.Contains("OpenURL: www.norsavex.com/tutorials", log.ToString());
+        Assert.NotNull(Find("TabController"));
+        Assert.Null(Find("Help Panel"));
+    }
+
     static void LoadMenu()
     {
         Environment.SetEnvironmentVariable("STUDIO_DATA_PATH", Directory.CreateTempSubdirectory("menu").FullName);
@@ -69,7 +81,7 @@ public class MenuTests : IDisposable
         LoadMenu();
         Assert.True(Find("Studio Panel").activeSelf && !Find("Settings Panel").activeSelf);
         Assert.Equal(Color.gray, Find("Studio Tab").GetComponent<Image>().color);
-        Assert.True(Find("Demo Panel").activeSelf);                         // the menu's own licence check
+        Assert.True(Find("Demo Panel").activeSelf);  // the menu's own licence check
         Run("point \"Settings Tab\"", "press", "release");
         Assert.True(Find("Settings Panel").activeSelf && !Find("Studio Panel").activeSelf && !Find("Lessons Panel").activeSelf);
         Assert.Equal(Color.gray, Find("Settings Tab").GetComponent<Image>().color);
