@@ -19,6 +19,7 @@ public static partial class Scenes
         BuildStudioPatchbayXR();
         BuildStudioPun();
         BuildStudioXR();
+        BuildStudioLessons();
         BuildStudioOutboard();
     }
 
