@@ -72,8 +72,7 @@ public class AssignParams_Editor : MonoBehaviour
                 if (i == 11) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.EQ_Gain;
                 if (i == 12) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.EQ_Freq;
                 if (i == 12) transform.GetChild(i).GetComponent<IInputController>().mSubID = 1;
-                // Indices 12 and 13 both end up as EQ_Freq with sub-ID 1.
-                if (i == 13) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.EQ_Freq;
+                if (i == 13) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.EQ_Gain;
                 if (i == 13) transform.GetChild(i).GetComponent<IInputController>().mSubID = 1;
                 if (i == 14) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.Pan;
                 if (i == 15) transform.GetChild(i).GetComponent<IInputController>().ParamType = ModuleParamType.Input_Gain;

@@ -208,7 +208,7 @@ public class CompGate : IOnode
             comp_env = comp_envelope.ProcessSample(comp_rms);
 
             comp_compressMod = 1;
-            if (comp_env > compThreshold) comp_compressMod = Mathf.Clamp(comp_compressMod - (comp_env - compThreshold) * compSlope, 0, 1);
+            if (comp_env > compThreshold) comp_compressMod = Mathf.Clamp((compThreshold + (comp_env - compThreshold) / compSlope) / comp_env, 0, 1);
 
             comp_mergedData = 0;
             for (int j = 0; j < 2; ++j)
@@ -253,11 +253,11 @@ public class CompGate : IOnode
             case ModuleParamType.Release:
                 if (subID == 0)
                 {
-                    comp_release = value / 100;
+                    compRelease = value / 100;
                 }
                 if (subID == 1)
                 {
-                    gate_release = value / 100;
+                    gateRelease = value / 100;
                 }
                 break;
             case ModuleParamType.Dyn1_2:
@@ -270,11 +270,11 @@ public class CompGate : IOnode
 
                 if (subID == 0)
                 {
-                    comp_attack = value / 100;
+                    compAttack = value / 100;
                 }
                 if (subID == 1)
                 {
-                    gate_attack = value / 100;
+                    gateAttack = value / 100;
                 }
 
                 break;

@@ -53,7 +53,7 @@ public static partial class Scenes
 
     /// <summary>A console control: tag "Parameter", a renderer to light up, its input controller
     /// (which brings its XRSimpleInteractable) and, where given, the node and parameter it drives.
-    /// A switch gets its lever (child 0).</summary>
+    /// A switch gets its lever (child 0); a knob holds the value of its position.</summary>
     static T Control<T>(string name, GameObject parent, Vector3 position, IOnode module = null,
         ModuleParamType param = default, int subID = 0) where T : IInputController
     {
@@ -63,6 +63,7 @@ public static partial class Scenes
         go.AddComponent<BoxCollider>().size = new Vector3(0.02f, 0.02f, 0.02f);
         var c = go.AddComponent<T>();
         if (c is SwitchInputController s) s.switchChild = Obj("Lever", go);
+        if (c is KnobInputController k) k.mKnobRotation = 0;   // at 12 o'clock its value is 50
         c.IOmodule = module;
         if (module != null) c.ModuleType = module.ModuleType;
         c.ParamType = param;

@@ -27,7 +27,8 @@ public static partial class Scenes
         var returns = Obj("StRtn Parent", masters);
         for (int i = 1; i <= 4; i++) Node<StereoReturn>("StRtn-" + i, returns, i);
         var dynamics = Obj("CompGate Parent", masters);
-        for (int i = 1; i <= 2; i++) Node<CompGate>("CompGate-" + i, dynamics, i);
+        // No control switches the gate, so the scene holds it on: it works whenever dynamics are in.
+        for (int i = 1; i <= 2; i++) Node<CompGate>("CompGate-" + i, dynamics, i).GateOn = true;
 
         // Each channel: 0 InputGain, 1 4bandEQ, 2 InsSnd, 3 InsRtn, 4 TrackVolume (FaderPanBus.Start
         // routes InputGain -> 4bandEQ -> TrackVolume a second after it starts).

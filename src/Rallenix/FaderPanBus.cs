@@ -424,9 +424,8 @@ namespace Rallenix
             }
         }
         /// <summary>
-        /// Mute zeroes and the fader scales only the first sample of each pair. In modes 0 and 1
-        /// the pan step then copies that sample into the second slot, which carries the result to
-        /// both sides.
+        /// Mute zeroes and the fader scales both samples of each pair, so the result reaches both
+        /// sides whether the pan step comes after it (modes 0 and 1) or before it (modes 2 and 3).
         /// </summary>
         void GainProcessing()
         {
@@ -435,6 +434,7 @@ namespace Rallenix
                 for (int i = 0; i < bufferStream.Length; i += 2)
                 {
                     bufferStream[i + 0] = 0;
+                    bufferStream[i + 1] = 0;
                 }
             }
             else
@@ -442,6 +442,7 @@ namespace Rallenix
                 for (int i = 0; i < bufferStream.Length; i += 2)
                 {
                     bufferStream[i + 0] *= Gain;
+                    bufferStream[i + 1] *= Gain;
                 }
             }
         }
