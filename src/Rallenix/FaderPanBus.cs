@@ -186,6 +186,10 @@ namespace Rallenix
             int nGI = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID]);
             int nTV = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["TrackVolume " + channelID]);
             int nIS = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["InsSnd " + channelID]);
+            // The dynamics unit the input gain fed until now leaves the chain, or its route would
+            // keep the next node waiting for a second input.
+            var oldDyn = IOspace2.IOnodeData.IOnodeDict[IOspace2.IOnodeData.IOnameArray[IOspace2.IOnodeData.IOnodeDict["InputGain " + channelID].index]];
+            if (oldDyn is CompGate) oldDyn.index = 0;
             if (DynOnNum == 0)
             {
                 YAY = "InputGain " + channelID;

@@ -188,4 +188,197 @@ public class ConsoleTests
         Knob("MSTparam_MasterVolume", -100);            // 137 -> 77 degrees
         Heard(Rms * 214 / 274, Level().L);
     }
+
+    // ---- the rules they rest on ----
+
+    [Fact]
+    public void KnobsAndFadersStopAtTheirEndsAndButtonsAndSwitchesToggleOnEachClick()
+    {
+        Load();
+        var knob = Get<KnobInputController>("chParam2_Pan");
+        Knob("chParam2_Pan", 3000);
+        Assert.Equal(137f, knob.mKnobRotation);
+        Assert.Equal(100f, knob.GetValue());
+        Knob("chParam2_Pan", -3000);
+        Assert.Equal(-137f, knob.mKnobRotation);
+        Assert.Equal(-1f, Node<FaderPanBus>("TrackVolume 2").PanAmount);
+
+        var fader = Get<SliderInputController>("chParam2_chFader");
+        Fader("chParam2_chFader", -0.05f);
+        Assert.Equal(100f, fader.mSliderPosition);
+        Fader("chParam2_chFader", 0.5f);
+        Assert.Equal(0f, fader.mSliderPosition);
+        Assert.Equal(-98f, AudioUtilities.AtoDb(Node<FaderPanBus>("TrackVolume 2").Gain), 3);
+
+        var mix = Get<ButtonInputController>("chParam2_Mix_Button");
+        var pan = Get<SwitchInputController>("chParam2_tBus_Pan");
+        Click("chParam2_Mix_Button");
+        Click("chParam2_tBus_Pan");
+        Assert.True(mix.engaged && pan.engaged && Node<FaderPanBus>("TrackVolume 2").MixOn);
+        Click("chParam2_Mix_Button");
+        Click("chParam2_tBus_Pan");
+        Assert.False(mix.engaged || pan.engaged || Node<FaderPanBus>("TrackVolume 2").MixOn);
+        Assert.Equal(0, Node<FaderPanBus>("TrackVolume 2").panOn);
+    }
+
+    [Fact]
+    public void EachStripIsWiredToItsOwnChannelByNameAndPosition()
+    {
+        Load();
+        void Wired(string control, string node, ModuleParamType type, int sub)
+        {
+            var c = Get<IInputController>("chParam3_" + control);
+            Assert.Same(IOnodeData.IOnodeDict[node], c.IOmodule);
+            Assert.Equal(c.IOmodule.ModuleType, c.ModuleType);
+            Assert.Equal((type, sub), (c.ParamType, c.mSubID));
+        }
+        Wired("Mic", "InputGain 3", ModuleParamType.Input_Gain, 0);
+        Wired("HF_Freq", "4bandEQ 3", ModuleParamType.EQ_Freq, 0);
+        Wired("HF_Gain", "4bandEQ 3", ModuleParamType.EQ_Gain, 0);
+        Wired("LF_Freq", "4bandEQ 3", ModuleParamType.EQ_Freq, 1);
+        Wired("LF_Gain", "4bandEQ 3", ModuleParamType.EQ_Gain, 1);
+        Wired("EqIN_Button", "4bandEQ 3", ModuleParamType.EQ_Toggle, 0);
+        Wired("Aux2_Button", "TrackVolume 3", ModuleParamType.Aux_Toggle, 1);
+        Wired("FXBgain", "TrackVolume 3", ModuleParamType.Aux_Gain, 1);
+        Wired("chFader", "TrackVolume 3", ModuleParamType.Ch_Gain, 0);
+        Wired("Solo_Button", "TrackVolume 3", ModuleParamType.Solo_Toogle, 0);
+    }
+
+    [Fact]
+    public void TheLfBandCutsALowToneAndTheFrequencyKnobsMoveTheBands()
+    {
+        Playing(Sine(100, 0.1f));
+        Click("chParam1_EqIN_Button");
+        Knob("chParam1_HF_Gain", -1000);
+        Assert.InRange(Level().L, Rms * 0.75f, Rms * 1.3f);   // the HF band leaves a low tone
+        Knob("chParam1_HF_Gain", 1000);
+        Knob("chParam1_LF_Gain", -1000);
+        float cut = Level().L;
+        Knob("chParam1_LF_Freq", -1000);                // 440 -> 50 Hz: the band leaves 100 Hz
+        Assert.InRange(cut, 0, Rms / 4);
+        Assert.InRange(Level().L, Rms / 2, Rms);
+
+        Playing(Sine(1000, 0.1f));
+        Click("chParam1_EqIN_Button");
+        Knob("chParam1_HF_Gain", -1000);
+        cut = Level().L;
+        Knob("chParam1_HF_Freq", 1000);                 // 440 -> 12000 Hz: the band leaves 1 kHz
+        Assert.InRange(cut, 0, Rms / 4);
+        Assert.InRange(Level().L, Rms * 0.75f, Rms * 1.3f);
+    }
+
+    [Fact]
+    public void MuteSilencesPanPlacesAndSoloLeavesOnlyTheSoloedChannels()
+    {
+        Playing(Sine(440, 0.1f), Sine(440, 0.05f));
+        Heard(1.5f * Rms, Level().L);
+        Click("chParam2_Solo_Button");
+        var (l, r) = Level();
+        Heard(0.5f * Rms, l);
+        Heard(0.5f * Rms, r);
+        Click("chParam1_Solo_Button");
+        Heard(1.5f * Rms, Level().L);
+        Click("chParam1_Solo_Button");
+        Click("chParam2_Solo_Button");
+        Assert.False(DynAudioManager.Instance.soloCount > 0 || IOnodeData.SoloBus.toOutput);
+        Heard(1.5f * Rms, Level().L);
+        Click("chParam1_Cut_Button");
+        Heard(0.5f * Rms, Level().L);
+        Knob("chParam2_Pan", -1000);
+        (l, r) = Level();
+        Heard(0.5f * Rms, l);
+        Assert.Equal(0f, r);
+    }
+
+    [Fact]
+    public void AuxAndCueSendsTakeTheChannelBeforeItsFaderAtTheirOwnGain()
+    {
+        Playing(Sine(440, 0.1f));
+        Fader("chParam1_chFader", 0.5f);
+        Assert.InRange(Level().L, 0, 1e-5f);
+        Click("chParam1_Aux1_Button");
+        Click("chParam1_Aux2_Button");
+        Knob("chParam1_FXAgain", 1000);                 // +6 dB
+        Knob("chParam1_FXBgain", 50);                   // 10 of 100: 0.2
+        Assert.Equal(0.2f, Peak("AuxMaster-1 1"), 3);
+        Assert.Equal(0.02f, Peak("AuxMaster-2 2"), 3);
+        Assert.Equal(0f, Peak("AuxMaster-3 3"));
+
+        Click("chParam1_CueB_Button");
+        Knob("chParam1_CueGain", 1000);
+        Assert.Equal(0.2f, Peak("CueMaster-2 2"), 3);
+        Assert.Equal(0f, Peak("CueMaster-1 1"));
+        Click("chParam1_CueA_Button");
+        Click("MonitorSelectParam_button_CueA");
+        Heard(2 * Rms, Level().R);
+    }
+
+    [Fact]
+    public void TrackBusSendsFollowThePreFaderAndPanSwitches()
+    {
+        Playing(Sine(440, 0.1f));
+        Fader("chParam1_chFader", 0.01f);               // -10.45 dB
+        float faded = 0.1f * Db(-10.45f);
+        Click("chParam1_tBus_1");
+        Click("chParam1_tBus_2");
+        Assert.Equal(faded, Peak("BusMaster-1 1"), 3);
+        Assert.Equal(faded, Peak("BusMaster-2 2"), 3);
+        Click("chParam1_tBus_Pre");
+        Assert.Equal(0.1f, Peak("BusMaster-1 1"), 3);
+        Click("chParam1_tBus_Pre");
+        Knob("chParam1_Pan", 1000);                     // hard right
+        Click("chParam1_tBus_Pan");                     // odd buses take the right side
+        Assert.Equal(0f, Peak("BusMaster-1 1"));
+        Assert.Equal(faded, Peak("BusMaster-2 2"), 3);
+        var (l, r) = Level();
+        Assert.Equal(0f, l);
+        Heard(Rms * Db(-10.45f), r);                    // the fader fades the panned side too
+    }
+
+    [Fact]
+    public void InsertAndDynamicsRerouteTheChannelASecondLater()
+    {
+        Playing(Sine(440, 0.1f));
+        Click("chParam1_InsIN_Button");
+        Assert.Equal("4bandEQ 1", Route("InputGain 1"));
+        Run("wait 1");
+        Assert.Equal(("InsSnd 1", "TrackVolume 1"), (Route("4bandEQ 1"), Route("InsRtn 1")));
+        Assert.Equal(0f, Level().L);                    // nothing patched into the insert yet
+        Run("call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-49 Patchpoint-73");   // InsSnd 1 -> InsRtn 1
+        Heard(Rms, Level().L);
+        Click("chParam1_InsPre_Button");
+        Run("wait 1");
+        Assert.Equal(("InsSnd 1", "4bandEQ 1", "TrackVolume 1"), (Route("InputGain 1"), Route("InsRtn 1"), Route("4bandEQ 1")));
+        Heard(Rms, Level().L);
+
+        Click("chParam1_Dyn2_Button");
+        Run("wait 1");
+        Assert.Equal(("CompGate-2 2", "InsSnd 1"), (Route("InputGain 1"), Route("CompGate-2 2")));
+        Heard(Rms, Level().L);                          // dynamics not in: passed untouched
+        Click("chParam1_Dyn2_Button");
+        Click("chParam1_InsIN_Button");
+        Run("wait 1");
+        Assert.Equal(("4bandEQ 1", "None"), (Route("InputGain 1"), Route("CompGate-2 2")));
+        Heard(Rms, Level().L);
+    }
+
+    [Fact]
+    public void TheDynamicsKnobsSetAttackRatioAndPower()
+    {
+        Playing(Sine(440, 0.8f));
+        Click("chParam1_Dyn1_Button");
+        Click("compGate1Param_CompOn_button");
+        Knob("compGate1Param_comp_Attack", 1000);       // 1 s
+        Knob("compGate1Param_gate_Threshold", -1000);   // the gate open for all
+        Run("wait 1");
+        Heard(8 * Rms, Level().L);                      // dynamics not in
+        Run("point compGate1Param_DynIn_button", "press", "release");
+        float early = Level(1).L;
+        Run("wait 3");
+        float late = Level().L;
+        Assert.InRange(early, 8 * Rms * 0.95f, 8 * Rms);    // the envelope still rising
+        Assert.InRange(late, 8 * Rms * 0.6f, 8 * Rms * 0.85f);
+        Knob("compGate1Param_comp_Ratio", -100);        // compressed gain 0.28
+        Heard(late * 0.28f, Level().L);
+    }
 }
