@@ -50,7 +50,7 @@ public class ConsoleTests
 
     static T Node<T>(string key) where T : IOnode => (T)IOnodeData.IOnodeDict[key];
     static string Route(string key) => IOnodeData.IOnameArray[IOnodeData.IOnodeDict[key].index];
-    static float Peak(string key, int side = 0) => Enumerable.Range(0, 1024).Max(f => Math.Abs(IOnodeData.IOnodeDict[key].bufferStream[2 * f + side]));
+    static float Peak(string key) => Enumerable.Range(0, 1024).Max(f => Math.Abs(IOnodeData.IOnodeDict[key].bufferStream[2 * f]));
     static string Panel => GameObject.Find("Param Panel").transform.GetChild(2).GetComponent<Text>().text;
     static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     static float Db(float db) => MathF.Pow(10, db / 20);
@@ -106,7 +106,7 @@ public class ConsoleTests
     {
         Playing(Sine(6000, 0.1f));
         Knob("chParam1_HF_Gain", -1000);
-        Heard(Rms, Level().L);                // EQ out
+        Heard(Rms, Level().L);                          // EQ out
         Click("chParam1_EqIN_Button");
         float cut = Level().L;
         Knob("chParam1_HF_Gain", 2000);
