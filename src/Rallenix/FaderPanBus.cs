@@ -186,6 +186,10 @@ namespace Rallenix
             int nGI = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID]);
             int nTV = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["TrackVolume " + channelID]);
             int nIS = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["InsSnd " + channelID]);
+            // The dynamics unit the input gain fed until now leaves the chain, or its route would
+            // keep the next node waiting for a second input.
+            var oldDyn = IOspace2.IOnodeData.IOnodeDict[IOspace2.IOnodeData.IOnameArray[IOspace2.IOnodeData.IOnodeDict["InputGain " + channelID].index]];
+            if (oldDyn is CompGate) oldDyn.index = 0;
             if (DynOnNum == 0)
             {
                 YAY = "InputGain " + channelID;
@@ -424,9 +428,8 @@ namespace Rallenix
             }
         }
         /// <summary>
-        /// Mute zeroes and the fader scales only the first sample of each pair. In modes 0 and 1
-        /// the pan step then copies that sample into the second slot, which carries the result to
-        /// both sides.
+        /// Mute zeroes and the fader scales both samples of each pair, so the result reaches both
+        /// sides whether the pan step comes after it (modes 0 and 1) or before it (modes 2 and 3).
         /// </summary>
         void GainProcessing()
         {
@@ -435,6 +438,7 @@ namespace Rallenix
                 for (int i = 0; i < bufferStream.Length; i += 2)
                 {
                     bufferStream[i + 0] = 0;
+                    bufferStream[i + 1] = 0;
                 }
             }
             else
@@ -442,6 +446,7 @@ namespace Rallenix
                 for (int i = 0; i < bufferStream.Length; i += 2)
                 {
                     bufferStream[i + 0] *= Gain;
+                    bufferStream[i + 1] *= Gain;
                 }
             }
         }
