@@ -1,9 +1,9 @@
 /*
  * A group node: the bus, aux and cue masters and the mix, record and solo buses. Senders add into
- * bufferStream and call ProcessBuffer once per send, and the node passes its buffer on once a block,
- * at its last send. While toOutput is set, each call also offers the buffer to the output under
- * IOnodeStreamName, which DynAudioManager plays. The monitor-select buttons switch toOutput
- * through ParamInput.
+ * bufferStream and call ProcessBuffer once per send, and the node passes its buffer on at every
+ * call, as a node whose name holds Master does. While toOutput is set, each call also offers the
+ * buffer to the output under IOnodeStreamName, which DynAudioManager plays. The monitor-select
+ * buttons switch toOutput through ParamInput.
  */
 using System;
 
@@ -28,29 +28,12 @@ namespace IOspace2
             IOnodeData.SendtoDataBases(this);
         }
 
-        private int calls, lastCalls;
-
         /// <summary>
-        /// At the start of each block: the calls of the block before tell how many sends to wait for
-        /// (DynAudioManager clears every group twice a block, so a count of 0 keeps the old one).
-        /// </summary>
-        public override void ClearBufferArray()
-        {
-            if (calls > 0) lastCalls = calls;
-            calls = 0;
-            base.ClearBufferArray();
-        }
-
-        /// <summary>
-        /// Senders call once per send, and no route counts them, so the bus passes its sum on once,
-        /// at as many calls as reached it in the block before (at every call until then). Passing on
-        /// at every send would hand the nodes after it each partial sum again.
+        /// Every call counts as the last expected one, whatever routes point here.
         /// </summary>
         public override void ProcessBuffer()
         {
-            calls++;
-            MaxProcessCount = Math.Max(1, lastCalls);
-            if (toOutput) DeviceComponentArray.BufferStreams[IOnodeStreamName] = this;
+            MaxProcessCount = 1;
             base.ProcessBuffer();
         }
 

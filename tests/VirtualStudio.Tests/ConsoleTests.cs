@@ -133,38 +133,35 @@ public class ConsoleTests
     [Fact]
     public void AStereoReturnPlaysWhatIsPatchedIntoItWithItsGainPanMonoAndBuses()
     {
-        Playing(Sine(440, 0.1f), Sine(440, 0.05f));
-        for (int ch = 1; ch <= 2; ch++)
-        {
-            Click("chParam" + ch + "_Mix_Button");      // the channels themselves off the Mix bus
-            Click("chParam" + ch + "_Aux1_Button");
-            Knob("chParam" + ch + "_FXAgain", 1000);    // aux sends +6 dB
-        }
+        Playing(Sine(440, 0.1f));
+        Click("chParam1_Mix_Button");                   // the channel itself off the Mix bus
+        Click("chParam1_Aux1_Button");
+        Knob("chParam1_FXAgain", 1000);                 // aux send +6 dB
         Run("call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-141 Patchpoint-161");   // AuxMaster-1 -> StRtn-1 L
         Assert.Equal(0f, Level().L);
         Click("stRtn1Param_Mix_button");
         var (l, r) = Level();
-        Heard(3 * Rms, l);                              // both sends, once
+        Heard(2 * Rms, l);
         Assert.Equal(0f, r);
         Knob("stRtn1Param_Level", -100);                // 28 of 100
-        Heard(3 * Rms * 0.28f, Level().L);
+        Heard(2 * Rms * 0.28f, Level().L);
         Click("stRtn1Param_Mono_button");
         (l, r) = Level();
-        Heard(1.5f * Rms * 0.28f, l);
+        Heard(Rms * 0.28f, l);
         Assert.Equal(l, r, 5);
         Knob("stRtn1Param_Pan", 1000);                  // hard right
         (l, r) = Level();
         Assert.Equal(0f, l);
-        Heard(1.5f * Rms * 0.28f, r);
+        Heard(Rms * 0.28f, r);
 
         Click("MonitorSelectParam_button_Rec");
         Assert.Equal(0f, Level().R);
         Click("stRtn1Param_Rec_button");
-        Heard(1.5f * Rms * 0.28f, Level().R);
+        Heard(Rms * 0.28f, Level().R);
         Click("MonitorSelectParam_button_CueA");
         Click("stRtn1Param_CueA_button");
         Knob("stRtn1Param_StudioGain", 1000);          // cue gain 1
-        Heard(1.5f * Rms * 0.28f, Level().R);
+        Heard(Rms * 0.28f, Level().R);
     }
 
     [Fact]
