@@ -27,11 +27,11 @@ public class ConsoleTests
         for (int k = 1; k <= tones.Length; k++) Click("chParam" + k + "_Mix_Button");
         Click("MonitorSelectParam_button_Mix");
         Run("key space");
-        while (DynAudioManager.Instance.readerIndex == 0 && Time.time < 20) Host.Frame();
+        UntilPlaying();
     }
 
-    /// <summary>Points at a knob, presses, moves the mouse up by dy pixels (10 a step), releases.</summary>
-    static void Knob(string name, int dy) => Run("point " + name, "mouse 0 0", "press", "mouse 0 " + dy, "release", "point none");
+    /// <summary>Turns a knob and takes the pointer off it.</summary>
+    static void Knob(string name, int dy) { Turn(name, dy); Run("point none"); }
 
     /// <summary>Drags a fader: the pointer held dz beside its handle for a few frames.</summary>
     static void Fader(string name, float dz) => Run("point " + name, "press", "point " + name + " 0 0 " + dz, "frames 2", "release", "point none");

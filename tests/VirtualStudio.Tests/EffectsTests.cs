@@ -13,17 +13,6 @@ public class EffectsTests
 {
     static float Rms(float[] block) => MathF.Sqrt(block.Sum(x => x * x) / block.Length);
 
-    /// <summary>A 16-bit stereo WAV at that rate whose frame i is (left(i), right(i)).</summary>
-    static string StereoWav(string path, int rate, int count, Func<int, float> left, Func<int, float> right)
-    {
-        using var w = new BinaryWriter(File.Create(path));
-        w.Write("RIFF"u8); w.Write(36 + count * 4); w.Write("WAVEfmt "u8);
-        w.Write(16); w.Write((short)1); w.Write((short)2); w.Write(rate); w.Write(rate * 4);
-        w.Write((short)4); w.Write((short)16); w.Write("data"u8); w.Write(count * 4);
-        for (int i = 0; i < count; i++) { w.Write((short)Math.Round(left(i) * 32767)); w.Write((short)Math.Round(right(i) * 32767)); }
-        return path;
-    }
-
     [Fact]
     public void TriggerMicStartsAndStopsTheMicsSourceThroughItsLowCut()
     {
@@ -76,7 +65,7 @@ public class EffectsTests
     public void TheSamplePlayersButtonOpensAFileThatPlaysThroughItsSource()
     {
         string dir = Load();
-        Answer(StereoWav(dir + "/sample.wav", 48000, 4800, i => 0.5f * MathF.Sin(i * 0.02f), i => -0.25f));
+        Answer(Wav(dir + "/sample.wav", 4800, i => 0.5f * MathF.Sin(i * 0.02f), i => -0.25f));
         Run("point \"Sample Player\"", "press", "release");
         var player = Host.FindAny("Sample Player").GetComponent<CanvasSampleOpenFileText>();
         Assert.Equal(2048, player.readerIndex);         // loaded and one block played: the left channel
@@ -107,7 +96,7 @@ public class EffectsTests
     public void ShellCmdConvertsAStereoWavToA441kHzMonoWavAndAMonoOneTo441kHz()
     {
         string dir = Load();
-        string stereo = StereoWav(dir + "/stereo.wav", 48000, 48000, i => 0.4f, i => 0.2f);
+        string stereo = Wav(dir + "/stereo.wav", 48000, i => 0.4f, i => 0.2f);
         string mono = Wav(dir + "/mono.wav", 48000, i => 0.1f);
         string id = Environment.ProcessId.ToString();
         var typed = new StringWriter();

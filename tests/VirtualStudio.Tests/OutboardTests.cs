@@ -22,12 +22,9 @@ public class OutboardTests
         Turn("MSTparam_MasterVolume", 600);
         Click("MonitorSelectParam_button_Mix");
         Run("key space");
-        var player = DynAudioManager.Instance;
-        while (player.readerIndex == 0 && Time.time < 20) Host.Frame();
-        return player;
+        UntilPlaying();
+        return DynAudioManager.Instance;
     }
-
-    static void Turn(string knob, int dy) => Run("point " + knob, "mouse 0 0", "press", "mouse 0 " + dy, "release");
 
     /// <summary>A cable between two patch points, as the patchbay's connect button makes it.</summary>
     static void Patch(int from, int to) => Run($"call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-{from} Patchpoint-{to}");

@@ -147,7 +147,7 @@ public class PatchbayTests
         string dir = Studio();
         Answer(Wav(dir + "/a.wav", 4800, Tone));
         Run("call AudioFileDisplay AudioFileDisplay.LoadFile 1", "frames 15");
-        Run("point MSTparam_MasterVolume", "mouse 0 0", "press", "mouse 0 600", "release");
+        Turn("MSTparam_MasterVolume", 600);
         Click("chParam2_Mix_Button");
         Run("call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-1 Patchpoint-26");
         Answer(dir + "/preset.json");
@@ -185,7 +185,7 @@ public class PatchbayTests
         string dir = Studio();
         Answer(Wav(dir + "/tone.wav", 48000 * 12, Tone));
         Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "frames 15");
-        Run("point MSTparam_MasterVolume", "mouse 0 0", "press", "mouse 0 600", "release");
+        Turn("MSTparam_MasterVolume", 600);
         Click("chParam2_Mix_Button");                   // channel 2 only is on the Mix bus
         Click("MonitorSelectParam_button_Mix");
         Run("key space");

@@ -19,16 +19,11 @@ public class StudioPlaybackTests
     {
         Answer(Wav(dir + "/a.wav", 48000, A), Wav(dir + "/b.wav", 48000, B));
         Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "frames 15", "call AudioFileDisplay AudioFileDisplay.LoadFile 1", "frames 15");
-        Run("point MSTparam_MasterVolume", "mouse 0 0", "press", "mouse 0 600", "release");
+        Turn("MSTparam_MasterVolume", 600);
         Click("chParam1_Mix_Button");
         Click("chParam2_Mix_Button");
         Click("MonitorSelectParam_button_Mix");
         return DynAudioManager.Instance;
-    }
-
-    static void RunUntilPlaying(DynAudioManager player)
-    {
-        while (player.readerIndex == 0 && Time.time < 20) Host.Frame();
     }
 
     [Fact]
@@ -41,7 +36,7 @@ public class StudioPlaybackTests
         Run("key space");
         Host.RunSeconds(14.9f - Time.time);
         Assert.Equal(0, player.readerIndex);         // the engine's source starts 15 s after load
-        RunUntilPlaying(player);
+        UntilPlaying();
         Run("frames 10");
         Host.StopWav();
         var wav = File.ReadAllBytes(dir + "/out.wav");
@@ -68,7 +63,7 @@ public class StudioPlaybackTests
     {
         var player = Ready(Load());
         Click("MSTparam_Button_Play");
-        RunUntilPlaying(player);
+        UntilPlaying();
         Assert.True(player.ReadyToPlay);
         Assert.Contains(Host.LastOutput, x => x != 0);
         Run("frames 3", "key return");
