@@ -8,13 +8,7 @@ public static partial class Scenes
     {
         var root = new GameObject("LauncherUI");
         var ui = root.AddComponent<LauncherUI>();
-        GameObject Obj(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(root.transform);
-            return go;
-        }
-        T Child<T>(string name) where T : Component => Obj(name).AddComponent<T>();
+        T Child<T>(string name) where T : Component => Add<T>(name, root);
         ui.btnLaunch = Child<Button>("btnLaunch");
         ui.btnUpdate = Child<Button>("btnUpdate");
         ui.btnUpdateLauncher = Child<Button>("btnUpdateLauncher");
@@ -27,7 +21,7 @@ public static partial class Scenes
         ui.txtSubscribed = Child<Text>("txtSubscribed");
         ui.txtLoggedIn = Child<Text>("txtLoggedIn");
         ui.txtStatus = Child<Text>("txtStatus");
-        ui.inputParent = Obj("inputParent");
+        ui.inputParent = Obj("inputParent", root);
         ui.logoutButton = Child<Button>("logoutButton").gameObject;
         ui.btnUpdateLauncher.gameObject.SetActive(false);
     }

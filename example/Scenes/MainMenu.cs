@@ -29,11 +29,6 @@ public static partial class Scenes
         var player = Obj("XR Rig");
         Add<Camera>("Player head", player, new Vector3(0, 1.6f, 0)).gameObject.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
 
-        Add<AnalyticsManager>("AnalyticsManager");
-        var license = Add<LicenseManager>("LicenseManager");
-        license.demoObj = Ui("Demo Panel", canvas, false);
-        UiText("Text", license.demoObj, "Demo version: subscribe to play, load files and patch.");
-        license.demoExpObj = Ui("Demo Expired Panel", canvas, false);
-        UiText("Text", license.demoExpObj, "The demo has expired.");
+        LicenceAndAnalytics(canvas);
     }
 }

@@ -80,5 +80,16 @@ public static partial class Scenes
     static AudioClip BlankClip(string name, float seconds) =>
         AudioClip.Create(name, (int)(seconds * AudioSettings.outputSampleRate), 1, AudioSettings.outputSampleRate, false);
 
+    /// <summary>LicenseManager with its demo and demo-expired panels (on canvas), and AnalyticsManager.</summary>
+    static void LicenceAndAnalytics(GameObject canvas)
+    {
+        var license = Add<LicenseManager>("LicenseManager");
+        license.demoObj = Ui("Demo Panel", canvas, false);
+        UiText("Text", license.demoObj, "Demo version: subscribe to play, load files and patch.");
+        license.demoExpObj = Ui("Demo Expired Panel", canvas, false);
+        UiText("Text", license.demoExpObj, "The demo has expired.");
+        Add<AnalyticsManager>("AnalyticsManager");
+    }
+
     static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
 }

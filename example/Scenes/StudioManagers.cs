@@ -48,12 +48,7 @@ public static partial class Scenes
         tooltip.tooltipVal = UiText("Value", tip);
         tooltip.canvasObj = canvas.GetComponent<RectTransform>();
 
-        var license = Add<LicenseManager>("LicenseManager");
-        license.demoObj = Ui("Demo Panel", canvas, false);
-        UiText("Text", license.demoObj, "Demo version: subscribe to play, load files and patch.");
-        license.demoExpObj = Ui("Demo Expired Panel", canvas, false);
-        UiText("Text", license.demoExpObj, "The demo has expired.");
-        Add<AnalyticsManager>("AnalyticsManager");
+        LicenceAndAnalytics(canvas);
         var pun = Add<PunManager>("PunManager");
         pun.disButton = Ui("Disconnect Button", canvas);
         pun.disButton.AddComponent<Button>();
