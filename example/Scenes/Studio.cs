@@ -10,6 +10,7 @@ public static partial class Scenes
 {
     static void BuildStudio()
     {
+        BuildStudioRoom();
         BuildStudioCamera();
         BuildStudioManagers();
         BuildStudioAudio();
@@ -19,6 +20,7 @@ public static partial class Scenes
         BuildStudioPatchbayXR();
         BuildStudioPun();
         BuildStudioXR();
+        BuildStudioPanels();
         BuildStudioLessons();
         BuildStudioOutboard();
     }

@@ -56,7 +56,6 @@ public static partial class Scenes
         for (int i = 1; i <= 2; i++)
         {
             var reverb = Node<Reverb2>("Device Reverb_" + i, devices, 0);
-            reverb.gameObject.AddComponent<Reverb>();
             Probes<AudioReverbFilter>(reverb.gameObject, out reverb.revIn, out reverb.revOut, i == 1 ? typeof(Freeverb) : typeof(SimpleVerb));
         }
         var chorus = Node<Chorus>("Device Lmod-1", devices, 0);

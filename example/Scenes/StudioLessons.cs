@@ -1,7 +1,7 @@
 // The studio's help and lessons: Help Panel (ToolTipsGUI, Dialog; child 0 the help panel, child 1
 // the tips panel) whose lesson parent holds the ten lessons in menu order, with what they show: the
 // UI tooltips, the VR Tooltip Canvas (child 1: the channel strip tips), Mic #1 (child 0: its
-// highlight) and the doll house particles. Builds the room and panels first.
+// highlight) and the doll house particles.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,8 +10,6 @@ public static partial class Scenes
 {
     static void BuildStudioLessons()
     {
-        BuildStudioRoom();
-        BuildStudioPanels();
         var canvas = GameObject.Find("Main Canvas");
         var console = GameObject.Find("VAS_12Channel_V2_renamed");
 
@@ -31,8 +29,7 @@ public static partial class Scenes
         Obj("Title", vrTips);
         var stripTips = Obj("Channel Strip Tips", vrTips);                  // child 1
         foreach (var name in new[] { "Tip Mic", "Tip EQ", "Tip Pan", "Tip Fader" }) Obj(name, stripTips).SetActive(false);
-        var mic = Shared("Mic #1", new Vector3(0, 1.2f, 4));
-        if (mic.transform.childCount == 0) Obj("Mic Highlight", mic).SetActive(false);   // child 0
+        Obj("Mic Highlight", Obj("Mic #1", null, new Vector3(0, 1.2f, 4))).SetActive(false);   // child 0
         // The doll house lies 1.5 m ahead of DollHousePos; the lesson's orbit turns about it.
         var particles = Obj("Dollhouse Particles", null, new Vector3(-3, 0.64f, 0.15f));
         particles.SetActive(false);

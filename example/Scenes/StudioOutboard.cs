@@ -4,7 +4,6 @@
 // SoX converter and the native-code check. The reverbs' own DSP (Freeverb, SimpleVerb) sits on
 // their probes (StudioAudio.cs).
 using System;
-using EngineHost;
 using IOspace2;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,8 +55,7 @@ public static partial class Scenes
 
         // The mic (child 0: the lesson's highlight). Its source stands for what it picks up (there is
         // no microphone here): a voice-band tone over mains hum, which its low cut removes.
-        var mic = Host.FindAny("Mic #1") ?? Obj("Mic #1", null, new Vector3(1, 1.2f, 2));
-        if (mic.transform.childCount == 0) Obj("Mic Highlight", mic).SetActive(false);
+        var mic = GameObject.Find("Mic #1");
         var capture = AudioClip.Create("Mic #1 Input", 48000, 1, 48000, false);
         var samples = new float[48000];
         for (int i = 0; i < samples.Length; i++)
@@ -75,7 +73,7 @@ public static partial class Scenes
         lowCut.oldEQ = true;
 
         // The tape machine's reels, on the studio's root (its name makes TapeMachine the studio's).
-        var studio = Host.FindAny("Full_Studio") ?? Obj("Full_Studio");
+        var studio = GameObject.Find("Full_Studio");
         var tape = Obj("Tape Machine", studio, new Vector3(2, 1, 1));
         var reels = studio.AddComponent<TapeMachine>();
         reels.wheel1 = Obj("Tape Reel L", tape, new Vector3(-0.2f, 0.3f, 0)).transform;

@@ -12,12 +12,10 @@ public static partial class Scenes
 
         var settings = Ui("Settings Parent", canvas).AddComponent<SettingsPanel>();
         var panel = Ui("Settings Panel", settings.gameObject, false);   // child 0
-        Ui("VR Mode Slider", panel).AddComponent<Slider>();
         settings.AsymTog = Ui("Asymmetric Slider", panel, false);
         settings.AsymTog.AddComponent<Slider>().interactable = false;
         settings.MouseHiTog = Ui("Cursor Highlight Slider", panel, false);
         settings.MouseHiTog.AddComponent<Slider>().interactable = false;
-        Ui("Band Slider", panel).AddComponent<Slider>().value = 1;
         settings.versiontxt = UiText("Version", panel);
         settings.VRobj = Obj("VR Objects");
         settings.VRobj.SetActive(false);

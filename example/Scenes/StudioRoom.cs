@@ -7,7 +7,7 @@ public static partial class Scenes
 {
     static void BuildStudioRoom()
     {
-        var studio = Shared("Full_Studio", Vector3.zero);
+        var studio = Obj("Full_Studio");
         studio.AddComponent<BoxCollider>().size = new Vector3(8, 4, 8);
         studio.AddComponent<TouchDrag>();
 
@@ -30,7 +30,7 @@ public static partial class Scenes
             ("DeskLowerRight_Pos", new Vector3(2.0f, 1.0f, -0.3f), new Vector3(10, 0, 0)),
         };
         foreach (var (name, at, turn) in points)
-            Shared(name, at).transform.rotation = Quaternion.Euler(turn);
+            Obj(name, null, at).transform.rotation = Quaternion.Euler(turn);
 
         var triggers = new (string, Vector3)[]
         {
@@ -42,22 +42,9 @@ public static partial class Scenes
             ("Tape_Machine_Side_CamTrigger", new Vector3(2.8f, 1.0f, 1.2f)),
         };
         foreach (var (name, at) in triggers)
-        {
-            var trigger = Shared(name, at);
-            (trigger.GetComponent<BoxCollider>() ?? trigger.AddComponent<BoxCollider>()).size = new Vector3(0.5f, 0.3f, 0.5f);
-        }
+            Add<BoxCollider>(name, null, at).size = new Vector3(0.5f, 0.3f, 0.5f);
 
         Add<BoxCollider>("pPlane_Strips", null, new Vector3(0.35f, 0.85f, 0.3f)).size = new Vector3(0.7f, 0.01f, 0.6f);
         Add<BoxCollider>("pPlane_Master", null, new Vector3(1.2f, 0.85f, 0.3f)).size = new Vector3(0.3f, 0.01f, 0.6f);
-    }
-
-    /// <summary>A root object at that place; another part may have made it already (the patchbay
-    /// part makes PatchBayPos and Console_CamTrigger, the outboard part Full_Studio and Mic #1, if
-    /// they build first).</summary>
-    static GameObject Shared(string name, Vector3 at)
-    {
-        var go = EngineHost.Host.FindAny(name) ?? Obj(name);
-        go.transform.position = at;
-        return go;
     }
 }
