@@ -26,7 +26,7 @@ namespace EngineHost
             double end = UnityEngine.Time.s_time + seconds - 1e-9;
             while (UnityEngine.Time.s_time < end && !QuitRequested) Frame();
         }
-        /// <summary>For tests: destroys every object (scene, DontDestroyOnLoad, prefabs), time back to 0,
+        /// <summary>For tests: destroys every object (scene, prefabs), time back to 0,
         /// input and GUI records cleared, QuitRequested false. Registered scenes stay.</summary>
         public static void Reset()
         {
@@ -69,8 +69,6 @@ namespace EngineHost
         public static void Scroll(float dy) => UnityEngine.Input.s_nextScroll += dy;
         /// <summary>Next frame: Event.current.clickCount == 2.</summary>
         public static void DoubleClick() => UnityEngine.Input.s_nextDouble = true;
-        /// <summary>GetAxis(name) returns value until changed.</summary>
-        public static void SetAxis(string name, float value) => UnityEngine.Input.s_axes[name] = value;
         /// <summary>What Physics.Raycast hits (null: nothing) and whose OnMouse* messages run.</summary>
         public static GameObject PointerTarget { get; set; }
         /// <summary>The hit point is the target's position plus this.</summary>
@@ -87,7 +85,6 @@ namespace EngineHost
         /// <summary>OnTriggerExit on obj's behaviours, with other's Collider.</summary>
         public static void Leave(GameObject obj, GameObject other) => Engine.SendTo(obj, "OnTriggerExit", other?.GetComponent<Collider>());
 
-        /// <summary>Active-in-hierarchy scene objects in creation order.</summary>
         /// <summary>A scene object by name, active or not (the start's commands name objects so).</summary>
         public static GameObject FindAny(string name) => Engine.objects.FirstOrDefault(g => g.name == name);
 
@@ -98,7 +95,5 @@ namespace EngineHost
             if (a == null) return;
             try { a(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
         }
-        /// <summary>Calls a message (public or private method of 0 or 1 parameters) on a behaviour by name.</summary>
-        internal static object SendMessage(MonoBehaviour mb, string name, object arg = null) => Engine.Call(mb, name, arg);
     }
 }

@@ -60,10 +60,7 @@ namespace Photon.Pun
         public bool IsMine { get; internal set; }
     }
 
-    public class MonoBehaviourPun : MonoBehaviour
-    {
-        public PhotonView photonView => GetComponent<PhotonView>();
-    }
+    public class MonoBehaviourPun : MonoBehaviour { }
 
     /// <summary>Active, enabled ones are told when the connection and the lobby are ready.</summary>
     public class MonoBehaviourPunCallbacks : MonoBehaviourPun

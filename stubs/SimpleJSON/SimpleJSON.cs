@@ -45,8 +45,6 @@ namespace SimpleJSON
         }
 
         public static implicit operator JSONNode(string s) => s == null ? new JSONNode(Kind.Null, null) : new JSONNode(Kind.String, s);
-        public static implicit operator JSONNode(bool b) => new JSONNode(Kind.Bool, b ? "true" : "false");
-        public static implicit operator JSONNode(int n) => new JSONNode(Kind.Number, n.ToString(CultureInfo.InvariantCulture));
         public static implicit operator JSONNode(float f) => new JSONNode(Kind.Number, f.ToString("R", CultureInfo.InvariantCulture));
         /// <summary>An enumerated key/value pair converts to its value node.</summary>
         public static implicit operator JSONNode(KeyValuePair<string, JSONNode> pair) => pair.Value;
@@ -60,7 +58,6 @@ namespace SimpleJSON
             return double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) && d != 0;
         }
         public static implicit operator float(JSONNode n) => (float)ToDouble(n);
-        public static implicit operator int(JSONNode n) => (int)ToDouble(n);
 
         static double ToDouble(JSONNode n)
         {

@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, new DownloadHandler());
 
@@ -34,7 +33,6 @@ namespace UnityEngine.Networking
             if (!isDone)
             {
                 var r = WebFetch.Fetch(url, method, headers, timeout);
-                responseCode = r.Code;
                 isNetworkError = r.NetworkError;
                 error = r.Error;
                 string handlerError = r.Body == null ? null : downloadHandler?.Receive(r.Body, url, r.Error == null);

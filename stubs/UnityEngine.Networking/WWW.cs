@@ -16,8 +16,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !request.isDone;
-        public bool isDone => request.isDone;
-        public string error => request.error;
 
         /// <summary>The response decoded as a clip (format from its content), or null (error logged).</summary>
         public AudioClip GetAudioClipCompressed()

@@ -48,11 +48,9 @@ namespace UnityEngine
     {
         internal const int Seed = 12345;
         internal static System.Random s_rng = new System.Random(Seed);
-        public static void InitState(int seed) => s_rng = new System.Random(seed);
         /// <summary>An int in [min, max) (min if max &lt;= min).</summary>
         public static int Range(int min, int max) => max <= min ? min : s_rng.Next(min, max);
         /// <summary>A float in [min, max].</summary>
         public static float Range(float min, float max) => min + (float)s_rng.NextDouble() * (max - min);
-        public static float value => (float)s_rng.NextDouble();
     }
 }

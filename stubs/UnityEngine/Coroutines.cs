@@ -45,7 +45,5 @@ namespace UnityEngine
         bool m_done;
         public virtual bool isDone { get => m_done; protected set => m_done = value; }
         internal void SetDone() => isDone = true;
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

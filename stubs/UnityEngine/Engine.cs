@@ -377,7 +377,7 @@ namespace UnityEngine
         {
             pendingLoad = null;
             foreach (var go in objects.ToArray())
-                if (go.m_alive && go.m_transform.m_parent is null && !go.m_keep) DestroyNow(go);
+                if (go.m_alive && go.m_transform.m_parent is null) DestroyNow(go);
             pendingDestroy.RemoveAll(d => !Object.Alive(d.obj));
             activeScene = name;
             Build(scenes[name]);

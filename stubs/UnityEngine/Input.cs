@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum KeyCode { None, LeftControl }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -21,7 +21,6 @@ namespace UnityEngine
         internal static Vector3 s_mouse;
         internal static readonly HashSet<int> s_held = new HashSet<int>(), s_nextDown = new HashSet<int>(), s_nextUp = new HashSet<int>();
         internal static readonly HashSet<string> s_keysHeld = new HashSet<string>(), s_nextKeys = new HashSet<string>();
-        internal static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         internal static float s_nextScroll;
         internal static bool s_nextDouble;
 
@@ -52,7 +51,7 @@ namespace UnityEngine
         {
             EndFrame();
             s_mouse = s_lastMouse = s_mouseDelta = Vector3.zero;
-            s_held.Clear(); s_nextDown.Clear(); s_nextUp.Clear(); s_keysHeld.Clear(); s_nextKeys.Clear(); s_axes.Clear();
+            s_held.Clear(); s_nextDown.Clear(); s_nextUp.Clear(); s_keysHeld.Clear(); s_nextKeys.Clear();
             s_nextScroll = 0; s_nextDouble = false;
             Event.current = new Event();
         }
@@ -61,23 +60,21 @@ namespace UnityEngine
         internal static string KeyName(KeyCode key) => key switch { KeyCode.LeftControl => "left ctrl", _ => key.ToString().ToLowerInvariant() };
 
         public static Vector3 mousePosition => s_mouse;
-        public static Vector2 mouseScrollDelta => new Vector2(0, s_scroll);
         public static bool GetMouseButton(int button) => s_held.Contains(button) || s_down.Contains(button);
         public static bool GetMouseButtonDown(int button) => s_down.Contains(button);
         public static bool GetMouseButtonUp(int button) => s_up.Contains(button);
         public static bool GetKey(string name) => s_keysHeld.Contains(name) || s_keysDown.Contains(name);
         public static bool GetKey(KeyCode key) => GetKey(KeyName(key));
         public static bool GetKeyDown(string name) => s_keysDown.Contains(name);
-        public static bool GetKeyDown(KeyCode key) => GetKeyDown(KeyName(key));
-        /// <summary>A set axis; else "Mouse X"/"Mouse Y" are the mouse's move this frame (sensitivity 0.1).</summary>
+        /// <summary>"Mouse X"/"Mouse Y" are the mouse's move this frame (sensitivity 0.1).</summary>
         public static float GetAxis(string axisName) =>
-            axisName == "Mouse ScrollWheel" && s_scroll != 0 ? s_scroll : s_axes.TryGetValue(axisName, out var v) ? v
+            axisName == "Mouse ScrollWheel" && s_scroll != 0 ? s_scroll
             : axisName == "Mouse X" ? s_mouseDelta.x * 0.1f : axisName == "Mouse Y" ? s_mouseDelta.y * 0.1f : 0f;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
     }
 
-    public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout }
+    public enum EventType { MouseDown, ScrollWheel, Repaint }
 
     /// <summary>The IMGUI event of the frame's OnGUI pass (one pass per frame here).</summary>
     public class Event

@@ -36,18 +36,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
 
         public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0f);
-        public static void Destroy(Object obj, float delay) => Engine.DestroyLater(obj, delay);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            var go = obj as GameObject ?? (obj as Component)?.m_go;
-            if (Alive(go)) go.m_transform.root.m_go.m_keep = true;
-        }
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, position, rotation);
 
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -63,15 +53,13 @@ namespace UnityEngine
             return arr;
         }
         public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
     public sealed partial class GameObject : Object
     {
         internal Transform m_transform;
         internal readonly List<Component> m_components = new List<Component>();
-        internal bool m_activeSelf = true, m_prefab, m_keep;
+        internal bool m_activeSelf = true, m_prefab;
         internal string m_tag = "Untagged";
 
         /// <summary>The components in add order (the audio step walks them).</summary>
@@ -113,7 +101,6 @@ namespace UnityEngine
             if (now) Engine.Activate(this); else Engine.Deactivate(this);
         }
         public string tag { get => m_tag; set => m_tag = value; }
-        public bool CompareTag(string tag) => m_tag == tag;
         public int layer { get; set; }
 
         public T GetComponent<T>()
@@ -189,7 +176,6 @@ namespace UnityEngine
             foreach (var go in Engine.objects) if (go.m_tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();
@@ -203,15 +189,10 @@ namespace UnityEngine
         internal GameObject m_go;
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.m_transform;
-        public string tag { get => m_go.tag; set => m_go.tag = value; }
-        public bool CompareTag(string tag) => m_go.CompareTag(tag);
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_go.GetComponent(type);
         public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_go.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
     }
 
     public partial class Behaviour : Component
@@ -237,10 +218,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.Start(this, routine);
         public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, routine);
-        public void StopCoroutine(Coroutine routine) => Scheduler.Stop(routine);
         public void StopAllCoroutines() => Scheduler.StopAll(this);
         public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public partial class ScriptableObject : Object

@@ -27,12 +27,7 @@ namespace UnityEngine
         public bool freezeRotation { get; set; }
     }
 
-    public class Collision
-    {
-        public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Transform transform => gameObject?.transform;
-    }
+    public class Collision { }
 
     public struct Ray
     {

@@ -7,16 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var go in Engine.objects)
-                    if (go.m_tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
-                return null;
-            }
-        }
         /// <summary>A ray from the camera through a screen point (a plain pinhole camera).</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -78,7 +68,6 @@ namespace UnityEngine
         Vector3[] m_positions = { Vector3.zero, Vector3.forward };
         public int positionCount { get => m_positions.Length; set => Array.Resize(ref m_positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => m_positions[index] = position;
-        public Vector3 GetPosition(int index) => m_positions[index];
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_positions, Math.Min(positions.Length, m_positions.Length));
         public int GetPositions(Vector3[] positions)
         {
@@ -89,17 +78,14 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
     }
 
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point, Bilinear }
 
     public class Texture : Object
     {

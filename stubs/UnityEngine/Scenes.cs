@@ -1,5 +1,5 @@
 // Stand-in for Unity's SceneManager: scenes are builders the host registered by name; loading one
-// destroys the loaded objects (not DontDestroyOnLoad ones) and runs its builder at the end of the
+// destroys the loaded objects and runs its builder at the end of the
 // frame. Not Unity.
 namespace UnityEngine.SceneManagement
 {
@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName);
         /// <summary>isDone once the scene has loaded (at the end of the frame); null for an unknown name.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {

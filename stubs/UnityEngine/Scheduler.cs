@@ -13,7 +13,6 @@ namespace UnityEngine
         internal static int s_frame;
         public static float time => (float)s_time;
         public static float deltaTime => (float)BlockFrames / SampleRate;
-        public static int frameCount => s_frame;
     }
 
     internal static class Scheduler
@@ -100,7 +99,6 @@ namespace UnityEngine
             s_running.RemoveAll(c => c.done);
         }
 
-        internal static void Stop(Coroutine co) { if (co != null) co.done = true; }
         internal static void Stop(MonoBehaviour mb, IEnumerator routine)
         {
             foreach (var co in s_running) if (co.owner == (object)mb && co.root == routine) co.done = true;

@@ -32,10 +32,8 @@ namespace UnityEngine
         public Vector3 lossyScale => m_parent is null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Transform parent { get => m_parent; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.m_parent is not null) t = t.m_parent; return t; } }
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -61,7 +59,6 @@ namespace UnityEngine
 
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
-        public int GetSiblingIndex() => m_parent is null ? 0 : m_parent.m_children.IndexOf(this);
         /// <summary>A direct child by name (inactive ones too); "a/b" walks down.</summary>
         public Transform Find(string name)
         {
@@ -100,7 +97,6 @@ namespace UnityEngine
             p = Quaternion.Inverse(m_localRotation) * p;
             return new Vector3(Div(p.x, m_localScale.x), Div(p.y, m_localScale.y), Div(p.z, m_localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
