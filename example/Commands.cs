@@ -31,6 +31,7 @@ public static class Commands
             case "press": Host.PressMouse(); break;
             case "release": Host.ReleaseMouse(); break;
             case "scroll": Host.Scroll(F(a[1])); break;
+            case "doubleclick": Host.DoubleClick(); break;
             case "gui": Host.ClickGui(string.Join(" ", a.Skip(1))); break;
             case "call": Call(Need(a[1]), a[2], a.Skip(3).ToArray()); break;
             case "show": Console.WriteLine(Show(Need(a[1]), a.Length > 2 ? a[2] : null)); return true;

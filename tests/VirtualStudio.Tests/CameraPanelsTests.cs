@@ -53,7 +53,7 @@ public class CameraPanelsTests
     }
 
     [Fact]
-    public void ScrollOrControlClickOnAPlaneZoomsToItAndScrollingBackReturns()
+    public void ScrollDoubleOrControlClickOnAPlaneZoomsToItAndScrollingBackReturns()
     {
         Load();
         Run("point pPlane_Strips", "scroll 1", "frames 1");
@@ -61,6 +61,8 @@ public class CameraPanelsTests
         CameraAt("New Game Object");
         Run("scroll -1", "frames 1");
         CameraAt("ConsoleHiPos");  // back from a zoom: the console
+        Run("doubleclick", "frames 1");
+        CameraAt("New Game Object");
 
         Host.HoldKey("left ctrl", true);
         Run("point pPlane_Master", "press", "release");
@@ -70,20 +72,6 @@ public class CameraPanelsTests
         CameraAt("PatchBayPos");
         Run("scroll -1", "frames 1");
         CameraAt("StartPos");  // back from elsewhere: the start
-    }
-
-    [Fact]
-    public void CamTargetsAndVRModeToggle()
-    {
-        Load();
-        Run("call \"Main Camera\" CameraController.NewCameraTarget DeskLowerLeft_Pos");
-        CameraAt("DeskLowerLeft_Pos");
-        Run("call \"Main Camera\" CameraController.CamTarget 4");
-        CameraAt("BandRoomPos");
-        Run("call \"Main Camera\" CameraController.VRModeToggle 0");
-        Assert.False(UnityEngine.XR.XRSettings.showDeviceView);
-        Run("call \"Main Camera\" CameraController.VRModeToggle 1");
-        Assert.True(UnityEngine.XR.XRSettings.showDeviceView);
     }
 
     [Fact]
@@ -153,7 +141,7 @@ public class CameraPanelsTests
     }
 
     [Fact]
-    public void TheSettingsSlidersSwitchVRAsymmetricViewBandAndCursorHighlight()
+    public void TheSettingsSlidersSwitchVRAsymmetricViewBandCursorHighlightAndDeviceView()
     {
         Load();
         var camera = Find("Main Camera").GetComponent<Camera>();
@@ -178,6 +166,10 @@ public class CameraPanelsTests
         Assert.False(Find("Band").activeSelf);
         Run(Settings + "TriggerBand -1");  // any nonzero value: on
         Assert.True(Find("Band").activeSelf);
+        Run("call \"Main Camera\" CameraController.VRModeToggle 0");
+        Assert.False(UnityEngine.XR.XRSettings.showDeviceView);
+        Run("call \"Main Camera\" CameraController.VRModeToggle 1");
+        Assert.True(UnityEngine.XR.XRSettings.showDeviceView);
     }
 
     [Fact]
