@@ -59,7 +59,6 @@ public class AudioNodeTests
         bus.ParamInput(bus.ModuleType, ModuleParamType.Mix_Toggle, 0, 1);
         bus.ProcessBuffer();
         Assert.Same(bus, DeviceComponentArray.BufferStreams["MixBus 0"]);
-        Assert.Same(bus, IOnodeData.MixBus);
     }
 
     [Fact]

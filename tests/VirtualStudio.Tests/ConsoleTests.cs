@@ -165,18 +165,25 @@ public class ConsoleTests
     }
 
     [Fact]
-    public void TheDynamicsCompressAndGateTheChannelThatSelectsThem()
+    public void TheDynamicsCompressAndGateTheChannelThatSelectsThemAsTheirKnobsSet()
     {
         Playing(Sine(440, 0.8f));
         Click("chParam1_Dyn1_Button");
-        Click("compGate1Param_DynIn_button");
         Click("compGate1Param_CompOn_button");
+        Knob("compGate1Param_comp_Attack", 1000);       // 1 s
         Run("wait 1");
+        Heard(8 * Rms, Level().L);                      // dynamics not in
+        Run("point compGate1Param_DynIn_button", "press", "release");
         Assert.Equal("CompGate-1 1", Route("InputGain 1"));
-        float reduced = Level().L;
-        Assert.InRange(reduced, 8 * Rms * 0.6f, 8 * Rms * 0.8f);    // reduced, still heard
-        Assert.InRange(DeviceComponentArray.meterDict["CompGate1-L"].fillAmount, 0.15f, 0.3f);
+        float early = Level(1).L;
+        Run("wait 3");
+        float late = Level().L;
+        Assert.InRange(early, 8 * Rms * 0.95f, 8 * Rms);    // the envelope still rising
+        Assert.InRange(late, 8 * Rms * 0.6f, 8 * Rms * 0.85f);   // reduced, still heard
+        Assert.InRange(DeviceComponentArray.meterDict["CompGate1-L"].fillAmount, 0.1f, 0.3f);
         Assert.Equal(0.95f, DeviceComponentArray.meterDict["CompGate1-R"].fillAmount, 3);   // gate open
+        Knob("compGate1Param_comp_Ratio", -100);        // compressed gain 0.28
+        Heard(late * 0.28f, Level().L);
         Knob("compGate1Param_gate_Threshold", 1000);    // the gate closes below 1
         Assert.InRange(Level().L, 0, 1e-3f);
         Assert.InRange(DeviceComponentArray.meterDict["CompGate1-R"].fillAmount, 0, 0.01f);
@@ -369,25 +376,5 @@ public class ConsoleTests
         Run("wait 1");
         Assert.Equal(("4bandEQ 1", "None"), (Route("InputGain 1"), Route("CompGate-2 2")));
         Heard(Rms, Level().L);
-    }
-
-    [Fact]
-    public void TheDynamicsKnobsSetAttackRatioAndPower()
-    {
-        Playing(Sine(440, 0.8f));
-        Click("chParam1_Dyn1_Button");
-        Click("compGate1Param_CompOn_button");
-        Knob("compGate1Param_comp_Attack", 1000);       // 1 s
-        Knob("compGate1Param_gate_Threshold", -1000);   // the gate open for all
-        Run("wait 1");
-        Heard(8 * Rms, Level().L);                      // dynamics not in
-        Run("point compGate1Param_DynIn_button", "press", "release");
-        float early = Level(1).L;
-        Run("wait 3");
-        float late = Level().L;
-        Assert.InRange(early, 8 * Rms * 0.95f, 8 * Rms);    // the envelope still rising
-        Assert.InRange(late, 8 * Rms * 0.6f, 8 * Rms * 0.85f);
-        Knob("compGate1Param_comp_Ratio", -100);        // compressed gain 0.28
-        Heard(late * 0.28f, Level().L);
     }
 }

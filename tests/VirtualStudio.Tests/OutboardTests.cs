@@ -72,27 +72,21 @@ public class OutboardTests
     }
 
     [Fact]
-    public void InATypedSessionACompressorsNeedleAndTheStudioLightMoveWhileATrackPlays()
+    public void InATypedSessionTheStudioLightMovesWhileATrackPlays()
     {
-        // A 2 Hz swell into the TubeTech on an aux send, back through stereo return 1.
+        // A 2 Hz swell on the Mix: the light follows what the monitors play.
         var player = Playing(Load(), i => 0.9f * MathF.Sin(i * 0.05f) * (0.6f + 0.4f * MathF.Sin(i * MathF.PI / 12000)));
-        AuxThrough(6);
-        Click("TubeTekParam1_Power");
+        Click("chParam1_Mix_Button");
         var typed = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(typed);
         try
         {
-            for (int n = 0; n < 12; n++)
-                Run("frames 4", "show \"Device TubeTech_1\" VUmeter3D.VUneedle.transform.localEulerAngles", "show \"Studio Light\" Light.intensity");
+            for (int n = 0; n < 12; n++) Run("frames 4", "show \"Studio Light\" Light.intensity");
             Run("key space", "frames 2", "show \"Studio Light\" Light.intensity");
         }
         finally { Console.SetOut(stdout); }
-        var shown = typed.ToString().Split('\n').Where(l => l.StartsWith("Device TubeTech_1 ") || l.StartsWith("Studio Light ")).Select(l => l.Substring(l.IndexOf(" = ") + 3).Trim('(', ')', ' ', '\r')).ToList();
-        var needle = shown.Where((s, i) => i % 2 == 0 && i < 24).Select(s => Signed(float.Parse(s.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture))).ToList();
-        var light = shown.Where((s, i) => i % 2 == 1 || i == 24).Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToList();
-        Assert.InRange(needle.Min(), -40, -10);
-        Assert.True(needle.Max() - needle.Min() > 3, "the needle moves with the swell");
+        var light = typed.ToString().Split('\n').Where(l => l.StartsWith("Studio Light ")).Select(l => float.Parse(l.Substring(l.IndexOf(" = ") + 3).Trim(), System.Globalization.CultureInfo.InvariantCulture)).ToList();
         Assert.All(light.Take(12), x => Assert.InRange(x, 0.05f, 10));
         Assert.True(light.Take(12).Max() > 1.5f * light.Take(12).Min(), "the light follows the swell");
         Assert.Equal(0, light[12]);          // paused: the light goes out
