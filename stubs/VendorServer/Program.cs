@@ -27,7 +27,8 @@ public static class Program
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
 
-        Action<PosixSignalContext> stop = ctx => { ctx.Cancel = true; listener.Stop(); };
+        // Not cancelled: the process ends once the listener has stopped (GetContext may stay blocked).
+        Action<PosixSignalContext> stop = ctx => listener.Stop();
         using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, stop);
         using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, stop);
         Console.WriteLine("Listening on http://127.0.0.1:" + port + "/, serving " + folder);
@@ -52,7 +53,7 @@ public static class Program
         var response = context.Response;
         string path = Uri.UnescapeDataString(request.Url.AbsolutePath);
         byte[] body;
-        if (path.TrimEnd('/') == AccountCheck)
+        if ("/" + string.Join("/", path.Split('/', StringSplitOptions.RemoveEmptyEntries)) == AccountCheck)
         {
             body = Encoding.UTF8.GetBytes(Refusal);
             response.ContentType = "application/json";
