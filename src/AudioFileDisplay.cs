@@ -138,7 +138,7 @@ public class AudioFileDisplay : MonoBehaviour
             newLen++;
         }
 
-        StartCoroutine(FillAudioClips(allPaths, 0, false));
+        StartCoroutine(FillAudioClips(allPaths[..newLen], 0, false));
     }
 
     private void WriteResult(string[] paths)

@@ -120,6 +120,7 @@ public class DynAudioManager : MonoBehaviour
             }
 
         }
+        maxSampleSize = highestSampleSize;
 
         for (int i = 0; i < audioclips.Length; i++)
         {

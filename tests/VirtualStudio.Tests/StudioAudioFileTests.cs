@@ -22,6 +22,7 @@ public class StudioAudioFileTests
         Wav(folder + "/kick.wav", 24000, i => i % 100 < 50 ? 0.5f : -0.5f);
         Wav(folder + "/snare.wav", 24000, i => 0.25f);
         File.WriteAllText(folder + "/notes.txt", "not audio");
+        File.WriteAllText(folder + "/._kick.wav", "");                  // hidden: skipped
         Answer(folder, Wav(dir + "/bass.wav", 12000, i => 0.1f));
         Run("call AudioFileDisplay AudioFileDisplay.ClearAll", "frames 15");
         Run("call AudioFileDisplay AudioFileDisplay.SelectFolder", "frames 15");
@@ -34,7 +35,7 @@ public class StudioAudioFileTests
 
         Run("call AudioFileDisplay AudioFileDisplay.LoadFile 2", "frames 15");
         Assert.Equal("bass", Label(2));
-        Assert.Equal(12000, DynAudioManager.Instance.maxSampleSize);
+        Assert.Equal(24000, DynAudioManager.Instance.maxSampleSize);   // the longest clip's
         Run("call AudioFileDisplay AudioFileDisplay.ClearSlot 0", "frames 15");
         Assert.Null(Clip(0));
         Assert.Equal("Empty", Label(0));
