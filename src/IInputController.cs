@@ -91,7 +91,7 @@ public abstract class IInputController : MonoBehaviour
             scaleVal = 2f;
         var diff = val - pmValue;
         if (mType != InputType.Button && mType != InputType.Switch)
-            UpdateParamVIVE(gameObject, 0, 0, diff / scaleVal);
+            UpdateParamVIVE(gameObject, 0, 0, System.MathF.Round(diff / scaleVal));
         else
             UpdateParamPC(gameObject, val);
     }

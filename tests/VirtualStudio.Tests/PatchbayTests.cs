@@ -148,6 +148,7 @@ public class PatchbayTests
         Answer(Wav(dir + "/a.wav", 4800, Tone));
         Run("call AudioFileDisplay AudioFileDisplay.LoadFile 1", "frames 15");
         Turn("MSTparam_MasterVolume", 600);
+        Turn("chParam1_Pan", -60);                      // 50 to 36, six steps
         Click("chParam2_Mix_Button");
         Run("call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-1 Patchpoint-26");
         Answer(dir + "/preset.json");
@@ -155,6 +156,7 @@ public class PatchbayTests
         Assert.True(File.Exists(dir + "/preset.json"));
 
         Run("point MSTparam_MasterVolume", "mouse 0 600", "press", "mouse 0 0", "release");
+        Turn("chParam1_Pan", 60);
         Click("chParam2_Mix_Button");
         Run("call Patchbay_CamTrigger Patchbay_Logic.ClearPatchbay",
             "call Patchbay_CamTrigger Patchbay_Logic.PatchpointConnect Patchpoint-3 Patchpoint-28",
@@ -166,6 +168,7 @@ public class PatchbayTests
         Answer(dir + "/preset.json");
         Run("call Param_Manager ParamManager.LoadPreset", "frames 15");
         Assert.Equal(100, volume.GetValue());
+        Assert.Equal(36, GameObject.Find("chParam1_Pan").GetComponent<IInputController>().GetValue());
         Assert.True(mix.engaged);
         AssertPatched(1, 26);
         Assert.False(P(3).hasConnection || P(28).hasConnection);
