@@ -56,14 +56,15 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
         clip = loader.GetAudioClipCompressed();
         buffer = new float[clip.samples * clip.channels];
         clip.GetData(buffer, 0);
+        readerIndex = 0;
     }
     void OnAudioFilterRead(float[] data, int channels)
     {
         if (buffer != null)
         {
-            // Writes only the first channel of each output frame and advances readerIndex by the
-            // output channel count. With stereo output it copies buffer[0], buffer[2], buffer[4]
-            // and so on, and leaves the other channel untouched.
+            // Writes only the first channel of each output frame, from the clip's first channel,
+            // and advances readerIndex by the clip's channel count: one frame of the clip per
+            // output frame. The other channel is left untouched.
             for (int i = 0; i < data.Length; i += channels)
             {
                 if (readerIndex >= buffer.Length)
@@ -71,7 +72,7 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
                     break;
                 }
                 data[i] = buffer[readerIndex];
-                readerIndex += channels;
+                readerIndex += clip.channels;
             }
         }
     }

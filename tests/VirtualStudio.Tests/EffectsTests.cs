@@ -77,6 +77,10 @@ public class EffectsTests
         Run("frames 5");
         Assert.Equal(9600, player.readerIndex);         // to the file's last frame
         Assert.All(Host.LastOutput, x => Assert.Equal(0f, x));
+        Answer(Wav(dir + "/mono.wav", 4800, i => 0.5f * MathF.Sin(i * 0.02f)));
+        Run("point \"Sample Player\"", "press", "release");
+        Assert.Equal(1024, player.readerIndex);         // from its start, a frame of the clip a frame
+        Assert.InRange(Host.LastOutput[2 * 1023] - 0.5f * MathF.Sin(1023 * 0.02f), -1e-4f, 1e-4f);
     }
 
     [Fact]
