@@ -38,19 +38,13 @@ namespace UnityEngine
         Material[] m_materials = { new Material(Shader.Find("Default-Material")) };
         [NonSerialized] bool m_instanced;
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial
-        {
-            get => m_materials.Length > 0 ? m_materials[0] : null;
-            set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; m_instanced = false; }
-        }
-        public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set { m_materials = (Material[])value.Clone(); m_instanced = false; } }
         /// <summary>The renderer's own copy of its first material (made on first use, as Unity does).</summary>
         public Material material
         {
             get { Instance(); return m_materials.Length > 0 ? m_materials[0] : null; }
-            set => sharedMaterial = value;
+            set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; m_instanced = false; }
         }
-        public Material[] materials { get { Instance(); return (Material[])m_materials.Clone(); } set => sharedMaterials = value; }
+        public Material[] materials { get { Instance(); return (Material[])m_materials.Clone(); } set { m_materials = (Material[])value.Clone(); m_instanced = false; } }
         void Instance()
         {
             if (m_instanced) return;
