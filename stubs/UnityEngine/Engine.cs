@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<GameObject> pendingWake = new List<GameObject>();
         static readonly HashSet<GameObject> wakeSet = new HashSet<GameObject>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
-        static readonly List<(Object obj, double time)> pendingDestroy = new List<(Object, double)>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
 
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string activeScene = "";
@@ -184,9 +184,9 @@ namespace UnityEngine
 
         // ---- destroying ----
 
-        internal static void DestroyLater(Object obj, float delay)
+        internal static void DestroyLater(Object obj)
         {
-            if (Object.Alive(obj)) pendingDestroy.Add((obj, Time.s_time + delay));
+            if (Object.Alive(obj)) pendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -228,12 +228,11 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            for (int guard = 0; guard < 16; guard++)
+            for (int guard = 0; guard < 16 && pendingDestroy.Count > 0; guard++)
             {
-                var due = pendingDestroy.Where(d => d.time <= Time.s_time + 1e-9).ToList();
-                if (due.Count == 0) return;
-                pendingDestroy.RemoveAll(d => d.time <= Time.s_time + 1e-9);
-                foreach (var d in due) DestroyNow(d.obj);
+                var due = pendingDestroy.ToList();
+                pendingDestroy.Clear();
+                foreach (var obj in due) DestroyNow(obj);
             }
         }
 
@@ -250,7 +249,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.m_go;
@@ -270,10 +269,8 @@ namespace UnityEngine
                 foreach (var pair in map)
                     if (pair.Key is Component c && !(c is Transform) || pair.Key is RectTransform) CopyFields(pair.Key, pair.Value, map, 0);
                 var t = root.m_transform;
-                if (parent is not null) t.SetParent(parent, false);
-                else { t.m_localPosition = srcGo.m_transform.position; t.m_localRotation = srcGo.m_transform.rotation; }
-                if (position.HasValue) t.position = position.Value;
-                if (rotation.HasValue) t.rotation = rotation.Value;
+                t.position = position;
+                t.rotation = rotation;
             }
             finally { deferDepth--; }
             FlushWake();
@@ -378,7 +375,7 @@ namespace UnityEngine
             pendingLoad = null;
             foreach (var go in objects.ToArray())
                 if (go.m_alive && go.m_transform.m_parent is null) DestroyNow(go);
-            pendingDestroy.RemoveAll(d => !Object.Alive(d.obj));
+            pendingDestroy.RemoveAll(o => !Object.Alive(o));
             activeScene = name;
             Build(scenes[name]);
             foreach (var op in pendingLoadOps) op.SetDone();

@@ -1,6 +1,5 @@
 // Stand-in for Unity's SceneManager: scenes are builders the host registered by name; loading one
-// destroys the loaded objects and runs its builder at the end of the
-// frame. Not Unity.
+// destroys the loaded objects and runs its builder at the end of the frame. Not Unity.
 namespace UnityEngine.SceneManagement
 {
     public struct Scene

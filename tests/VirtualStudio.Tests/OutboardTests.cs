@@ -75,7 +75,7 @@ public class OutboardTests
     public void InATypedSessionTheStudioLightMovesWhileATrackPlays()
     {
         // A 2 Hz swell on the Mix: the light follows what the monitors play.
-        var player = Playing(Load(), i => 0.9f * MathF.Sin(i * 0.05f) * (0.6f + 0.4f * MathF.Sin(i * MathF.PI / 12000)));
+        Playing(Load(), i => 0.9f * MathF.Sin(i * 0.05f) * (0.6f + 0.4f * MathF.Sin(i * MathF.PI / 12000)));
         Click("chParam1_Mix_Button");
         var typed = new StringWriter();
         var stdout = Console.Out;
