@@ -137,6 +137,7 @@ public class AudioFileDisplay : MonoBehaviour
             allPaths[newLen] = ((object)file.FullName).ToString();
             newLen++;
         }
+        if (newLen == 0) return;   // no wav file in the folder
 
         StartCoroutine(FillAudioClips(allPaths[..newLen], 0, false));
     }

@@ -211,11 +211,12 @@ public static class AudioUtilities
                 else
                 {
                     dst[index] = average / num;
-                    index = wanted_index;
+                    while (++index < wanted_index) dst[index] = dst[index - 1];   // upsampling: hold across skipped slots
                     average = src[i];
                     num = 1;
                 }
             }
+            while (index < dst.Length) dst[index++] = average / num;
         }
         if (source.channels == 1)
         {

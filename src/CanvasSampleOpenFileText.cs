@@ -51,7 +51,7 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
 
     private IEnumerator OutputRoutine(string url)
     {
-        var loader = new WWW(url);
+        using var loader = new WWW(url);
         yield return loader;
         clip = loader.GetAudioClipCompressed();
         buffer = new float[clip.samples * clip.channels];

@@ -177,7 +177,7 @@ public class CompGate : IOnode
 
             float outVal = (Mathf.Abs(bufferStream[i]) + Mathf.Abs(bufferStream[i + 1])) / 2;
             gate_MAX_inputGain = gate_MAX_inputGain > Mathf.Abs(rms) ? gate_MAX_inputGain : Mathf.Abs(rms);
-            gate_MAX_outputGain = gate_MAX_outputGain > outVal * gateOutputGain ? gate_MAX_outputGain : (outVal * gateOutputGain);
+            gate_MAX_outputGain = gate_MAX_outputGain > outVal ? gate_MAX_outputGain : outVal;
             gate_MAX_gateState = gate_MAX_gateState > gateMod ? gate_MAX_gateState : gateMod;
         }
     }

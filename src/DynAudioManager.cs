@@ -83,9 +83,9 @@ public class DynAudioManager : MonoBehaviour
         // initialize the audio devices
         for (int i = 0; i < 24; ++i)
         {
-            if (IOnodeData.IOnodeDict["AudioSource-" + (i + 1).ToString() + " 0"])
+            if (IOnodeData.IOnodeDict.TryGetValue("AudioSource-" + (i + 1).ToString() + " 0", out var source) && source)
             {
-                audiosourceIOnodes[i] = IOnodeData.IOnodeDict["AudioSource-" + (i + 1).ToString() + " 0"];
+                audiosourceIOnodes[i] = source;
                 audiosourceIOnodes[i].incomingSignalCount++;
             }
         }

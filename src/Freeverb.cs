@@ -18,12 +18,13 @@ public class Freeverb : MonoBehaviour {
 	 private float[] outputR;
     
     /// <summary>
-    /// Only the left result is copied back into data, up to the shorter of the two lengths. Process
-    /// expects data to be as long as the 2048-float output buffers.
+    /// Only the left result is copied back into data. Process expects data to be as long as the
+    /// output buffers, so they follow the block's length.
     /// </summary>
     private void OnAudioFilterRead(float[] data,int channels)
     {
         //Gets mono input replaces with modified mono
+        if (outputL.Length != data.Length) { outputL = new float[data.Length]; outputR = new float[data.Length]; }
         for (int i = 0; i < data.Length; i++) data[i] *= fixedGain;
         Process(data, outputL, outputR);
         Array.Copy(outputL, data, Math.Min(outputL.Length, data.Length));

@@ -34,6 +34,7 @@ public class ShellCmd : MonoBehaviour
 
     void OnApplicationQuit()
     {
+        p.Dispose();
     }
 
     private static string QuoteArg(string value)

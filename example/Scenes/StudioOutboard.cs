@@ -42,7 +42,7 @@ public static partial class Scenes
         foreach (var fx in devices.GetComponentsInChildren<Reverb2>()) fx.DryWet = 0.5f;
         foreach (var fx in devices.GetComponentsInChildren<Chorus>()) fx.DryWet = 0.5f;
         foreach (var fx in devices.GetComponentsInChildren<AudioDelay>()) fx.DryWet = 0.5f;
-        // Reverb_2's SimpleVerb: a 20 ms repeat at half level inside each block.
+        // Reverb_2's SimpleVerb: a 20 ms repeat at half level.
         var verb = devices.Find("Device Reverb_2").GetComponentInChildren<SimpleVerb>();
         verb.delayMilliseconds = 20;
         verb.isOn = true;

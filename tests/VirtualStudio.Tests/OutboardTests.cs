@@ -125,18 +125,19 @@ public class OutboardTests
     }
 
     [Fact]
-    public void TheSecondReverbsSimpleVerbRepeatsEachBlock20MsLaterAtHalfLevel()
+    public void TheSecondReverbsSimpleVerbRepeatsItsOutput20MsLaterAtHalfLevel()
     {
         Playing(Load(), i => 0.4f * MathF.Sin(i * 0.03f));
         AuxThrough(18);
         Click("ReverbParam2_Power");
         var reverb = Host.FindAny("Device Reverb_2").GetComponent<Reverb2>();
+        Run("frames 1");
+        var before = (float[])reverb.revOut.buffer.Clone();
         var sent = (float[])reverb.revIn.buffer.Clone();
         Run("frames 1");                    // the probe works on the block sent in the last frame
-        float[] echo = (float[])sent.Clone();
-        int d = (int)(20 * 44.1f);
-        for (int i = d; i < echo.Length; i++) echo[i] += echo[i - d] * 0.5f;
-        for (int i = 0; i < echo.Length; i++) Assert.InRange(reverb.revOut.buffer[i] - echo[i], -1e-5f, 1e-5f);
+        int d = (int)(20 * 44.1f), n = sent.Length;
+        var echo = before.Concat(reverb.revOut.buffer).ToArray();
+        for (int i = 0; i < n; i++) Assert.InRange(echo[n + i] - (sent[i] + echo[n + i - d] * 0.5f), -1e-5f, 1e-5f);
         Assert.Contains(reverb.revOut.buffer, x => Math.Abs(x) > 0.3f);
     }
 

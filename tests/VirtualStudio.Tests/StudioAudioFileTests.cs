@@ -68,6 +68,7 @@ public class StudioAudioFileTests
         var tone = new float[Clip(1).samples];
         Clip(1).GetData(tone, 0);
         Assert.InRange(tone.Max(), 0.3f, 1f);
+        for (int i = 1; i < tone.Length; i++) Assert.InRange(tone[i] - tone[i - 1], -0.1f, 0.1f);   // no silent slots
     }
 
     [Fact]
