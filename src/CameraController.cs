@@ -118,7 +118,7 @@ public class CameraController : MonoBehaviour
         {
             hasClicked = true;
         }
-        else { hasClicked = false; }
+        else if (Input.touchCount == 0) { hasClicked = false; }
         if (Event.current.type == EventType.ScrollWheel) //If mouse detected change var
         {
             scrollAmount = Event.current.delta.y;
@@ -207,8 +207,9 @@ public class CameraController : MonoBehaviour
             mainCam.rotation = Quaternion.Lerp(mainCam.rotation, targetObj.transform.rotation, camTranRotSpeed * Time.deltaTime);
             angle = Quaternion.Angle(mainCam.rotation, targetObj.transform.rotation);
             yield return new WaitForEndOfFrame();
+            if (!targetObj) yield break;   // another transition arrived and cleared the target
         }
-        while (Vector3.Distance(mainCam.position, targetObj.transform.position) > 0.0067f && mainCam.transform != targetObj.transform);
+        while ((Vector3.Distance(mainCam.position, targetObj.transform.position) > 0.0067f || angle >= 1f) && mainCam.transform != targetObj.transform);
         if ((targetObj.name.Contains("Console") && !targetObj.name.Contains("Over")) || (targetObj.name.Contains("Object")))
             GameObject.Find("Console_CamTrigger").GetComponent<BoxCollider>().enabled = false;
         else GameObject.Find("Console_CamTrigger").GetComponent<BoxCollider>().enabled = true;
@@ -326,7 +327,7 @@ public class CameraController : MonoBehaviour
 
         if (scrollAmount < 0)
         {
-            if(currentTarget.name.Contains("Object"))
+            if(currentTarget && currentTarget.name.Contains("Object"))
             targetObj = GameObject.Find("ConsoleHiPos");
             else targetObj = GameObject.Find("StartPos");
         }

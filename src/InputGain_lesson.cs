@@ -94,6 +94,7 @@ public class InputGain_Lesson : LessonCore {
 
     void ClearMat()
     {
+        if (!currParam) return;   // the lesson has finished
         Material[] tempMats = new Material[]
             {
                 currParam.GetComponent<Renderer>().material

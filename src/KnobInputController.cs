@@ -99,6 +99,8 @@ public class KnobInputController : IInputController
                     else
                         transform.Rotate(6.0f, 0, 0.0f, Space.Self);
                     mKnobRotation += 6f;
+                    if (mKnobRotation > max)
+                        mKnobRotation = max;
                 }
                 else
                 {
@@ -119,6 +121,8 @@ public class KnobInputController : IInputController
                     else
                         transform.Rotate(-6.0f, 0, 0.0f, Space.Self);
                     mKnobRotation -= 6f;
+                    if (mKnobRotation < -max)
+                        mKnobRotation = -max;
                 }
                 else
                 {

@@ -104,7 +104,7 @@ public class Patchbay_Logic : RayCastConsumer
 
         //==== Cable Controller =>
         nextColor = Color.green;
-        rowOffset = new float[numRows];
+        if (rowOffset == null || rowOffset.Length < numRows) rowOffset = new float[numRows];
         clone = new GameObject[numRows, numCols];
         xtest = colSpace;
         for (int row = 0; row < numRows; row++)
@@ -195,7 +195,8 @@ public class Patchbay_Logic : RayCastConsumer
         {
             Destroy(connectionParent);
             Destroy(pPointParent);
-            Start();
+            StopAllCoroutines();
+            StartCoroutine(Start());
         }
     }
 
@@ -593,15 +594,12 @@ public class Patchbay_Logic : RayCastConsumer
                         inputOrOutput2 = pinfo2.GetComponent<PatchpointLogic>().inputOrOutput;
                         if (pinfo2.GetComponent<PatchpointLogic>().hasConnection == false)
                         {
-                            if (inputOrOutput != inputOrOutput2 && inputOrOutput == inputOrOutput2)
+                            if (inputOrOutput == inputOrOutput2)
                             {
                                 Destroy(ChordEnd1);
                                 Destroy(ChordEnd2);
                                 Destroy(pcable);
-                                if (hadConnection)
-                                {
-                                    pinfo.GetComponent<PatchpointLogic>().hasConnection = false;
-                                }
+                                pinfo.GetComponent<PatchpointLogic>().hasConnection = false;   // a new cable marked it too
                                 pinfo.GetComponent<PatchpointLogic>().isSelected = false;
                                 pinfo2.GetComponent<PatchpointLogic>().isSelected = false;
                                 //debug temp because assuming that pPoint1 is input or output not input & output
@@ -921,15 +919,12 @@ public class Patchbay_Logic : RayCastConsumer
                     inputOrOutput2 = pinfo2.GetComponent<PatchpointLogic>().inputOrOutput;
                     if (pinfo2.GetComponent<PatchpointLogic>().hasConnection == false)
                     {
-                        if (inputOrOutput != inputOrOutput2 && inputOrOutput == inputOrOutput2)
+                        if (inputOrOutput == inputOrOutput2)
                         {
                             Destroy(ChordEnd1);
                             Destroy(ChordEnd2);
                             Destroy(pcable);
-                            if (hadConnection)
-                            {
-                                pinfo.GetComponent<PatchpointLogic>().hasConnection = false;
-                            }
+                            pinfo.GetComponent<PatchpointLogic>().hasConnection = false;   // a new cable marked it too
                             pinfo.GetComponent<PatchpointLogic>().isSelected = false;
                             pinfo2.GetComponent<PatchpointLogic>().isSelected = false;
                             //debug temp because assuming that pPoint1 is input or output not input & output
@@ -977,7 +972,7 @@ public class Patchbay_Logic : RayCastConsumer
                             }
 
                             //if the patchpoint is basic ***
-                            if (currentSource != null && tempPlogic != null)
+                            if (currentSource != null && tempPlogic != null && tempPpoint.GetComponent<PatchpointLogic>().IOnodePointer != null)
                             {
                                 if (tempPpoint.GetComponent<PatchpointLogic>().LRindex == 0)
                                 {
@@ -1256,9 +1251,9 @@ public class Patchbay_Logic : RayCastConsumer
                     }
                 }
 
-                int randomPoint = Random.Range(0, 24);
+                int randomPoint = Random.Range(0, pPointArray1.Count);
                 Debug.Log(pPointArray1[randomPoint].name);
-                int randomPoint2 = Random.Range(0, 24);
+                int randomPoint2 = Random.Range(0, pPointArray2.Count);
                 Debug.Log(pPointArray2[randomPoint2].name);
                 pPoint1 = pPointArray1[randomPoint];
                 pPoint2 = pPointArray2[randomPoint2];

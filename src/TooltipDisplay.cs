@@ -1,7 +1,7 @@
 /*
  * Slides this RectTransform between two anchored positions on a vertical axis. Each toggle flips
  * uiDisplayed and starts a coroutine that eases the panel toward the target every frame while
- * uiSliding is true. Toggling mid-slide starts a second coroutine alongside the first.
+ * uiSliding is true. Toggling mid-slide stops the running slide first.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ public class TooltipDisplay : MonoBehaviour
 
     public void TriggerDisplay()
     {
+        StopAllCoroutines();
         if(uiDisplayed == false)
         {
             uiDisplayed = true;

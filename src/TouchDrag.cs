@@ -23,6 +23,8 @@ public class TouchDrag : MonoBehaviour
         }
         else
         {
+            prevMousePos = Input.mousePosition.x;
+            prevMousePos2 = Input.mousePosition.y;
             canMove = false;
         }
 
@@ -47,7 +49,8 @@ public class TouchDrag : MonoBehaviour
         }
         else
         {
-
+            prevMousePos = Input.mousePosition.x;   // over UI: no pan, but the drag is followed
+            prevMousePos2 = Input.mousePosition.y;
             canMove = false;
            
         }

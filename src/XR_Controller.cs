@@ -15,7 +15,7 @@ public class XR_Controller : MonoBehaviour
 
     public UnityEvent onTeleportActivate;
     public UnityEvent onTeleportCancel;
-    private void Start()
+    private void OnEnable()
     {
         teleportationActivationRef.action.performed += TeleportModeActivate;
         teleportationActivationRef.action.canceled += TeleportModeCancel;

@@ -20,6 +20,7 @@ public class gpuLine : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (positions.Length != GetComponent<LineRenderer>().positionCount) Start();   // the line was resized
         GetComponent<LineRenderer>().GetPositions(positions);
 
         for (int i = 0; i < positions.Length; i++)

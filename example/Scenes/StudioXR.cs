@@ -44,6 +44,7 @@ public static partial class Scenes
         xp.rotateTool = new Vector3(0, 0.05f, 0);
         xp.HMD = hmd;
 
+        hand.SetActive(false);  // XR_Controller's fields are set before it is enabled, as a scene's are
         var xc = hand.AddComponent<XR_Controller>();
         xc.baseControllerObj = model;
         xc.teleportationObj = ray;
@@ -52,5 +53,6 @@ public static partial class Scenes
         xc.onTeleportActivate.AddListener(() => { model.SetActive(false); ray.SetActive(true); });
         xc.onTeleportCancel = new UnityEvent();
         xc.onTeleportCancel.AddListener(() => { ray.SetActive(false); model.SetActive(true); });
+        hand.SetActive(true);
     }
 }

@@ -24,7 +24,7 @@ public class CameraPanelsTests
             ("m", "DeskLowerRight_Pos"), (",", "TapeMachineMain_Pos"), ("k", "TapeMachineSide_Pos"), ("l", "TapeMachineMTR_Pos"), ("j", "PatchBayPos") };
         foreach (var (key, point) in keys)
         {
-            Run("key " + key);
+            Assert.Equal("", Errors("key " + key, "wait 2"));   // a transition per frame, none left on a cleared target
             CameraAt(point);
             Assert.True(Quaternion.Angle(Cam.rotation, Find(point).transform.rotation) < 1);
         }
@@ -56,6 +56,9 @@ public class CameraPanelsTests
     public void ScrollDoubleOrControlClickOnAPlaneZoomsToItAndScrollingBackReturns()
     {
         Load();
+        Run("point Full_Studio", "scroll -1", "frames 1");   // before any transition: back to the start
+        CameraAt("StartPos");
+        Assert.True(Quaternion.Angle(Cam.rotation, Find("StartPos").transform.rotation) < 1);
         Run("point pPlane_Strips", "scroll 1", "frames 1");
         Near(Find("pPlane_Strips").transform.position + new Vector3(0, 0.3f, 0.06f), Find("New Game Object").transform.position);
         CameraAt("New Game Object");
@@ -98,6 +101,12 @@ public class CameraPanelsTests
         Run("point Full_Studio", "key h");
         CameraAt("ConsoleHiPos");  // x 0.35, z -0.45
         Vector3 at = Cam.position;
+        Host.PointerOverUI = true;  // a drag that starts over UI pans once off it, from there
+        Run("mouse 300 0", "press", "mouse 350 0");
+        Host.PointerOverUI = false;
+        Run("mouse 360 0", "release");
+        Assert.Equal(at.x + 0.011f, Cam.position.x, 4);
+        at = Cam.position;
         Run("mouse 0 0", "press");
         for (int i = 1; i <= 5; i++) Run("mouse " + 100 * i + " 0");  // 0.11 m a step while x < 0.6
         Assert.Equal(at.x + 0.33f, Cam.position.x, 4);
@@ -203,6 +212,9 @@ public class CameraPanelsTests
         Assert.False(bar.uiSliding);
         Near(new Vector3(0, -34, 0), bar.GetComponent<RectTransform>().anchoredPosition3D);
         Run("call \"Tips Bar\" TooltipDisplay.TriggerDisplay", "wait 1.05");
+        Near(new Vector3(0, 65, 0), bar.GetComponent<RectTransform>().anchoredPosition3D);
+        Run("call \"Tips Bar\" TooltipDisplay.TriggerDisplay", "frames 5", "call \"Tips Bar\" TooltipDisplay.TriggerDisplay", "wait 1.05");
+        Assert.False(bar.uiSliding);  // turned back mid-slide: it goes back and stops
         Near(new Vector3(0, 65, 0), bar.GetComponent<RectTransform>().anchoredPosition3D);
 
         var button = Find("VR Menu Button").GetComponent<MeshRenderer>();

@@ -71,6 +71,12 @@ public class PatchbayTests
         Node("AudioSource-3 0").index = 0;
         Host.RunSeconds(3);
         Assert.Equal(Index("InputGain 3"), Node("AudioSource-3 0").index);
+
+        Bay.StartEdit = Bay.editPpoints = true;          // live layout editing rebuilds the bay
+        Run("frames 2");
+        Bay.editPpoints = false;
+        Host.RunSeconds(6);
+        Assert.Equal(216, GameObject.FindGameObjectsWithTag("Patchpoint").Length);
     }
 
     [Fact]
@@ -110,6 +116,11 @@ public class PatchbayTests
         AssertPatched(2, 28);                           // moved: the cable's other end stays
         Assert.False(P(27).hasConnection);
         Assert.Equal(Index("InputGain 4"), Node("AudioSource-2 0").index);
+
+        Assert.Null(P(61).IOnodePointer);               // a point with no node takes a cable, unrouted
+        Run(hand + "select Patchpoint-61", hand + "unhover Patchpoint-61", hand + "hover Patchpoint-25", hand + "deselect Patchpoint-61");
+        AssertPatched(61, 25);
+        Assert.Contains(P(61).gameObject, Bay.connectionList);
     }
 
     [Fact]
@@ -139,6 +150,12 @@ public class PatchbayTests
         Assert.Equal(0, Cables());
         Assert.Equal(0, Node("AudioSource-5 0").index);
         Assert.Contains("Connection Count: 0", Host.GuiLabels);
+
+        var outs = Enumerable.Range(1, 216).Select(P).Where(p => !p.inputOrOutput).ToArray();
+        var ins = Enumerable.Range(1, 216).Select(P).Where(p => p.inputOrOutput).ToArray();
+        for (int i = 1; i < outs.Length; i++) Bay.PatchpointConnect(ins[i].gameObject, outs[i].gameObject);
+        Run("gui Random Connection");                   // one free output left: it takes that one
+        Assert.True(outs[0].hasConnection);
     }
 
     [Fact]
@@ -237,8 +254,9 @@ public class PatchbayTests
 
         Drag(1, 26);
         Drag(3, 26);                                    // 26 is taken
+        Drag(4, 5);                                     // two sources: not a patch
         Run("frames 1");
-        Assert.False(P(3).hasConnection);
+        Assert.False(P(3).hasConnection || P(4).hasConnection || P(5).hasConnection);
         AssertPatched(1, 26);
         Assert.Equal(1, Cables());
 
@@ -250,6 +268,9 @@ public class PatchbayTests
         const string hand = "xr \"XR Patch Controller\" ";
         Run(hand + "hover Patchpoint-5", hand + "select Patchpoint-5", hand + "unhover Patchpoint-5", hand + "deselect Patchpoint-5", "frames 1");
         Assert.False(P(5).hasConnection);
+        Assert.Equal(0, Cables());
+        Run(hand + "hover Patchpoint-5", hand + "select Patchpoint-5", hand + "unhover Patchpoint-5", hand + "hover Patchpoint-6", hand + "deselect Patchpoint-5", "frames 1");
+        Assert.False(P(5).hasConnection || P(6).hasConnection);   // two sources: not a patch
         Assert.Equal(0, Cables());
     }
 

@@ -30,6 +30,17 @@ static class TestStudio
         foreach (var line in lines) Commands.Run(line);
     }
 
+    /// <summary>Runs typed commands; returns what they wrote to standard error.</summary>
+    public static string Errors(params string[] lines)
+    {
+        var errors = new StringWriter();
+        var stderr = Console.Error;
+        Console.SetError(errors);
+        try { Run(lines); }
+        finally { Console.SetError(stderr); }
+        return errors.ToString();
+    }
+
     /// <summary>Feeds the next file dialogs these answers.</summary>
     public static void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Join("\n", lines) + "\n"));
 

@@ -29,6 +29,10 @@ public class XrTests
         while (Find("Left Teleport Ray").activeSelf && Time.time < released + 1) Host.Frame();
         Assert.InRange(Time.time - released, 0.1f - 1e-4f, 0.1f + 1024f / 48000);
         Assert.True(Find("Left Hand Model").activeSelf);
+        Find("LeftHand Controller").SetActive(false);   // switched off and on again: the button still works
+        Find("LeftHand Controller").SetActive(true);
+        Run(left + "press XR_Controller.teleportationActivationRef");
+        Assert.True(Find("Left Teleport Ray").activeSelf);
     }
 
     [Fact]
