@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using SimpleJSON;
@@ -221,12 +222,12 @@ public class LauncherUI : MonoBehaviour
             versionID = jsonResult["version_vas_mac"];
             webLaunchID = jsonResult["version_launcher_mac"];
             versionDate = jsonResult["version_date"];
-            var version = float.Parse(versionID);
+            var version = float.Parse(versionID, CultureInfo.InvariantCulture);
             var localV = 0f;
-            var launcherVersion = float.Parse(webLaunchID);
+            var launcherVersion = float.Parse(webLaunchID, CultureInfo.InvariantCulture);
             Debug.Log(launcherVersion + " " + localVersion);
             if (LocalVersionID != null) {
-                localV = float.Parse(LocalVersionID);
+                localV = float.Parse(LocalVersionID, CultureInfo.InvariantCulture);
             }
 
             if (version > localV) {
@@ -333,6 +334,7 @@ public class LauncherUI : MonoBehaviour
     }
 
     private void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e) {
+        ((WebClient)sender).Dispose();
         if (e.Error == null) {
             Debug.Log("SUCCESS");
             AnalManager.SendCustomEvent("Download Succeeded");
@@ -393,7 +395,7 @@ public class LauncherUI : MonoBehaviour
             RedirectStandardError = true
         };
 
-        Process process = new Process() {StartInfo = start};
+        using Process process = new Process() {StartInfo = start};
         process.Start();
         string serr = process.StandardError.ReadToEnd();
         string sResults = process.StandardOutput.ReadToEnd();

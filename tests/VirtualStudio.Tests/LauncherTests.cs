@@ -2,6 +2,7 @@
 // Where a test needs the vendor's web server it runs the stand-in program itself (a child process).
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -123,6 +124,13 @@ public class LauncherTests : IDisposable
         Assert.True(ui.btnUpdate.interactable);
         Assert.Equal("Version : 1.2", ui.txtUpdateAvailable.text);
         Assert.False(Active("btnUpdateLauncher"));
+
+        Directory.CreateDirectory(Builds);               // 1.15 installed, where a comma marks decimals
+        File.WriteAllText(Path.Combine(Builds, "VAS_Version.json"), "{\"version\":\"1.15\",\"date\":\"2024-01-01\"}");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.True(Launcher().btnUpdate.interactable); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
