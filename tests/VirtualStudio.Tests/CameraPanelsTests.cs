@@ -24,8 +24,7 @@ public class CameraPanelsTests
             ("m", "DeskLowerRight_Pos"), (",", "TapeMachineMain_Pos"), ("k", "TapeMachineSide_Pos"), ("l", "TapeMachineMTR_Pos"), ("j", "PatchBayPos") };
         foreach (var (key, point) in keys)
         {
-            Assert.Equal("", Errors("key " + key, "wait 2"));   // a transition per frame, none left on a cleared target
-            CameraAt(point);
+            Assert.Equal("", Errors(() => { Run("key " + key); CameraAt(point); }));   // a transition per frame, none left on a cleared target
             Assert.True(Quaternion.Angle(Cam.rotation, Find(point).transform.rotation) < 1);
         }
         Assert.True(CameraController.Instance.isPatchbayActive);

@@ -27,7 +27,7 @@ public class LessonsTests
     public void NextWalksThroughTheTenLessonsAndEachShowsItsParts()
     {
         Load(subscribed: false);
-        Assert.Equal("", Errors(Lessons + "TriggerLesson 3", "frames 5"));  // before the bay is built
+        Assert.Equal("", Errors(() => Run(Lessons + "TriggerLesson 3", "frames 5")));  // before the bay is built
         Run("wait 5");  // the patch points are made one a frame
         Run(Lessons + "TriggerLesson 0");
         Assert.False(Find("Guide").activeSelf);

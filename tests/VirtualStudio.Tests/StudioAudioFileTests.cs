@@ -77,19 +77,10 @@ public class StudioAudioFileTests
         string dir = Load();
         File.WriteAllText(dir + "/notes.txt", "not audio");
         var before = Clip(0);
-        var error = new StringWriter();
-        var stderr = Console.Error;
-        Console.SetError(error);
-        try
-        {
-            Answer("", "", dir + "/notes.txt");
-            Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "call AudioFileDisplay AudioFileDisplay.SelectFolder", "frames 15");
-            Assert.False(Files.loadingPanel.activeSelf);
-            Assert.Equal("", error.ToString());
-            Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "frames 15");
-        }
-        finally { Console.SetError(stderr); }
-        Assert.Contains("Unsupported format", error.ToString());
+        Answer("", "", dir + "/notes.txt");
+        Assert.Equal("", Errors(() => Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "call AudioFileDisplay AudioFileDisplay.SelectFolder", "frames 15")));
+        Assert.False(Files.loadingPanel.activeSelf);
+        Assert.Contains("Unsupported format", Errors(() => Run("call AudioFileDisplay AudioFileDisplay.LoadFile 0", "frames 15")));
         Assert.Same(before, Clip(0));
         Assert.Equal("Track 1", Label(0));
     }

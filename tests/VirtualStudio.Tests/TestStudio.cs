@@ -30,13 +30,13 @@ static class TestStudio
         foreach (var line in lines) Commands.Run(line);
     }
 
-    /// <summary>Runs typed commands; returns what they wrote to standard error.</summary>
-    public static string Errors(params string[] lines)
+    /// <summary>Runs steps; returns what they wrote to standard error.</summary>
+    public static string Errors(Action steps)
     {
         var errors = new StringWriter();
         var stderr = Console.Error;
         Console.SetError(errors);
-        try { Run(lines); }
+        try { steps(); }
         finally { Console.SetError(stderr); }
         return errors.ToString();
     }
