@@ -184,7 +184,7 @@ public class StereoReturn : IOspace2.IOnode
 
                
             case IOspace2.ModuleParamType.Mono:
-                monoOn= System.Convert.ToBoolean(value); ;
+                monoOn= System.Convert.ToBoolean(value);
 
 
                 break;
@@ -195,43 +195,43 @@ public class StereoReturn : IOspace2.IOnode
 
     public override string[] GetParamValue(IOspace2.ModuleParamType paramType, int subID)
     {
-        string[] DebugText = new string[3];
+        string[] result = new string[3];
 
 
         switch (paramType)
         {
             case IOspace2.ModuleParamType.Cue_Gain:
-                DebugText = BuildToolTip("Cue Gain", AudioUtilities.AtoDb(cueGain).ToString("0.00"), "dB");
+                result = BuildToolTip("Cue Gain", AudioUtilities.AtoDb(cueGain).ToString("0.00"), "dB");
                 break;
 
             case IOspace2.ModuleParamType.Pan:
-                DebugText = BuildToolTip("Pan", PanAmount.ToString(), "L/R");
+                result = BuildToolTip("Pan", PanAmount.ToString(), "L/R");
                 break;
 
             case IOspace2.ModuleParamType.Ch_Gain:
-                DebugText = BuildToolTip("Gain", AudioUtilities.AtoDb(gain).ToString("0.00"), "dB");
+                result = BuildToolTip("Gain", AudioUtilities.AtoDb(gain).ToString("0.00"), "dB");
                 break;
 
             case IOspace2.ModuleParamType.Cue_Toggle:
-                DebugText = BuildToolTip("Cue Bus", Bool2Text(cueOn[subID]));
+                result = BuildToolTip("Cue Bus", Bool2Text(cueOn[subID]));
                 break;
 
             case IOspace2.ModuleParamType.Rec_Toggle:
-                DebugText = BuildToolTip("Rec Bus", Bool2Text(RecOn));
+                result = BuildToolTip("Rec Bus", Bool2Text(RecOn));
                 break;
 
             case IOspace2.ModuleParamType.Mix_Toggle:
-                DebugText = BuildToolTip("Mix Bus", Bool2Text(MixOn));
+                result = BuildToolTip("Mix Bus", Bool2Text(MixOn));
                
                 break;
 
             case IOspace2.ModuleParamType.Mono:
-                DebugText=BuildToolTip("Mono", Bool2Text(monoOn));
+                result=BuildToolTip("Mono", Bool2Text(monoOn));
                 break;
             default:
                 break;
         }
 
-        return DebugText;
+        return result;
     }
 }

@@ -15,7 +15,7 @@ namespace IOspace2
 {
     public class IOnode : MonoBehaviour
     {
-        [DllImport ("MyUnityBundle", EntryPoint = "AddArrays")]
+        [DllImport (Import, EntryPoint = "AddArrays")]
         public static extern void AddArrays(float[] a, float[] b, int length);
         private const string Import = "MyUnityBundle";
         [HideInInspector] public string keyname = "nothing";
@@ -32,15 +32,15 @@ namespace IOspace2
         /// Interleaved stereo: even indices hold left samples and odd indices hold right samples.
         /// Its length bounds every loop below.
         /// </summary>
-        [HideInInspector] public float[] bufferStream = new float[2048];
+        [HideInInspector] public float[] bufferStream = new float[BUFSIZE];
         public const int BUFSIZE = 2048;    // the effects' copy buffers match bufferStream
-        private float[] ClearedBuffer = new float[2048];
-        private float[] ClearedBufferR = new float[2048];
+        private float[] sendBufferL = new float[BUFSIZE];
+        private float[] sendBufferR = new float[BUFSIZE];
         public bool toOutput;
         public IOnode destinationIOnode;
-        private string tempDestIO;
+        private string destinationName;
         public IOnode destinationIOnode2;
-        private string tempDestIO2;
+        private string destinationName2;
         /// <summary>
         /// Must be 0 or 1. ProcessBuffer writes at i + IOindexL for even i up to 2046, so 0 keeps
         /// left samples in left slots, 1 puts them in right slots, and larger values run past the
@@ -113,7 +113,7 @@ namespace IOspace2
                     destinationIOnode = null;
 
                     destinationIOnode = IOnodeData.IOnodeDict[keyname];
-                    tempDestIO = destinationIOnode.name;
+                    destinationName = destinationIOnode.name;
                     destinationIOnode.incomingSignalCount += 1;
                 }
             }
@@ -123,7 +123,7 @@ namespace IOspace2
                 {
                     destinationIOnode.incomingSignalCount -= 1;
                     destinationIOnode = null;
-                    tempDestIO = null;
+                    destinationName = null;
                 }
             }
 
@@ -136,7 +136,7 @@ namespace IOspace2
                     destinationIOnode2 = null;
 
                     destinationIOnode2 = IOnodeData.IOnodeDict[keyname2];
-                    tempDestIO2 = destinationIOnode2.name;
+                    destinationName2 = destinationIOnode2.name;
 
                     destinationIOnode2.incomingSignalCount2 += 1;
                 }
@@ -147,7 +147,7 @@ namespace IOspace2
                 {
                     destinationIOnode2.incomingSignalCount2 -= 1;
                     destinationIOnode2 = null;
-                    tempDestIO2 = null;
+                    destinationName2 = null;
                 }
             }
         }
@@ -157,8 +157,8 @@ namespace IOspace2
             for (int i = 0; i < this.bufferStream.Length; i++)
             {
                 this.bufferStream[i] = 0f;
-                ClearedBuffer[i] = 0f;
-                ClearedBufferR[i] = 0f;
+                sendBufferL[i] = 0f;
+                sendBufferR[i] = 0f;
             }
         }
 
@@ -182,9 +182,9 @@ namespace IOspace2
                         // held.
                         for(int i = 0; i < this.bufferStream.Length; i += 2)
                         {
-                            ClearedBuffer[i + IOindexL] = this.bufferStream[i];
+                            sendBufferL[i + IOindexL] = this.bufferStream[i];
                         }
-                        AddArrays(destinationIOnode.bufferStream, this.ClearedBuffer, this.bufferStream.Length);
+                        AddArrays(destinationIOnode.bufferStream, this.sendBufferL, this.bufferStream.Length);
                         // Recursion drives the graph: the destination counts this call toward its
                         // own MaxProcessCount and forwards only after all its sources have
                         // arrived.
@@ -196,9 +196,9 @@ namespace IOspace2
                         for(int i = 0; i < this.bufferStream.Length; i += 2)
                         {
                             // Takes the right samples (odd slots) and places them using IOindexR.
-                            ClearedBufferR[i + IOindexR] = this.bufferStream[i + 1];
+                            sendBufferR[i + IOindexR] = this.bufferStream[i + 1];
                         }
-                        AddArrays(destinationIOnode2.bufferStream, this.ClearedBufferR, this.bufferStream.Length);
+                        AddArrays(destinationIOnode2.bufferStream, this.sendBufferR, this.bufferStream.Length);
                         destinationIOnode2.ProcessBuffer();
                     }
                 }
@@ -220,7 +220,7 @@ namespace IOspace2
             float OldValue = value;
             float OldRange = (OldMax - OldMin);
             float NewRange = (NewMax - NewMin);
-            float NewValue = (float)(((OldValue - OldMin) * NewRange) / OldRange) + NewMin;
+            float NewValue = (((OldValue - OldMin) * NewRange) / OldRange) + NewMin;
 
             return (NewValue);
         }
@@ -230,14 +230,12 @@ namespace IOspace2
         /// </summary>
         public virtual string[] GetParamValue(ModuleParamType paramType, int subID)
         {
-            string[] paramName = new string[2];
-            return paramName;
+            return new string[2];
         }
 
         public string[] BuildToolTip(string name, string val, string metric = "")
         {
-            string[] metaData = new string[3]{name, val, metric};
-            return metaData;
+            return new string[3]{name, val, metric};
         }
 
         /// <summary>

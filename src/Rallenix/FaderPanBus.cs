@@ -107,7 +107,7 @@ namespace Rallenix
         /// Scratch buffer for the cue mix; its 2048 length caps the channel buffer length the cue
         /// loop can handle.
         /// </summary>
-        float[] temp = new float[2048];
+        float[] cueBuffer = new float[BUFSIZE];
         public float auxGainA;
         public float auxGainB;
         public float auxGain;
@@ -182,8 +182,8 @@ namespace Rallenix
         /// </summary>
         void ChannelRoutingCheck()
         {
-            string YAY = " ";
-            int nGI = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID]);
+            string headKey = " ";
+            int nEQ = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID]);
             int nTV = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["TrackVolume " + channelID]);
             int nIS = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict["InsSnd " + channelID]);
             // The dynamics unit the input gain fed until now leaves the chain, or its route would
@@ -192,17 +192,17 @@ namespace Rallenix
             if (oldDyn is CompGate) oldDyn.index = 0;
             if (DynOnNum == 0)
             {
-                YAY = "InputGain " + channelID;
+                headKey = "InputGain " + channelID;
             }
             else
             {
-                YAY = "CompGate-" + DynOnNum + " " + DynOnNum;
+                headKey = "CompGate-" + DynOnNum + " " + DynOnNum;
                 Debug.Log("YAYAYA " + IOspace2.IOnodeData.IOnodeDict["InputGain " + channelID].index);
-                IOspace2.IOnodeData.IOnodeDict["InputGain " + channelID].index = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict[YAY]);
+                IOspace2.IOnodeData.IOnodeDict["InputGain " + channelID].index = IOspace2.IOnodeData.GetIOindex(IOspace2.IOnodeData.IOnodeDict[headKey]);
             }
             if (!InsSndRtn)
             {
-                IOspace2.IOnodeData.IOnodeDict[YAY].index = nGI;
+                IOspace2.IOnodeData.IOnodeDict[headKey].index = nEQ;
 
                 IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID].index = nTV;
                 IOspace2.IOnodeData.IOnodeDict["InsRtn " + channelID].index = 0;
@@ -212,14 +212,14 @@ namespace Rallenix
 
                 if (InsPre)
                 {
-                    IOspace2.IOnodeData.IOnodeDict[YAY].index = nIS;
+                    IOspace2.IOnodeData.IOnodeDict[headKey].index = nIS;
                     IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID].index = nTV;
-                    IOspace2.IOnodeData.IOnodeDict["InsRtn " + channelID].index = nGI;
+                    IOspace2.IOnodeData.IOnodeDict["InsRtn " + channelID].index = nEQ;
 
                 }
                 else
                 {
-                    IOspace2.IOnodeData.IOnodeDict[YAY].index = nGI;
+                    IOspace2.IOnodeData.IOnodeDict[headKey].index = nEQ;
 
                     IOspace2.IOnodeData.IOnodeDict["4bandEQ " + channelID].index = nIS;
                     IOspace2.IOnodeData.IOnodeDict["InsRtn " + channelID].index = nTV;
@@ -251,26 +251,26 @@ namespace Rallenix
             MixOn = false;
             RecOn = false;
             SoloOn = false;
-            IOspace2.GroupAudioClass[] temp = (IOspace2.GroupAudioClass[])FindObjectsOfType(typeof(IOspace2.GroupAudioClass));
+            IOspace2.GroupAudioClass[] allGroups = (IOspace2.GroupAudioClass[])FindObjectsOfType(typeof(IOspace2.GroupAudioClass));
             BusGroupMST = new IOspace2.GroupAudioClass[8];
             AuxGroupMST = new IOspace2.GroupAudioClass[4];
             CueGroupMST = new IOspace2.GroupAudioClass[2];
             // The slot is the name's final character parsed as a digit, minus one, so
             // "AuxMaster-4" goes to AuxGroupMST[3]; a final character that is not a digit makes
             // int.Parse throw.
-            for (int i = temp.Length - 1; i >= 0; i--)
+            for (int i = allGroups.Length - 1; i >= 0; i--)
             {
-                if (temp[i].name.Contains("BusMaster-"))
+                if (allGroups[i].name.Contains("BusMaster-"))
                 {
-                    BusGroupMST[int.Parse(temp[i].name.Substring(temp[i].name.Length - 1)) - 1] = temp[i];
+                    BusGroupMST[int.Parse(allGroups[i].name.Substring(allGroups[i].name.Length - 1)) - 1] = allGroups[i];
                 }
-                if (temp[i].name.Contains("AuxMaster-"))
+                if (allGroups[i].name.Contains("AuxMaster-"))
                 {
-                    AuxGroupMST[int.Parse(temp[i].name.Substring(temp[i].name.Length - 1)) - 1] = temp[i];
+                    AuxGroupMST[int.Parse(allGroups[i].name.Substring(allGroups[i].name.Length - 1)) - 1] = allGroups[i];
                 }
-                if (temp[i].name.Contains("CueMaster-"))
+                if (allGroups[i].name.Contains("CueMaster-"))
                 {
-                    CueGroupMST[int.Parse(temp[i].name.Substring(temp[i].name.Length - 1)) - 1] = temp[i];
+                    CueGroupMST[int.Parse(allGroups[i].name.Substring(allGroups[i].name.Length - 1)) - 1] = allGroups[i];
                 }
             }
             StartCoroutine(DelayChannelRoutingCheck());
@@ -286,8 +286,8 @@ namespace Rallenix
             IOspace2.IOnodeData.SendtoDataBases(this);
             for (int i = 0; i < 4; i++)
             {
-                string Stringy = (i + 1).ToString();
-                busMSTnodes[i] = IOspace2.IOnodeData.IOnodeDict["BusMaster-" + Stringy + " " + Stringy];
+                string busNumber = (i + 1).ToString();
+                busMSTnodes[i] = IOspace2.IOnodeData.IOnodeDict["BusMaster-" + busNumber + " " + busNumber];
             }
         }
 
@@ -370,7 +370,7 @@ namespace Rallenix
                 }
             }
             // Each enabled cue gets a copy of the first sample of each pair, scaled by cueGainZ[0]
-            // and panned into temp by the same rule as PanProcessing, so bufferStream is
+            // and panned into cueBuffer by the same rule as PanProcessing, so bufferStream is
             // unchanged. Example: sample 0.8, gain 1 and pan -0.5 give 0.8 first and 0.4 second.
             for (int cue = 0; cue < cueOn.Length; cue++)
             {
@@ -378,27 +378,27 @@ namespace Rallenix
                 {
                     for (int j = 0; j < bufferStream.Length; j += 2)
                     {
-                        temp[j + 0] = bufferStream[j + 0] * cueGainZ[0];
-                        temp[j + 1] = temp[j + 0];
+                        cueBuffer[j + 0] = bufferStream[j + 0] * cueGainZ[0];
+                        cueBuffer[j + 1] = cueBuffer[j + 0];
                         if (Mathf.Sign(PanAmount) > 0)
                         {
-                            temp[j + 0] = ((1 - (Mathf.Abs(PanAmount))) * temp[j + 0]);
+                            cueBuffer[j + 0] = ((1 - (Mathf.Abs(PanAmount))) * cueBuffer[j + 0]);
 
                         }
                         else
                         {
-                            temp[j + 1] = ((1 - (Mathf.Abs(PanAmount))) * temp[j + 1]); ;
+                            cueBuffer[j + 1] = ((1 - (Mathf.Abs(PanAmount))) * cueBuffer[j + 1]);
                         }
 
-                        CueGroupMST[cue].bufferStream[j + 0] += temp[j + 0];
-                        CueGroupMST[cue].bufferStream[j + 1] += temp[j + 1];
+                        CueGroupMST[cue].bufferStream[j + 0] += cueBuffer[j + 0];
+                        CueGroupMST[cue].bufferStream[j + 1] += cueBuffer[j + 1];
                     }
                     CueGroupMST[cue].ProcessBuffer();
                 }
             }
 
         }
-        int _panOn;
+        int sampleOffset;
         /// <summary>
         /// Adds one sample per pair into the first slot of each enabled bus master's pairs. With
         /// panOn 1, buses at odd indexes read the second sample and buses at even indexes the
@@ -413,15 +413,15 @@ namespace Rallenix
                 {
                     if (panOn == 1 && a % 2 != 0)
                     {
-                        _panOn = 1;
+                        sampleOffset = 1;
                     }
-                    else _panOn = 0;
+                    else sampleOffset = 0;
 
                     for (int i = 0; i < bufferStream.Length; i += 2)
                     {
 
 
-                        BusGroupMST[a].bufferStream[i + 0] += (bufferStream[i + _panOn]);
+                        BusGroupMST[a].bufferStream[i + 0] += (bufferStream[i + sampleOffset]);
                     }
                     BusGroupMST[a].ProcessBuffer();
                 }
@@ -555,63 +555,63 @@ namespace Rallenix
         /// </summary>
         public override string[] GetParamValue(IOspace2.ModuleParamType paramType, int subID)
         {
-            string[] temp = new string[3];
+            string[] result = new string[3];
 
             switch (paramType)
             {
                 case IOspace2.ModuleParamType.Insert_Toggle:
-                    temp = BuildToolTip("Insert On/Off", Bool2Text(InsSndRtn).ToString(), "");
+                    result = BuildToolTip("Insert On/Off", Bool2Text(InsSndRtn), "");
                     break;
                 case IOspace2.ModuleParamType.Insert_PreEQ:
-                    temp = BuildToolTip("Insert Pre-EQ", Bool2Text(InsPre).ToString(), "");
+                    result = BuildToolTip("Insert Pre-EQ", Bool2Text(InsPre), "");
                     break;
                 case IOspace2.ModuleParamType.Aux_Toggle:
-                    temp = BuildToolTip("Aux On/Off", Bool2Text(auxOn[subID]).ToString(), "");
+                    result = BuildToolTip("Aux On/Off", Bool2Text(auxOn[subID]), "");
                     break;
                 case IOspace2.ModuleParamType.Aux_Gain:
                     // Aux and cue gains are stored as linear values and shown converted to dB with
                     // two decimals.
-                    temp = BuildToolTip("Aux Gain", AudioUtilities.AtoDb(auxGainZ[subID]).ToString("0.00"), "dB");
+                    result = BuildToolTip("Aux Gain", AudioUtilities.AtoDb(auxGainZ[subID]).ToString("0.00"), "dB");
                     break;
                 case IOspace2.ModuleParamType.Cue_Toggle:
-                    temp = BuildToolTip("Cue On/Off", Bool2Text(cueOn[subID]).ToString(), "");
+                    result = BuildToolTip("Cue On/Off", Bool2Text(cueOn[subID]), "");
                     break;
                 case IOspace2.ModuleParamType.Cue_Gain:
-                    temp = BuildToolTip("Cue Gain", AudioUtilities.AtoDb(cueGainZ[subID]).ToString("0.00"), "dB");
+                    result = BuildToolTip("Cue Gain", AudioUtilities.AtoDb(cueGainZ[subID]).ToString("0.00"), "dB");
                     break;
                 case IOspace2.ModuleParamType.Pan:
-                    temp = BuildToolTip("Pan", PanAmount.ToString("0.00"), "L/R");
+                    result = BuildToolTip("Pan", PanAmount.ToString("0.00"), "L/R");
                     break;
                 case IOspace2.ModuleParamType.Mix_Toggle:
-                    temp = BuildToolTip("Mix Bus On/Off", Bool2Text(MixOn).ToString(), "");
+                    result = BuildToolTip("Mix Bus On/Off", Bool2Text(MixOn), "");
                     break;
                 case IOspace2.ModuleParamType.Rec_Toggle:
-                    temp = BuildToolTip("Rec Bus On/Off", Bool2Text(RecOn).ToString(), "");
+                    result = BuildToolTip("Rec Bus On/Off", Bool2Text(RecOn), "");
                     break;
                 case IOspace2.ModuleParamType.Solo_Toogle:
-                    temp = BuildToolTip("Solo", Bool2Text(SoloOn).ToString(), "");
+                    result = BuildToolTip("Solo", Bool2Text(SoloOn), "");
                     break;
                 case IOspace2.ModuleParamType.Mute_Toggle:
-                    temp = BuildToolTip("Mute", Bool2Text(Mute).ToString(), "");
+                    result = BuildToolTip("Mute", Bool2Text(Mute), "");
                     break;
                 case IOspace2.ModuleParamType.Ch_Gain:
-                    temp = BuildToolTip("Channel Fader", AudioUtilities.AtoDb(Gain).ToString("0.00"), "dB");
+                    result = BuildToolTip("Channel Fader", AudioUtilities.AtoDb(Gain).ToString("0.00"), "dB");
                     break;
                 case IOspace2.ModuleParamType.Tbus_Toggle:
-                    temp = BuildToolTip("Track-Bus On/Off", Bool2Text(trackBusOn[subID]).ToString(), "");
+                    result = BuildToolTip("Track-Bus On/Off", Bool2Text(trackBusOn[subID]), "");
                     break;
                 case IOspace2.ModuleParamType.Dyn1_2:
                     // Integer states use the Bool2Text overload that takes a number.
-                    temp = BuildToolTip("DynMode", Bool2Text(false,DynOnNum).ToString(), "");
+                    result = BuildToolTip("DynMode", Bool2Text(false,DynOnNum), "");
                     break;
                 case IOspace2.ModuleParamType.Tbus_Pre:
-                    temp = BuildToolTip("T-Bus PreFader", Bool2Text(false,preFaderOn).ToString(), "");
+                    result = BuildToolTip("T-Bus PreFader", Bool2Text(false,preFaderOn), "");
                     break;
                 case IOspace2.ModuleParamType.Tbus_Pan:
-                    temp = BuildToolTip("T-Bus Pan", Bool2Text(false,panOn).ToString(), "");
+                    result = BuildToolTip("T-Bus Pan", Bool2Text(false,panOn), "");
                     break;
             }
-            return temp;
+            return result;
         }
     }
 }

@@ -1,4 +1,4 @@
-// The camera and the panels (issue 8): keys, clicks, scrolls and drags move the camera; the help,
+// The camera and the panels: keys, clicks, scrolls and drags move the camera; the help,
 // tips, settings, tooltip and menu panels show and hide as their buttons and sliders ask.
 using System;
 using EngineHost;

@@ -1,4 +1,4 @@
-// The launcher (issue 11): its scene built by the start's builder and driven as typed commands do.
+// The launcher: its scene built by the start's builder and driven as typed commands do.
 // Where a test needs the vendor's web server it runs the stand-in program itself (a child process).
 using System;
 using System.Diagnostics;

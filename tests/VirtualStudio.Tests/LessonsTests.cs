@@ -1,4 +1,4 @@
-// The lessons (issue 8): the help panel's lesson buttons switch lessons; each lesson sends the
+// The lessons: the help panel's lesson buttons switch lessons; each lesson sends the
 // camera to its point and shows, highlights or glows its parts while it is on.
 using EngineHost;
 using HighlightPlus;

@@ -1,4 +1,4 @@
-// The licence and demo, analytics, the settings panel's ways out and the main menu (issue 8). No test writes an account file: the
+// The licence and demo, analytics, the settings panel's ways out and the main menu. No test writes an account file: the
 // studio starts without one, as a plain run does.
 using System;
 using System.IO;
