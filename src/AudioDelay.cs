@@ -15,7 +15,7 @@ public class AudioDelay : IOnode
     float[] revBufIn;
     float[] revBufOut;
     float[] copyData;
-    AudioEchoFilter revFilter;
+    AudioEchoFilter echoFilter;
 
     public float DryWet;
     public float delay;
@@ -24,7 +24,7 @@ public class AudioDelay : IOnode
     void Awake()
     {
         copyData = new float[BUFSIZE];
-        revFilter = GetComponentInChildren<AudioEchoFilter>();
+        echoFilter = GetComponentInChildren<AudioEchoFilter>();
     }
     public override void Start()
     {
@@ -67,11 +67,11 @@ public class AudioDelay : IOnode
         {
             case ModuleParamType.Decay:
                 decay = ScaleRange(value, 0, 100.0f, 0, 1);
-                revFilter.decayRatio = decay;
+                echoFilter.decayRatio = decay;
                 break;
             case ModuleParamType.Delay:
                 delay = ScaleRange(value, 0, 100.0f, 10, 5000);
-                revFilter.delay = delay;
+                echoFilter.delay = delay;
                 break;
             case ModuleParamType.WetDry:
                 DryWet = value / 100;

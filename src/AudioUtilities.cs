@@ -174,30 +174,30 @@ public static class AudioUtilities
         var data = new float[source.samples * source.channels];
         source.GetData(data, 0);
         int length = (int)(frequency * source.length);
-        var source1 = new List<float[]>();
+        var sourceChannels = new List<float[]>();
         var destination = new List<float[]>();
         if (source.channels == 1)
         {
-            source1.Add(data);
-            destination.Add(new float[(int)(frequency * source.length)]);
+            sourceChannels.Add(data);
+            destination.Add(new float[length]);
         }
         else
         {
-            source1.Add(new float[source.samples]);
-            source1.Add(new float[source.samples]);
-            destination.Add(new float[(int)(frequency * source.length)]);
-            destination.Add(new float[(int)(frequency * source.length)]);
+            sourceChannels.Add(new float[source.samples]);
+            sourceChannels.Add(new float[source.samples]);
+            destination.Add(new float[length]);
+            destination.Add(new float[length]);
             for (int i = 0; i < data.Length; i++)
             {
-                source1[i % 2][i / 2] = data[i];
+                sourceChannels[i % 2][i / 2] = data[i];
             }
         }
         for (int c = 0; c < source.channels; c++)
         {
             var index = 0;
-            var average = 0f;
-            var num = 0;
-            var src = source1[c];
+            var sum = 0f;
+            var count = 0;
+            var src = sourceChannels[c];
             var dst = destination[c];
 
             for (int i = 0; i < src.Length; i++)
@@ -205,18 +205,18 @@ public static class AudioUtilities
                 var wanted_index = (int)(((float)i / src.Length) * dst.Length);
                 if (wanted_index == index)
                 {
-                    average += src[i];
-                    num++;
+                    sum += src[i];
+                    count++;
                 }
                 else
                 {
-                    dst[index] = average / num;
+                    dst[index] = sum / count;
                     while (++index < wanted_index) dst[index] = dst[index - 1];   // upsampling: hold across skipped slots
-                    average = src[i];
-                    num = 1;
+                    sum = src[i];
+                    count = 1;
                 }
             }
-            while (index < dst.Length) dst[index++] = average / num;
+            while (index < dst.Length) dst[index++] = sum / count;
         }
         if (source.channels == 1)
         {

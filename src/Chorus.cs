@@ -15,7 +15,7 @@ public class Chorus : IOnode
     float[] revBufIn;
     float[] revBufOut;
     float[] copyData;
-    AudioChorusFilter revFilter;
+    AudioChorusFilter chorusFilter;
 
     public float ReverbTime;
     public float DryWet;
@@ -26,7 +26,7 @@ public class Chorus : IOnode
     void Awake()
     {
         copyData = new float[BUFSIZE];
-        revFilter = GetComponentInChildren<AudioChorusFilter>();
+        chorusFilter = GetComponentInChildren<AudioChorusFilter>();
     }
     public override void Start()
     {
@@ -69,15 +69,15 @@ public class Chorus : IOnode
         {
             case ModuleParamType.Delay:
                 delay = ScaleRange(value, 0, 100.0f, 0.1f, 100);
-                revFilter.delay = delay;
+                chorusFilter.delay = delay;
                 break;
             case ModuleParamType.Rate:
                 rate = ScaleRange(value, 0, 100.0f, 0f, 20);
-                revFilter.rate = rate;
+                chorusFilter.rate = rate;
                 break;
             case ModuleParamType.Depth:
                 depth = ScaleRange(value, 0, 100.0f, 0, 1);
-                revFilter.depth = depth;
+                chorusFilter.depth = depth;
                 break;
             case ModuleParamType.WetDry:
                 DryWet = value / 100;

@@ -92,7 +92,7 @@ public class EQ4band : IOnode
         // sampleFrequency has to be set before UpdateFrequency because the coefficients divide by
         // it. UpdateFrequency already runs UpdateDamp and UpdateMF, so the two calls after it
         // repeat that work.
-        sampleFrequency = (float)2 * AudioSettings.outputSampleRate;
+        sampleFrequency = 2f * AudioSettings.outputSampleRate;
         UpdateFrequency();
         UpdateDamp();
         UpdateMF();
@@ -399,7 +399,7 @@ public class EQ4band : IOnode
                     // its low-pass output.
                     bufferStream[i + j] += (float)band_HM[j] * AdditiveGain_HM;
 
-                    input3[j] = Math.Abs(bufferStream[i + j]) > 0.0000001 ? bufferStream[i + j] : 0; ;
+                    input3[j] = Math.Abs(bufferStream[i + j]) > 0.0000001 ? bufferStream[i + j] : 0;
 
                     //Run LM
                     //Run through 2 passes for stronger effect

@@ -70,11 +70,11 @@ public class Filter : MonoBehaviour
     }
     private void UpdateVariables()
     {
-        omega = (float)(2.0f * Mathf.PI * (cutoffFreq / (float)sampleRate));
+        omega = 2.0f * Mathf.PI * (cutoffFreq / sampleRate);
         // The clamp writes back into Q and keeps it in (0, 2], so the division below never hits
         // zero.
         Q = Mathf.Clamp(Q, float.Epsilon, 2.0f);
-        alpha = (float)(Mathf.Sin(omega) / (2.0f * Q));
+        alpha = Mathf.Sin(omega) / (2.0f * Q);
 
         if (isLowPass)
         {
@@ -120,7 +120,7 @@ public class Filter : MonoBehaviour
         for (int i = 0; i < data.Length; i += channels)
         {
             input = data[i];
-            output = (float)(b0 * input + b1 * buffer[0] + b2 * buffer[1] - (a1 * buffer[2] + a2 * buffer[3]));
+            output = b0 * input + b1 * buffer[0] + b2 * buffer[1] - (a1 * buffer[2] + a2 * buffer[3]);
             // Gain scales only the written sample, while the unscaled output goes into the
             // history, so gain does not change the filter's feedback.
             data[i] = output * gain;

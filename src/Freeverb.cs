@@ -85,7 +85,7 @@ public class Freeverb : MonoBehaviour {
         Wet = initialWet;
         RoomSize = initialRoom;
         Damp = initialDamp;
-        Width = 1f;
+        Width = initialWidth;
     }
 
     /// <summary>
