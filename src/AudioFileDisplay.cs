@@ -37,7 +37,7 @@ public class AudioFileDisplay : MonoBehaviour
             fileLabels[i].text = dynAudioManager.GetComponent<DynAudioManager>().audioclips[i].name;
             if (Spectograms[i] != null)
             {
-                Spectograms[i].overrideSprite = AudioUtilities.CreateHistogramSprite(dynAudioManager.GetComponent<DynAudioManager>().audioclips[i], (Color32)Color.black, (Color32)Color.grey, 512, 32);
+                Spectograms[i].overrideSprite = AudioUtilities.CreateHistogramSprite(dynAudioManager.GetComponent<DynAudioManager>().audioclips[i], Color.black, Color.grey, 512, 32);
             }
 
         }
@@ -62,11 +62,11 @@ public class AudioFileDisplay : MonoBehaviour
         }
     }
 
-    public void ClearSlot(int num)
+    public void ClearSlot(int slot)
     {
-        dynAudioManager.GetComponent<DynAudioManager>().audioclips[num] = null;
+        dynAudioManager.GetComponent<DynAudioManager>().audioclips[slot] = null;
         string[] emptyClip = { "Empty" };
-        StartCoroutine(FillAudioClips(emptyClip, num, true));
+        StartCoroutine(FillAudioClips(emptyClip, slot, true));
     }
 
     public void TriggerDisplay()
@@ -134,7 +134,7 @@ public class AudioFileDisplay : MonoBehaviour
         foreach (FileInfo file in fileInfo)
         {
             if ((file.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden) continue;
-            allPaths[newLen] = ((object)file.FullName).ToString();
+            allPaths[newLen] = file.FullName;
             newLen++;
         }
         if (newLen == 0) return;   // no wav file in the folder
@@ -165,21 +165,20 @@ public class AudioFileDisplay : MonoBehaviour
             paths[0] = WWW.UnEscapeURL(paths[0]);
         }
 
-        int len = paths[0].Length;
         if (!isEmpty)
         {
             loadingPanel.SetActive(true);
         }
         dynAudioManager.GetComponent<DynAudioManager>().Pause();
-        int clipCount = offset;
+        int slot = offset;
         for (int i = 0; i < paths.Length; ++i)
         {
             string path = paths[i];
             Debug.Log("Filename : "+Path.GetFileName(path));
 
-            if (clipCount < dynAudioManager.GetComponent<DynAudioManager>().audioclips.Length)
+            if (slot < dynAudioManager.GetComponent<DynAudioManager>().audioclips.Length)
             {
-                loadingSlider.GetComponent<Image>().fillAmount = (float)clipCount / 11.0f;
+                loadingSlider.GetComponent<Image>().fillAmount = (float)slot / 11.0f;
                 if (!isEmpty && path != "Empty") // a preset's slot with no file is cleared
                 {
                     
@@ -188,19 +187,19 @@ public class AudioFileDisplay : MonoBehaviour
                     // Change the original sampling rate available in Unity.
                     clip = AudioUtilities.SetSampleRate(clip, AudioSettings.outputSampleRate);
                     Debug.Log("Shes a freq " + clip.frequency);
-                    dynAudioManager.GetComponent<DynAudioManager>().audioclips[clipCount] = clip;
-                    Spectograms[clipCount].overrideSprite = AudioUtilities.CreateHistogramSprite(clip, (Color32)Color.black, (Color32)Color.grey, 512, 32);
+                    dynAudioManager.GetComponent<DynAudioManager>().audioclips[slot] = clip;
+                    Spectograms[slot].overrideSprite = AudioUtilities.CreateHistogramSprite(clip, Color.black, Color.grey, 512, 32);
          
 
                 }
                 else
                 {
-                    dynAudioManager.GetComponent<DynAudioManager>().audioclips[clipCount] = null;
-                    Spectograms[clipCount].overrideSprite = clearSprite;
+                    dynAudioManager.GetComponent<DynAudioManager>().audioclips[slot] = null;
+                    Spectograms[slot].overrideSprite = clearSprite;
                 }
-                LabelParent.transform.GetChild(clipCount).GetComponent<Text>().text = Path.GetFileNameWithoutExtension(((object)Path.GetFileName(path)).ToString());
-                pmFiles[clipCount] = path;
-                clipCount++;
+                LabelParent.transform.GetChild(slot).GetComponent<Text>().text = Path.GetFileNameWithoutExtension(Path.GetFileName(path));
+                pmFiles[slot] = path;
+                slot++;
             }
             else
             {

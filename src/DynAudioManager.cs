@@ -124,7 +124,6 @@ public class DynAudioManager : MonoBehaviour
 
         for (int i = 0; i < audioclips.Length; i++)
         {
-            var audioMonoBuffer = new float[2048];
             audioFileData.Add(new float[highestSampleSize]);
             if (audioclips[i] != null)
             {
@@ -155,9 +154,9 @@ public class DynAudioManager : MonoBehaviour
 
 
         int i = 0;
-        foreach (GroupAudioClass gudio in FindObjectsOfType(typeof(GroupAudioClass)))
+        foreach (GroupAudioClass groupAudio in FindObjectsOfType(typeof(GroupAudioClass)))
         {
-            GroupAudioArray[i] = gudio;
+            GroupAudioArray[i] = groupAudio;
 
             i++;
         }

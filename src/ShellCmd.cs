@@ -29,7 +29,7 @@ public class ShellCmd : MonoBehaviour
     {
         // This only records Unity's output rate, and the conversion always uses 44100 whatever it
         // holds.
-        sampleRate = UnityEngine.AudioSettings.outputSampleRate;
+        sampleRate = AudioSettings.outputSampleRate;
     }
 
     void OnApplicationQuit()
@@ -114,8 +114,7 @@ public class ShellCmd : MonoBehaviour
             p.WaitForExit();
             UnityEngine.Debug.Log("Mono Track made   :    " + filePath);
         }
-        string toReturn = convertedPath + convertedWaveFileName;
       // The path is the coroutine's only yielded value.
-      yield return toReturn;
+      yield return convertedPath + convertedWaveFileName;
     }
 }

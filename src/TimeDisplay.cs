@@ -36,17 +36,17 @@ public class TimeDisplay : MonoBehaviour, IPointerDownHandler
     void Update()
     {
 
-        TimeSpan ts = System.TimeSpan.FromSeconds((float)DynAudioManager.Instance.readerIndex / (float)AudioSettings.outputSampleRate);
+        TimeSpan ts = TimeSpan.FromSeconds((float)DynAudioManager.Instance.readerIndex / (float)AudioSettings.outputSampleRate);
         
-        string ms = ts.Hours.ToString();
-        ms += ":";
-        ms += ts.Minutes;
-        ms += ":";
-        ms += ts.Seconds;
-        ms += ":";
-        ms += ts.Milliseconds.ToString("D1");
+        string timecode = ts.Hours.ToString();
+        timecode += ":";
+        timecode += ts.Minutes;
+        timecode += ":";
+        timecode += ts.Seconds;
+        timecode += ":";
+        timecode += ts.Milliseconds.ToString("D1");
         
-        timecodeText.text = ms;
+        timecodeText.text = timecode;
 
         lastIndex = DynAudioManager.Instance.readerIndex;
 
@@ -61,16 +61,16 @@ public class TimeDisplay : MonoBehaviour, IPointerDownHandler
         {
             int val = (int)(TimecodeSlider.GetComponent<Slider>().value* DynAudioManager.Instance.maxSampleSize);
             
-            ts = System.TimeSpan.FromSeconds((float)val / (float)AudioSettings.outputSampleRate);
+            ts = TimeSpan.FromSeconds((float)val / (float)AudioSettings.outputSampleRate);
             
-            string m = ts.Hours.ToString();
-            m += ":";
-            m += ts.Minutes;
-            m += ":";
-            m += ts.Seconds;
-            m += ":";
-            m += ts.Milliseconds.ToString("D1");
-            timecodeText.text = m;
+            string dragTimecode = ts.Hours.ToString();
+            dragTimecode += ":";
+            dragTimecode += ts.Minutes;
+            dragTimecode += ":";
+            dragTimecode += ts.Seconds;
+            dragTimecode += ":";
+            dragTimecode += ts.Milliseconds.ToString("D1");
+            timecodeText.text = dragTimecode;
         }
 
         if (isUI)
@@ -88,7 +88,7 @@ public class TimeDisplay : MonoBehaviour, IPointerDownHandler
             }
         }
 
-        float pos = (float)(DynAudioManager.Instance.readerIndex / (float)DynAudioManager.Instance.maxSampleSize);
+        float pos = DynAudioManager.Instance.readerIndex / (float)DynAudioManager.Instance.maxSampleSize;
         if (float.IsNaN(pos))
         {
             pos = 0;

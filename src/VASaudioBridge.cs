@@ -2,286 +2,286 @@ using UnityEngine;
 
 public class VASaudioBridge
 {
-    public static void BridgeInput(string inputArg1)
+    public static void BridgeInput(string message)
     {
     }
-    public static void BridgeInput2(string inputArg1)
+    public static void BridgeInput2(string message)
     {
 
-        if (inputArg1.Contains("chParam"))
+        if (message.Contains("chParam"))
         {
-            string[] inputString = inputArg1.Split('_');
+            string[] inputString = message.Split('_');
             int channelSelect = int.Parse(inputString[0].Substring(7))-1;
-            float MasterCue = 0.0f;
+            float paramValue = 0.0f;
             //Gain
-            GameObject cueMaster;
-            if (inputArg1.Contains("_Mic") || inputArg1.Contains("gain") || inputArg1.Contains("CueGain"))
+            GameObject target;
+            if (message.Contains("_Mic") || message.Contains("gain") || message.Contains("CueGain"))
             {
-                MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0)-1]) - (float)-137) * 1f / 274);
-                if (inputArg1.Contains("_Mic"))
+                paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0)-1]) - (float)-137) * 1f / 274);
+                if (message.Contains("_Mic"))
                 {
-                    cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(0).gameObject;
+                    target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(0).gameObject;
                 }
                 else
                 {
-                    cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
+                    target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
                 }
-                if (inputArg1.Contains("_Mic")) { cueMaster.GetComponent<Rallenix.Fader>().Gain = MasterCue; }
-                if (inputArg1.Contains("FXAgain")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().auxGainA = MasterCue; }
-                if (inputArg1.Contains("FXBgain")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().auxGainB = MasterCue; }
-                if (inputArg1.Contains("CueGain")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().cueGain = MasterCue; }
+                if (message.Contains("_Mic")) { target.GetComponent<Rallenix.Fader>().Gain = paramValue; }
+                if (message.Contains("FXAgain")) { target.GetComponent<Rallenix.FaderPanBus>().auxGainA = paramValue; }
+                if (message.Contains("FXBgain")) { target.GetComponent<Rallenix.FaderPanBus>().auxGainB = paramValue; }
+                if (message.Contains("CueGain")) { target.GetComponent<Rallenix.FaderPanBus>().cueGain = paramValue; }
             }
 
             //input bools
-            if (inputArg1.Contains("_Button") || inputArg1.Contains("_button"))
+            if (message.Contains("_Button") || message.Contains("_button"))
             {
-                if (inputArg1.Contains("_EqIN"))
+                if (message.Contains("_EqIN"))
                 {
-                    cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild
+                    target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild
                     (0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(1).gameObject;
                 }
                 else
                 {
-                    cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild
+                    target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild
                     (0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
                 }
-                if (inputArg1.Contains("_Mix")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().MixOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_Rec")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().RecOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_EqIN")) { cueMaster.GetComponent<EQ4band>().EQin = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_InsPre")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().InsPre = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_InsIN")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().InsSndRtn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_CueA")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().cueOn[0] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_CueB")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().cueOn[1] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_FX")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().auxOn[int.Parse(inputString[inputString.GetLength(0)-2].Substring(3))-1] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_Cut")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().Mute = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
-                if (inputArg1.Contains("_Solo")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().SoloOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_Mix")) { target.GetComponent<Rallenix.FaderPanBus>().MixOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_Rec")) { target.GetComponent<Rallenix.FaderPanBus>().RecOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_EqIN")) { target.GetComponent<EQ4band>().EQin = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_InsPre")) { target.GetComponent<Rallenix.FaderPanBus>().InsPre = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_InsIN")) { target.GetComponent<Rallenix.FaderPanBus>().InsSndRtn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_CueA")) { target.GetComponent<Rallenix.FaderPanBus>().cueOn[0] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_CueB")) { target.GetComponent<Rallenix.FaderPanBus>().cueOn[1] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_FX")) { target.GetComponent<Rallenix.FaderPanBus>().auxOn[int.Parse(inputString[inputString.GetLength(0)-2].Substring(3))-1] = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_Cut")) { target.GetComponent<Rallenix.FaderPanBus>().Mute = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
+                if (message.Contains("_Solo")) { target.GetComponent<Rallenix.FaderPanBus>().SoloOn = bool.Parse(inputString[inputString.GetLength(0) - 1]); }
             }
 
             //bus/pan/master Fader
-            if (inputArg1.Contains("chFader")) {
-                MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)0) * 1f / 100);
-                cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
-                cueMaster.GetComponent<Rallenix.FaderPanBus>().Gain = MasterCue;
+            if (message.Contains("chFader")) {
+                paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)0) * 1f / 100);
+                target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
+                target.GetComponent<Rallenix.FaderPanBus>().Gain = paramValue;
             }
-            if (inputArg1.Contains("Pan"))
+            if (message.Contains("Pan"))
             {
-                MasterCue = -1.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274);
-                cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
-                if (inputArg1.Contains("_Pan"))
+                paramValue = -1.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274);
+                target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
+                if (message.Contains("_Pan"))
                 {
-                    cueMaster.GetComponent<Rallenix.FaderPanBus>().PanAmount = MasterCue;
+                    target.GetComponent<Rallenix.FaderPanBus>().PanAmount = paramValue;
                 }
             }
 
             //Eq Param
-            if (inputArg1.Contains("_Gain") || inputArg1.Contains("_Q") || inputArg1.Contains("_Freq")) {
-                cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(1).gameObject;
-                if (inputArg1.Contains("_Q"))
+            if (message.Contains("_Gain") || message.Contains("_Q") || message.Contains("_Freq")) {
+                target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(1).gameObject;
+                if (message.Contains("_Q"))
                 {
-                    MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-                    if (inputArg1.Contains("HMF")) { cueMaster.GetComponent<EQ4band>().Resonance_HM = MasterCue; }
-                    if (inputArg1.Contains("LMF")) { cueMaster.GetComponent<EQ4band>().Resonance_LM = MasterCue; }
+                    paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+                    if (message.Contains("HMF")) { target.GetComponent<EQ4band>().Resonance_HM = paramValue; }
+                    if (message.Contains("LMF")) { target.GetComponent<EQ4band>().Resonance_LM = paramValue; }
                 }
-                if (inputArg1.Contains("_Gain"))
+                if (message.Contains("_Gain"))
                 {
-                    if (inputArg1.Contains("HF") || inputArg1.Contains("HMF") || inputArg1.Contains("LMF") || inputArg1.Contains("LF")) {
-                        MasterCue = -1.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274);
-                        if (inputArg1.Contains("HF")) { cueMaster.GetComponent<EQ4band>().AdditiveGain_HF = MasterCue; }
-                        if (inputArg1.Contains("HMF")) { cueMaster.GetComponent<EQ4band>().AdditiveGain_HM = MasterCue; }
-                        if (inputArg1.Contains("LMF")) { cueMaster.GetComponent<EQ4band>().AdditiveGain_LM = MasterCue; }
-                        if (inputArg1.Contains("LF")) { cueMaster.GetComponent<EQ4band>().AdditiveGain_LF = MasterCue; }
+                    if (message.Contains("HF") || message.Contains("HMF") || message.Contains("LMF") || message.Contains("LF")) {
+                        paramValue = -1.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274);
+                        if (message.Contains("HF")) { target.GetComponent<EQ4band>().AdditiveGain_HF = paramValue; }
+                        if (message.Contains("HMF")) { target.GetComponent<EQ4band>().AdditiveGain_HM = paramValue; }
+                        if (message.Contains("LMF")) { target.GetComponent<EQ4band>().AdditiveGain_LM = paramValue; }
+                        if (message.Contains("LF")) { target.GetComponent<EQ4band>().AdditiveGain_LF = paramValue; }
                     }
                 }
-                if (inputArg1.Contains("_Freq"))
+                if (message.Contains("_Freq"))
                 {
-                    if (inputArg1.Contains("HF"))
+                    if (message.Contains("HF"))
                     {
-                        MasterCue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
-                        cueMaster.GetComponent<EQ4band>().Frequency_HF = MasterCue;
+                        paramValue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
+                        target.GetComponent<EQ4band>().Frequency_HF = paramValue;
                     }
-                    if (inputArg1.Contains("HMF"))
+                    if (message.Contains("HMF"))
                     {
-                        MasterCue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
-                        cueMaster.GetComponent<EQ4band>().Frequency_HM = MasterCue;
+                        paramValue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
+                        target.GetComponent<EQ4band>().Frequency_HM = paramValue;
                     }
-                    if (inputArg1.Contains("LMF"))
+                    if (message.Contains("LMF"))
                     {
-                        MasterCue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
-                        cueMaster.GetComponent<EQ4band>().Frequency_LM = MasterCue;
+                        paramValue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
+                        target.GetComponent<EQ4band>().Frequency_LM = paramValue;
                     }
-                    if (inputArg1.Contains("LF"))
+                    if (message.Contains("LF"))
                     {
-                        MasterCue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
-                        cueMaster.GetComponent<EQ4band>().Frequency_LF = MasterCue;
+                        paramValue = 50f + (((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11950f) / 274);
+                        target.GetComponent<EQ4band>().Frequency_LF = paramValue;
                     }
                 }
             }
         }
 
         //Stereo Return
-        if (inputArg1.Contains("stRtn") && inputArg1.Contains("Param_")) {
+        if (message.Contains("stRtn") && message.Contains("Param_")) {
             string[] inputString;
-            inputString = inputArg1.Split('P');
+            inputString = message.Split('P');
             int channelSelect = int.Parse(inputString[0].Substring(5))-1;
-            inputString = inputArg1.Split('_');
-            float MasterCue = 0.0f;
-            if(!inputArg1.Contains("button"))
+            inputString = message.Split('_');
+            float paramValue = 0.0f;
+            if(!message.Contains("button"))
             {
-                MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+                paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
             }
 
             GameObject Return = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.transform.Find("StRtn Parent").gameObject.transform.GetChild(channelSelect).gameObject;
-            if (inputArg1.Contains("Level")){
-                Return.GetComponent<StereoReturn>().gain = MasterCue;
+            if (message.Contains("Level")){
+                Return.GetComponent<StereoReturn>().gain = paramValue;
             }
-            if(inputArg1.Contains("StudioGain"))
+            if(message.Contains("StudioGain"))
             {
-                Return.GetComponent<StereoReturn>().cueGain = MasterCue;
+                Return.GetComponent<StereoReturn>().cueGain = paramValue;
             }
-            if (inputArg1.Contains("Pan"))
+            if (message.Contains("Pan"))
             {
                 Return.GetComponent<StereoReturn>().PanAmount = -1.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274);
             }
-            if (inputArg1.Contains("Width"))
+            if (message.Contains("Width"))
             {
                 Return.GetComponent<StereoReturn>().Width = (0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274));
             }
-            if (inputArg1.Contains("CueA"))
+            if (message.Contains("CueA"))
             {
                 Return.GetComponent<StereoReturn>().cueOn[0] = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("CueB"))
+            if (message.Contains("CueB"))
             {
                 Return.GetComponent<StereoReturn>().cueOn[1] = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("Rec"))
+            if (message.Contains("Rec"))
             {
                 Return.GetComponent<StereoReturn>().RecOn = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("Mix"))
+            if (message.Contains("Mix"))
             {
                 Return.GetComponent<StereoReturn>().MixOn = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("Mono"))
+            if (message.Contains("Mono"))
             {
                 Return.GetComponent<StereoReturn>().monoOn = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("Lcut"))
+            if (message.Contains("Lcut"))
             {
                 Return.GetComponent<StereoReturn>().Lcut = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
-            if (inputArg1.Contains("Rcut"))
+            if (message.Contains("Rcut"))
             {
                 Return.GetComponent<StereoReturn>().Rcut = (bool.Parse(inputString[inputString.GetLength(0) - 1]));
             }
         }
 
         //CompGate
-        if (inputArg1.Contains("compGate") && inputArg1.Contains("Param_"))
+        if (message.Contains("compGate") && message.Contains("Param_"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('P');
+            inputString = message.Split('P');
             int channelSelect = int.Parse(inputString[0].Substring(8))-1;
-            inputString = inputArg1.Split('_');
-            float MasterCue = 0.0f;
-            if (!inputArg1.Contains("button"))
+            inputString = message.Split('_');
+            float paramValue = 0.0f;
+            if (!message.Contains("button"))
             {
-                MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+                paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
             }
 
             GameObject compGate = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.transform.Find("CompGate Parent").gameObject.transform.GetChild(channelSelect).gameObject;
             //Input
-            if (inputArg1.Contains("_comp_Gain"))
+            if (message.Contains("_comp_Gain"))
             {
-                compGate.GetComponent<CompGate>().compOutputGain = MasterCue;
+                compGate.GetComponent<CompGate>().compOutputGain = paramValue;
             }
-            if (inputArg1.Contains("_comp_Release"))
+            if (message.Contains("_comp_Release"))
             {
-                compGate.GetComponent<CompGate>().compRelease = MasterCue;
+                compGate.GetComponent<CompGate>().compRelease = paramValue;
             }
-            if (inputArg1.Contains("_comp_Threshold"))
+            if (message.Contains("_comp_Threshold"))
             {
-                compGate.GetComponent<CompGate>().compThreshold = MasterCue;
+                compGate.GetComponent<CompGate>().compThreshold = paramValue;
             }
-            if (inputArg1.Contains("_gate_Gain"))
+            if (message.Contains("_gate_Gain"))
             {
-                compGate.GetComponent<CompGate>().gateOutputGain = MasterCue;
+                compGate.GetComponent<CompGate>().gateOutputGain = paramValue;
             }
-            if (inputArg1.Contains("_gate_Release"))
+            if (message.Contains("_gate_Release"))
             {
-                compGate.GetComponent<CompGate>().gateRelease = MasterCue;
+                compGate.GetComponent<CompGate>().gateRelease = paramValue;
             }
-            if (inputArg1.Contains("_gate_Threshold"))
+            if (message.Contains("_gate_Threshold"))
             {
-                compGate.GetComponent<CompGate>().gateThreshold = MasterCue;
+                compGate.GetComponent<CompGate>().gateThreshold = paramValue;
             }
-            if (inputArg1.Contains("_CompOn"))
+            if (message.Contains("_CompOn"))
             {
                 compGate.GetComponent<CompGate>().CompOn = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("_GateOn"))
+            if (message.Contains("_GateOn"))
             {
                 compGate.GetComponent<CompGate>().GateOn = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("_DynIn"))
+            if (message.Contains("_DynIn"))
             {
                 compGate.GetComponent<CompGate>().DynOn = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
         }
 
         //Rec/Mix/Cue Group
-        if (inputArg1.Contains("sendMSTParam"))
+        if (message.Contains("sendMSTParam"))
         {
             string[] inputString;
             int channelSelect = 0;
-            inputString = inputArg1.Split('_');
-            float MasterCue = 0.0f;
-            MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-            if (!inputArg1.Contains("Cue"))
+            inputString = message.Split('_');
+            float paramValue = 0.0f;
+            paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+            if (!message.Contains("Cue"))
             {
                 channelSelect = int.Parse(inputString[1].Substring(inputString[1].Length - 1))-1;
             }
 
             string busType = " ";
-            if (inputArg1.Contains("Bus")) { busType = "Bus"; }
-            if (inputArg1.Contains("Aux")) { busType = "Aux"; }
-            if (inputArg1.Contains("CueA")) { busType = "Cue"; channelSelect = 0; }
-            if (inputArg1.Contains("CueB")) { busType = "Cue"; channelSelect = 1; }
+            if (message.Contains("Bus")) { busType = "Bus"; }
+            if (message.Contains("Aux")) { busType = "Aux"; }
+            if (message.Contains("CueA")) { busType = "Cue"; channelSelect = 0; }
+            if (message.Contains("CueB")) { busType = "Cue"; channelSelect = 1; }
 
-            GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.transform.Find(busType+" MST Parent").gameObject.transform.GetChild(channelSelect).gameObject.GetComponent<IOspace2.GroupAudioClass>().gain = MasterCue;
+            GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.transform.Find(busType+" MST Parent").gameObject.transform.GetChild(channelSelect).gameObject.GetComponent<IOspace2.GroupAudioClass>().gain = paramValue;
         }
 
         //Routing Options
-        if (inputArg1.Contains("tBus_"))
+        if (message.Contains("tBus_"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
+            inputString = message.Split('_');
             int channelSelect = int.Parse(inputString[0].Substring(7))-1;
             int intBuild;
             //boolean Conversion
             if (inputString[inputString.GetLength(0) - 1] == "True") { intBuild = 1; }
             else { intBuild = 0; }
 
-            GameObject cueMaster = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
-            if (!inputArg1.Contains("Pre") && !inputArg1.Contains("Pan") && !inputArg1.Contains("_D"))
+            GameObject target = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(0).gameObject.transform.GetChild(channelSelect).gameObject.transform.GetChild(4).gameObject;
+            if (!message.Contains("Pre") && !message.Contains("Pan") && !message.Contains("_D"))
             {
-                cueMaster.GetComponent<Rallenix.FaderPanBus>().trackBusOn[int.Parse(inputString[2]) - 1] = bool.Parse(inputString[inputString.GetLength(0) - 1]);
+                target.GetComponent<Rallenix.FaderPanBus>().trackBusOn[int.Parse(inputString[2]) - 1] = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("Pre")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().preFaderOn = intBuild; }
-            if (inputArg1.Contains("Pan")) { cueMaster.GetComponent<Rallenix.FaderPanBus>().panOn = intBuild; }
-            if (inputArg1.Contains("_D")) { if (intBuild == 1) { intBuild = int.Parse(inputString[2].Substring(1)); } cueMaster.GetComponent<Rallenix.FaderPanBus>().DynOnNum = intBuild; }
+            if (message.Contains("Pre")) { target.GetComponent<Rallenix.FaderPanBus>().preFaderOn = intBuild; }
+            if (message.Contains("Pan")) { target.GetComponent<Rallenix.FaderPanBus>().panOn = intBuild; }
+            if (message.Contains("_D")) { if (intBuild == 1) { intBuild = int.Parse(inputString[2].Substring(1)); } target.GetComponent<Rallenix.FaderPanBus>().DynOnNum = intBuild; }
         }
 
         //Monitor Select Parameters
-        if (inputArg1.Contains("MonitorSelectParam"))
+        if (message.Contains("MonitorSelectParam"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
+            inputString = message.Split('_');
             GameObject busParam = null;
             Debug.Log(inputString[inputString.Length - 2]);
-            if (!inputArg1.Contains("None"))
+            if (!message.Contains("None"))
             {
-                if (!inputArg1.Contains("Cue"))
+                if (!message.Contains("Cue"))
                 {
                     busParam = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.
                     transform.Find("Monitor Parent").gameObject.transform.Find(inputString[inputString.Length - 2] + "Bus").gameObject;
@@ -289,15 +289,15 @@ public class VASaudioBridge
                 else
                 {
                     string busCue;
-                    if(inputArg1.Contains("CueA")) { busCue = "CueMaster-1"; }
+                    if(message.Contains("CueA")) { busCue = "CueMaster-1"; }
                     else { busCue = "CueMaster-2"; }
                     busParam = GameObject.Find("AudioSystem-1").transform.Find("Console").gameObject.transform.GetChild(1).gameObject.
                     transform.Find("Cue MST Parent").gameObject.transform.Find(busCue).gameObject;
                     Debug.Log(busParam);
                 }
             }
-            ButtonInputController[] grandHunt = GameObject.Find("Monitor_Select_Parent").gameObject.GetComponentsInChildren<ButtonInputController>();
-            foreach (ButtonInputController obj in grandHunt)
+            ButtonInputController[] monitorButtons = GameObject.Find("Monitor_Select_Parent").gameObject.GetComponentsInChildren<ButtonInputController>();
+            foreach (ButtonInputController obj in monitorButtons)
             {
                 if (!obj.gameObject.name.Contains(inputString[inputString.Length - 2]) && obj.engaged == true)
                 {
@@ -305,31 +305,31 @@ public class VASaudioBridge
                     obj.engaged = false;
                     obj.transform.Translate(0f, 0f, 0.001f, Space.Self);
                     obj.gameObject.GetComponent<Renderer>().material = GameObject.Find("Param_Manager").GetComponent<ParamManager>().MonitorSelectOff;
-                    if(inputArg1.Contains("_Mix") != obj.name.Contains("_Mix"))
+                    if(message.Contains("_Mix") != obj.name.Contains("_Mix"))
                     {
                         GameObject.Find("Monitor Parent").transform.Find("RecBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-1").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-2").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                     }
-                    if (inputArg1.Contains("_Rec") != obj.name.Contains("_Rec"))
+                    if (message.Contains("_Rec") != obj.name.Contains("_Rec"))
                     {
                         GameObject.Find("Monitor Parent").transform.Find("MixBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-1").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-2").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                     }
-                    if (inputArg1.Contains("CueA") != obj.name.Contains("CueA"))
+                    if (message.Contains("CueA") != obj.name.Contains("CueA"))
                     {
                         GameObject.Find("Monitor Parent").transform.Find("MixBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Monitor Parent").transform.Find("RecBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-2").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                     }
-                    if (inputArg1.Contains("CueB") != obj.name.Contains("CueB"))
+                    if (message.Contains("CueB") != obj.name.Contains("CueB"))
                     {
                         GameObject.Find("Monitor Parent").transform.Find("MixBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Monitor Parent").transform.Find("RecBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Cue MST Parent").transform.Find("CueMaster-1").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                     }
-                    if (inputArg1.Contains("None"))
+                    if (message.Contains("None"))
                     {
                         GameObject.Find("Monitor Parent").transform.Find("MixBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
                         GameObject.Find("Monitor Parent").transform.Find("RecBus").GetComponent<IOspace2.GroupAudioClass>().toOutput = false;
@@ -338,102 +338,102 @@ public class VASaudioBridge
                     }
                 }
             }
-            if (inputArg1.Contains("_Mix"))
+            if (message.Contains("_Mix"))
             {
                 busParam.GetComponent<IOspace2.GroupAudioClass>().toOutput = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("_Rec"))
+            if (message.Contains("_Rec"))
             {
                 busParam.GetComponent<IOspace2.GroupAudioClass>().toOutput = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("CueA"))
+            if (message.Contains("CueA"))
             {
                 busParam.GetComponent<IOspace2.GroupAudioClass>().toOutput = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
-            if (inputArg1.Contains("CueB"))
+            if (message.Contains("CueB"))
             {
                 busParam.GetComponent<IOspace2.GroupAudioClass>().toOutput = bool.Parse(inputString[inputString.GetLength(0) - 1]);
             }
         }
         //LA3A
-        if (inputArg1.Contains("LA3A"))
+        if (message.Contains("LA3A"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
-            int result = int.Parse(inputString[0].Substring(9));
-            Debug.Log("Result " + result.ToString());
-            float MasterCue = 0.0f;
+            inputString = message.Split('_');
+            int deviceNumber = int.Parse(inputString[0].Substring(9));
+            Debug.Log("Result " + deviceNumber.ToString());
+            float paramValue = 0.0f;
             GameObject device = null;
 
-            MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device LA3A_" + result.ToString()).gameObject;
+            paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device LA3A_" + deviceNumber.ToString()).gameObject;
 
-            if (inputArg1.Contains("_Gain"))
-            { device.GetComponent<Rallenix.Compressor>().InputGain = MasterCue; }
-            if (inputArg1.Contains("_PeakReduction"))
-            { device.GetComponent<Rallenix.Compressor>().Threshold = MasterCue; }
+            if (message.Contains("_Gain"))
+            { device.GetComponent<Rallenix.Compressor>().InputGain = paramValue; }
+            if (message.Contains("_PeakReduction"))
+            { device.GetComponent<Rallenix.Compressor>().Threshold = paramValue; }
         }
         //LA2A
-        if (inputArg1.Contains("LA2A"))
+        if (message.Contains("LA2A"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
-            int result = int.Parse(inputString[0].Substring(9));
-            Debug.Log("Result " + result.ToString());
-            float MasterCue = 0.0f;
+            inputString = message.Split('_');
+            int deviceNumber = int.Parse(inputString[0].Substring(9));
+            Debug.Log("Result " + deviceNumber.ToString());
+            float paramValue = 0.0f;
             GameObject device = null;
 
-            MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device LA2A_" + result.ToString()).gameObject;
+            paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device LA2A_" + deviceNumber.ToString()).gameObject;
 
-            if (inputArg1.Contains("_Gain"))
-            { device.GetComponent<Rallenix.Compressor>().InputGain = MasterCue; }
-            if (inputArg1.Contains("_PeakReduction"))
-            { device.GetComponent<Rallenix.Compressor>().Threshold = MasterCue; }
+            if (message.Contains("_Gain"))
+            { device.GetComponent<Rallenix.Compressor>().InputGain = paramValue; }
+            if (message.Contains("_PeakReduction"))
+            { device.GetComponent<Rallenix.Compressor>().Threshold = paramValue; }
         }
         //TubeTech
-        if (inputArg1.Contains("TubeTekParam"))
+        if (message.Contains("TubeTekParam"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
-            int result = int.Parse(inputString[0].Substring(12));
-            Debug.Log("Result " + result.ToString());
-            float MasterCue = 0.0f;
+            inputString = message.Split('_');
+            int deviceNumber = int.Parse(inputString[0].Substring(12));
+            Debug.Log("Result " + deviceNumber.ToString());
+            float paramValue = 0.0f;
             GameObject device = null;
 
-            MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device TubeTech_" + result.ToString()).gameObject;
+            paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device TubeTech_" + deviceNumber.ToString()).gameObject;
 
-            if (inputArg1.Contains("_Gain"))
-            { device.GetComponent<Rallenix.Compressor>().InputGain = MasterCue; }
-            if (inputArg1.Contains("_Threshold"))
-            { device.GetComponent<Rallenix.Compressor>().Threshold = MasterCue; }
-            if (inputArg1.Contains("_Attack"))
-            { device.GetComponent<Rallenix.Compressor>().Attack = MasterCue; }
-            if (inputArg1.Contains("_Release"))
-            { device.GetComponent<Rallenix.Compressor>().Release = MasterCue; }
+            if (message.Contains("_Gain"))
+            { device.GetComponent<Rallenix.Compressor>().InputGain = paramValue; }
+            if (message.Contains("_Threshold"))
+            { device.GetComponent<Rallenix.Compressor>().Threshold = paramValue; }
+            if (message.Contains("_Attack"))
+            { device.GetComponent<Rallenix.Compressor>().Attack = paramValue; }
+            if (message.Contains("_Release"))
+            { device.GetComponent<Rallenix.Compressor>().Release = paramValue; }
         }
         //Reverb
-        if (inputArg1.Contains("ReverbParam"))
+        if (message.Contains("ReverbParam"))
         {
             string[] inputString;
-            inputString = inputArg1.Split('_');
-            int result = int.Parse(inputString[0].Substring(11));
-            Debug.Log("Result " + result.ToString());
-            float MasterCue = 0.0f;
+            inputString = message.Split('_');
+            int deviceNumber = int.Parse(inputString[0].Substring(11));
+            Debug.Log("Result " + deviceNumber.ToString());
+            float paramValue = 0.0f;
             GameObject device = null;
 
-            MasterCue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
-            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device Reverb_" + result.ToString()).gameObject;
+            paramValue = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 1f / 274);
+            device = GameObject.Find("AudioSystem-1").transform.Find("Devices Parent").gameObject.transform.Find("Device Reverb_" + deviceNumber.ToString()).gameObject;
 
-            if (inputArg1.Contains("_Time"))
+            if (message.Contains("_Time"))
             { device.GetComponent<Reverb>().ReverbTime = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 11f / 274); }
-            if (inputArg1.Contains("_Gain"))
+            if (message.Contains("_Gain"))
             { device.GetComponent<Reverb>().ReverbGain = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274); }
-            if (inputArg1.Contains("_DryWet"))
+            if (message.Contains("_DryWet"))
             { device.GetComponent<Reverb>().DryWet = 0.0f + ((float.Parse(inputString[inputString.GetLength(0) - 1]) - (float)-137) * 2f / 274); }
 
-            Debug.Log("Reverb Result: " + MasterCue.ToString());
+            Debug.Log("Reverb Result: " + paramValue.ToString());
         }
     }
 }
