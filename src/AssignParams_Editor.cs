@@ -17,32 +17,32 @@ public class AssignParams_Editor : MonoBehaviour
         // The name must contain an underscore followed by an integer, for example Strip_3 gives id
         // 3. Otherwise the Split indexing or ToInt32 throws.
         int id = System.Convert.ToInt32(name.Split('_')[1]);
-        IInputController[] sad = GetComponentsInChildren<IInputController>();
+        IInputController[] controllers = GetComponentsInChildren<IInputController>();
         GameObject con = GameObject.Find("Console");
         GameObject mixCon = con.transform.GetChild(0).gameObject;
         GameObject mixFol = con.transform.GetChild(1).gameObject;
 
-        foreach (var j in sad)
+        foreach (var controller in controllers)
         {
             // Checks run in order, so a name containing Mic is taken as the fader even if it also
             // contains Eq.
-            if (j.name.Contains("Mic"))
+            if (controller.name.Contains("Mic"))
             {
-                j.ModuleType = IOnodeModuleType.Fader;
+                controller.ModuleType = IOnodeModuleType.Fader;
                 // id is one-based: id 3 selects strip index 2, and child 0 of that strip is used
                 // as the fader node.
-                j.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(0).GetComponent<IOnode>();
+                controller.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(0).GetComponent<IOnode>();
             }
-            else if (j.name.Contains("Eq") || j.name.Contains("LF") || j.name.Contains("HF"))
+            else if (controller.name.Contains("Eq") || controller.name.Contains("LF") || controller.name.Contains("HF"))
             {
-                j.ModuleType = IOnodeModuleType.EQ;
-                j.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(1).GetComponent<IOnode>();
+                controller.ModuleType = IOnodeModuleType.EQ;
+                controller.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(1).GetComponent<IOnode>();
             }
             else 
             {
                 // Any other name falls through to the strip's child 4.
-                j.ModuleType = IOnodeModuleType.FaderPanBus;
-                j.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(4).GetComponent<IOnode>();
+                controller.ModuleType = IOnodeModuleType.FaderPanBus;
+                controller.IOmodule = mixCon.transform.GetChild(id - 1).GetChild(4).GetComponent<IOnode>();
             }
         }
 

@@ -31,7 +31,7 @@ public class ButtonInputController : IInputController
     {
         if (!manager)
         {
-            Debug.Log(("Invalid Manager - Can't process button input"));
+            Debug.Log("Invalid Manager - Can't process button input");
             return;
         }
         if (clickPositionDelta * 0.1f == 0)
@@ -58,17 +58,17 @@ public class ButtonInputController : IInputController
     public override void UpdateParamVIVE(GameObject manager, float clickPositionDelta, float currentPos, float addedNum, bool forPun = true)
     {
 
-        float _from = -1;
+        float zOffset = -1;
         if (addedNum == 1 && engaged == true)
         {
-            _from = mButtonMovementSpeed;
+            zOffset = mButtonMovementSpeed;
 
             mButtonEngaged = false;
-            GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 1f); ;
+            GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 1f);
         }
         else if (addedNum == 1 && engaged == false)
         {
-            _from = -mButtonMovementSpeed;
+            zOffset = -mButtonMovementSpeed;
 
             mButtonEngaged = true;
             GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
@@ -76,27 +76,25 @@ public class ButtonInputController : IInputController
         }
         if (addedNum == -1 && engaged == true)
         {
-            _from = mButtonMovementSpeed;
+            zOffset = mButtonMovementSpeed;
 
             mButtonEngaged = false;
             GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 1f);
 
         }
 
-        if (_from != -1)
+        if (zOffset != -1)
         {
-            transform.Translate(0f, 0f, _from, Space.World);
+            transform.Translate(0f, 0f, zOffset, Space.World);
             PunManager.Instance.isBroadcasting = forPun;
             BridgeInput();
-            _from = -1;
+            zOffset = -1;
             TriggerHaptic(manager);
         }
     }
 
     protected override void BridgeInput(bool forPun = false)
     {
-        string sendMsg = name + "_" + mButtonEngaged.ToString();
-
         SendToPM();
         SendtoIOModule();
 
@@ -114,7 +112,7 @@ public class ButtonInputController : IInputController
 
     public override float GetRadialVal()
     {
-        return ((float)pmValue);
+        return pmValue;
     }
 
     // Use this for initialization
@@ -127,7 +125,7 @@ public class ButtonInputController : IInputController
     {
         yield return new WaitForSeconds(waitTime*0.1f);
         engaged = true;
-        GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 0.5f); ;
+        GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
        
         
 

@@ -72,7 +72,7 @@ public class CameraController : MonoBehaviour
 
     public void VRModeToggle(float arg)
     {
-        XRSettings.showDeviceView = (arg > 0) ? true : false;
+        XRSettings.showDeviceView = arg > 0;
 
     }
     IInputController iContComp;
@@ -170,27 +170,27 @@ public class CameraController : MonoBehaviour
                 transform.GetChild(0).position = hit.point;
                 if (isPatchbayActive) GameObject.Find("Patchbay_CamTrigger").GetComponent<Patchbay_Logic>().PatchbaySelected(hit);
 
-                RayCastConsumer tag = hit.transform.gameObject.GetComponent<RayCastConsumer>();
+                RayCastConsumer consumer = hit.transform.gameObject.GetComponent<RayCastConsumer>();
                 UpdatePosition(hit.transform.gameObject);
                 Camera2Input(hit);
-                if (tag != null)
+                if (consumer != null)
                 {
-                    tag.OnHit(hit.transform.gameObject);
+                    consumer.OnHit(hit.transform.gameObject);
                 }
             }
         }
         if (Input.GetMouseButtonUp(0) && inControl != null)
         {
             clickedPos = 0;
-            if (inControl.transform.gameObject.GetComponent<ButtonInputController>())
+            if (inControl.GetComponent<ButtonInputController>())
             {
-                if (inControl.transform.gameObject.GetComponent<ButtonInputController>().engaged)
+                if (inControl.GetComponent<ButtonInputController>().engaged)
                 {
-                    inControl.transform.gameObject.GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+                    inControl.GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
                 }
                 else
                 {
-                    inControl.transform.gameObject.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 1);
+                    inControl.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 1);
                 }
             }
             inControl = null;
@@ -209,7 +209,7 @@ public class CameraController : MonoBehaviour
             yield return new WaitForEndOfFrame();
             if (!targetObj) yield break;   // another transition arrived and cleared the target
         }
-        while ((Vector3.Distance(mainCam.position, targetObj.transform.position) > 0.0067f || angle >= 1f) && mainCam.transform != targetObj.transform);
+        while ((Vector3.Distance(mainCam.position, targetObj.transform.position) > 0.0067f || angle >= 1f) && mainCam != targetObj.transform);
         if ((targetObj.name.Contains("Console") && !targetObj.name.Contains("Over")) || (targetObj.name.Contains("Object")))
             GameObject.Find("Console_CamTrigger").GetComponent<BoxCollider>().enabled = false;
         else GameObject.Find("Console_CamTrigger").GetComponent<BoxCollider>().enabled = true;
@@ -229,7 +229,6 @@ public class CameraController : MonoBehaviour
     {
         camTranPosSpeed = 9;
         camTranRotSpeed = 9;
-        targetObj = newTarget;
         targetObj = newTarget;
         UpdatePosition(targetObj);
    }
@@ -476,16 +475,14 @@ public class CameraController : MonoBehaviour
             
             if (iContComp.mType == IInputController.InputType.Button)
             {
-                bool expr = inControl.GetComponent<ButtonInputController>().engaged;
-                clickstate = ((expr) ? 1 : 0);
+                clickstate = inControl.GetComponent<ButtonInputController>().engaged ? 1 : 0;
                 clickstate = Mathf.Abs(clickstate - 1f);
                 iContComp.UpdateParamPC(gameObject, clickstate);
                 buttonTimer = 0.2f;
             }
             else
             {
-                bool expr = inControl.GetComponent<SwitchInputController>().engaged;
-                clickstate = ((expr) ? 1 : 0);
+                clickstate = inControl.GetComponent<SwitchInputController>().engaged ? 1 : 0;
                 clickstate = Mathf.Abs(clickstate - 1f);
                 iContComp.UpdateParamPC(gameObject, clickstate);
                 buttonTimer = 0.2f;

@@ -63,8 +63,7 @@ public abstract class IInputController : MonoBehaviour
         }
         else
         {
-            string[] returnStr = new string[3];
-            return returnStr;
+            return new string[3];
         }
     }
 

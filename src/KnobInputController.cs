@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class KnobInputController : IInputController
 {
-    private float oldRot;
+    private float knobRotation;
     private const float mKnobMaxRotation = 137f;
 
     public bool mInvertRotationDirection;
@@ -20,10 +20,10 @@ public class KnobInputController : IInputController
 
     public float mKnobRotation
     {
-        get { return oldRot; }
+        get { return knobRotation; }
         set
         {
-            oldRot = value;
+            knobRotation = value;
             pmValue = GetValue();
         }
     }

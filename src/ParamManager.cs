@@ -74,7 +74,7 @@ public class ParamManager : MonoBehaviour
 
         if (path != "")
         {
-            System.IO.File.WriteAllText(path, parentJSON.ToString());
+            File.WriteAllText(path, parentJSON.ToString());
         }
         else
             Debug.Log("Empty Filepath, Process Cancelled");
@@ -90,7 +90,7 @@ public class ParamManager : MonoBehaviour
         if (path.Length == 0)
             return;
 
-       string jsonString = System.IO.File.ReadAllText(path[0]);
+       string jsonString = File.ReadAllText(path[0]);
 
        JSONObject mainNode = (JSONObject)JSON.Parse(jsonString);
 
@@ -108,7 +108,6 @@ public class ParamManager : MonoBehaviour
 
         foreach (string f in audioFiles)
         {
-            JSONObject cList = new JSONObject();
             jsObj.Add("AudioClip_" + i, f);
             i++;
         }

@@ -59,7 +59,6 @@ public class SliderInputController : IInputController
     public override void UpdateParamVIVE(GameObject manager, float clickPositionDelta, float currentPos, float addedNum,
         bool forPun = true)
     {
-        var max = mSliderRange;
         if (addedNum > 0)
             for (var i = 0; i < addedNum; i++)
             {
@@ -70,7 +69,7 @@ public class SliderInputController : IInputController
                 }
                 else
                 {
-                    mSliderPosition = max;
+                    mSliderPosition = mSliderRange;
                 }
 
                 TriggerHaptic(manager);

@@ -60,7 +60,6 @@ public class SwitchInputController : IInputController {
 
 		SendToPM();
 		SendtoIOModule();
-		String tempString = this.GetInstanceID() + "_" + engaged;
 		PunManager.Instance.SendPunEvent(this.name, Convert.ToInt32(engaged).ToString());
 	}
 
@@ -83,7 +82,6 @@ public class SwitchInputController : IInputController {
 		if (rotationVal != -1) {
 			switchChild.transform.Rotate(rotationVal, 0, 0, Space.Self);
 			rotationVal = -1;
-			String tempString = this.GetInstanceID() + "_" + engaged;
 			SendToPM();
 			SendtoIOModule();
 			PunManager.Instance.isBroadcasting = forPun;

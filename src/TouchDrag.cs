@@ -57,24 +57,24 @@ public class TouchDrag : MonoBehaviour
 
         if (canMove)
         {
-            float way = Input.mousePosition.x - prevMousePos;
-            float way2 = Input.mousePosition.y - prevMousePos2;
+            float deltaX = Input.mousePosition.x - prevMousePos;
+            float deltaY = Input.mousePosition.y - prevMousePos2;
 
-            if (CameraController.Instance.transform.position.x < 0.6f && way > 0)
+            if (CameraController.Instance.transform.position.x < 0.6f && deltaX > 0)
             {
-                CameraController.Instance.transform.position += transform.right * way * scrollScale;
+                CameraController.Instance.transform.position += transform.right * deltaX * scrollScale;
             }
-            if (CameraController.Instance.transform.position.x > -0.5f && way < 0)
+            if (CameraController.Instance.transform.position.x > -0.5f && deltaX < 0)
             {
-                CameraController.Instance.transform.position += transform.right * way * scrollScale;
+                CameraController.Instance.transform.position += transform.right * deltaX * scrollScale;
             }
-            if (CameraController.Instance.transform.position.z < -0.05f && way2 > 0)
+            if (CameraController.Instance.transform.position.z < -0.05f && deltaY > 0)
             {
-                CameraController.Instance.transform.position += transform.forward * way2 * scrollScale2;
+                CameraController.Instance.transform.position += transform.forward * deltaY * scrollScale2;
             }
-            if (CameraController.Instance.transform.position.z > -0.5f && way2 < 0)
+            if (CameraController.Instance.transform.position.z > -0.5f && deltaY < 0)
             {
-                CameraController.Instance.transform.position += transform.forward * way2 * scrollScale2;
+                CameraController.Instance.transform.position += transform.forward * deltaY * scrollScale2;
             }
             prevMousePos = Input.mousePosition.x;
             prevMousePos2 = Input.mousePosition.y;

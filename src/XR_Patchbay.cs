@@ -13,7 +13,7 @@ using HighlightPlus;
 public class XR_Patchbay : MonoBehaviour
 {
     GameObject patchbayObj;
-    XRBaseInteractor m_InteractableBase;
+    XRBaseInteractor m_Interactor;
     public ActionBasedController device;
    
 
@@ -34,15 +34,15 @@ public class XR_Patchbay : MonoBehaviour
         // component, since selection and Update call into it without checks.
         patchbayObj = GameObject.Find("Patchbay_CamTrigger").gameObject;
 
-        m_InteractableBase = GetComponent<XRBaseInteractor>();
+        m_Interactor = GetComponent<XRBaseInteractor>();
 
-        m_InteractableBase.selectEntered.AddListener(OnSelectEnter);
+        m_Interactor.selectEntered.AddListener(OnSelectEnter);
 
-        m_InteractableBase.selectExited.AddListener(OnSelectExit);
+        m_Interactor.selectExited.AddListener(OnSelectExit);
 
 
-        m_InteractableBase.hoverEntered.AddListener(OnHoverEnter);
-        m_InteractableBase.hoverExited.AddListener(OnHoverExit);
+        m_Interactor.hoverEntered.AddListener(OnHoverEnter);
+        m_Interactor.hoverExited.AddListener(OnHoverExit);
 
         device.activateAction.action.performed += ButtonClick;
         device.activateAction.action.canceled += ButtonRelease;

@@ -15,7 +15,7 @@ using LevelUP.Dial;
 
 public class XRparam : LevelUP.Dial.Rotator
 {
-    XRBaseInteractor m_InteractableBase;
+    XRBaseInteractor m_Interactor;
     public ActionBasedController device;
 
     public GameObject m_SelectedObj;
@@ -47,19 +47,19 @@ public class XRparam : LevelUP.Dial.Rotator
     // Start is called before the first frame update
     void Start()
     {
-        m_InteractableBase = GetComponent<XRBaseInteractor>();
+        m_Interactor = GetComponent<XRBaseInteractor>();
 
-        m_InteractableBase.selectEntered.AddListener(TriggerPulled);
-        m_InteractableBase.selectExited.AddListener(TriggerReleased);
+        m_Interactor.selectEntered.AddListener(TriggerPulled);
+        m_Interactor.selectExited.AddListener(TriggerReleased);
 
 
-        m_InteractableBase.hoverEntered.AddListener(HoverEntered);
-        m_InteractableBase.hoverExited.AddListener(HoverExited);
+        m_Interactor.hoverEntered.AddListener(HoverEntered);
+        m_Interactor.hoverExited.AddListener(HoverExited);
 
         // Each select event has two listeners, and UnityEvent calls them in the order they were
         // added, so TriggerPulled runs before GrabbedBy and TriggerReleased before GrabEnd.
-        m_InteractableBase.selectEntered.AddListener(GrabbedBy);
-        m_InteractableBase.selectExited.AddListener(GrabEnd);
+        m_Interactor.selectEntered.AddListener(GrabbedBy);
+        m_Interactor.selectExited.AddListener(GrabEnd);
 
         device.activateAction.action.performed += ButtonClick;
         device.activateAction.action.canceled += ButtonRelease;
@@ -73,7 +73,7 @@ public class XRparam : LevelUP.Dial.Rotator
         
         if (!obj.GetComponent<HighlightEffect>())
         {
-            if(obj.GetComponent<IInputController>() || obj.GetComponent<IInputController>())
+            if(obj.GetComponent<IInputController>())
             {
 
                 if(obj != prevObj)
