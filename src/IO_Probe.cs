@@ -13,7 +13,7 @@ public class IO_Probe : MonoBehaviour
     bool gd2go = false;
     void Awake()
     {
-        buffer = new float[2048];
+        buffer = new float[IOspace2.IOnode.BUFSIZE];
         gd2go = true;
     }
 

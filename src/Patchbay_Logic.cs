@@ -116,7 +116,7 @@ public class Patchbay_Logic : RayCastConsumer
                 else
                     liveDrawX = initX + xtest * col;
                 liveDrawY = rowOffset[row] + initY + (rowSpace * row * -1);
-                clone[row, col] = (GameObject)Instantiate(pPointObj, transform.position, Quaternion.identity);
+                clone[row, col] = Instantiate(pPointObj, transform.position, Quaternion.identity);
                 clone[row, col].transform.parent = pPointParent.transform;
                 clone[row, col].transform.localScale = new Vector3(pPointScale, pPointScale, 0.001f);
                 clone[row, col].transform.position = new Vector3(liveDrawX, liveDrawY, initZ);
@@ -489,10 +489,10 @@ public class Patchbay_Logic : RayCastConsumer
                     //transform P1 as starting point for pcable - line renderer
                     
                     pcable.transform.parent = connectionParent.transform;
-                    pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(0, hit.transform.TransformPoint(hit.transform.localPosition + chordZoffset));
+                    pcable.GetComponent<LineRenderer>().SetPosition(0, hit.transform.TransformPoint(hit.transform.localPosition + chordZoffset));
                     //includes cable controller function
-                    pcable.transform.gameObject.GetComponent<LineRenderer>().startColor = nextColor;
-                    pcable.transform.gameObject.GetComponent<LineRenderer>().endColor = nextColor;
+                    pcable.GetComponent<LineRenderer>().startColor = nextColor;
+                    pcable.GetComponent<LineRenderer>().endColor = nextColor;
                     randomColor = Random.Range(1, 5);
                     switch (randomColor)
                     {
@@ -532,7 +532,7 @@ public class Patchbay_Logic : RayCastConsumer
                     ChordEnd1 = tempPoint.GetComponent<PatchpointLogic>().cordEnd;
                     ChordEnd2 = pinfo2.GetComponent<PatchpointLogic>().cordEnd;
                     pcable = pinfo2.GetComponent<PatchpointLogic>().cableParent;
-                    pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(0, tempPoint.gameObject.transform.TransformPoint(tempPoint.gameObject.transform.localPosition + chordZoffset));
+                    pcable.GetComponent<LineRenderer>().SetPosition(0, tempPoint.transform.TransformPoint(tempPoint.transform.localPosition + chordZoffset));
 
                     tempPoint = null;
                     pinfo.GetComponent<PatchpointLogic>().connectedPP = null;
@@ -745,7 +745,6 @@ public class Patchbay_Logic : RayCastConsumer
         Vector3[] positions = new Vector3[numPoints + 1];
 
         cableParent.GetComponent<LineRenderer>().positionCount = (numPoints + 1);
-        positions = new Vector3[numPoints + 1];
         for (int i = 0; i <= numPoints; i++)
         {
             float t = (float)i / numPoints;
@@ -797,9 +796,9 @@ public class Patchbay_Logic : RayCastConsumer
 
     public void PatchCableController(GameObject controllerObj, GameObject hit, bool TriggerPressed)
     {
-        if (hit.transform.gameObject.tag == "Patchpoint" & TriggerPressed == true && isDragging == false)
+        if (hit.tag == "Patchpoint" & TriggerPressed == true && isDragging == false)
         {
-            pinfo = hit.transform.gameObject;
+            pinfo = hit;
             inputOrOutput = pinfo.GetComponent<PatchpointLogic>().inputOrOutput;
             ppNumber = pinfo.GetComponent<PatchpointLogic>().ppNumber;  //should be same as pPointLogic or pinfo scripts 
             pinfo.GetComponent<PatchpointLogic>().isSelected = true;
@@ -814,9 +813,9 @@ public class Patchbay_Logic : RayCastConsumer
                 pcable.name = "Patch Cable";
                 //transform P1 as starting point for pcable - line renderer
                 pcable.transform.parent = connectionParent.transform;
-                pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(0, hit.transform.TransformPoint(hit.transform.localPosition + chordZoffset));
+                pcable.GetComponent<LineRenderer>().SetPosition(0, hit.transform.TransformPoint(hit.transform.localPosition + chordZoffset));
                 //includes cable controller function
-                pcable.transform.gameObject.GetComponent<LineRenderer>().SetColors(nextColor, nextColor);
+                pcable.GetComponent<LineRenderer>().SetColors(nextColor, nextColor);
                 randomColor = Random.Range(1, 5);
                 switch (randomColor)
                 {
@@ -856,7 +855,7 @@ public class Patchbay_Logic : RayCastConsumer
                 ChordEnd1 = tempPoint.GetComponent<PatchpointLogic>().cordEnd;
                 ChordEnd2 = pinfo2.GetComponent<PatchpointLogic>().cordEnd;
                 pcable = pinfo2.GetComponent<PatchpointLogic>().cableParent;
-                pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(0, tempPoint.gameObject.transform.TransformPoint(tempPoint.gameObject.transform.localPosition + chordZoffset));
+                pcable.GetComponent<LineRenderer>().SetPosition(0, tempPoint.transform.TransformPoint(tempPoint.transform.localPosition + chordZoffset));
 
                 tempPoint = null;
                 pinfo.GetComponent<PatchpointLogic>().connectedPP = null;
@@ -913,9 +912,9 @@ public class Patchbay_Logic : RayCastConsumer
                     pinfo2.GetComponent<PatchpointLogic>().isSelected = false;
                 }
 
-                if (hit.transform.gameObject.tag == "Patchpoint")
+                if (hit.tag == "Patchpoint")
                 {
-                    pinfo2 = hit.transform.gameObject;
+                    pinfo2 = hit;
                     inputOrOutput2 = pinfo2.GetComponent<PatchpointLogic>().inputOrOutput;
                     if (pinfo2.GetComponent<PatchpointLogic>().hasConnection == false)
                     {
@@ -1042,15 +1041,14 @@ public class Patchbay_Logic : RayCastConsumer
             pcable = Instantiate(PatchCable, pPoint1.transform.position, transform.rotation);
             pcable.name = "Patch Cable";
 
-            GameObject temp = GameObject.Find("Connections");
-            pcable.transform.parent = temp.transform;
+            pcable.transform.parent = GameObject.Find("Connections").transform;
             //Handle pPoint1 as starting point for pcable - line renderer
-            pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(0, pPoint1.transform.TransformPoint(pPoint1.transform.localPosition + chordZoffset));
+            pcable.GetComponent<LineRenderer>().SetPosition(0, pPoint1.transform.TransformPoint(pPoint1.transform.localPosition + chordZoffset));
             //Handle pPoint2 as final point for pcable - line renderer
-            pcable.transform.gameObject.GetComponent<LineRenderer>().SetPosition(1, pPoint2.transform.TransformPoint(pPoint2.transform.localPosition + chordZoffset));
+            pcable.GetComponent<LineRenderer>().SetPosition(1, pPoint2.transform.TransformPoint(pPoint2.transform.localPosition + chordZoffset));
 
             //includes cable controller function
-            pcable.transform.gameObject.GetComponent<LineRenderer>().SetColors(nextColor, nextColor);
+            pcable.GetComponent<LineRenderer>().SetColors(nextColor, nextColor);
             randomColor = Random.Range(1, 5);
             switch (randomColor)
             {

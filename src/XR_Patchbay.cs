@@ -69,7 +69,7 @@ public class XR_Patchbay : MonoBehaviour
             TriggerPressed = true;
 
             pinfo = args.interactableObject.transform.gameObject;
-            patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo.gameObject, TriggerPressed);
+            patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo, TriggerPressed);
 
         }
     }
@@ -88,7 +88,7 @@ public class XR_Patchbay : MonoBehaviour
 
             if (!pinfo.GetComponent<HighlightEffect>())
             {
-                if (pinfo.GetComponent<PatchpointLogic>() || pinfo.GetComponent<PatchpointLogic>())
+                if (pinfo.GetComponent<PatchpointLogic>())
                 {
 
                     // Only one highlight is kept: when hover moves to a different point, the
@@ -119,7 +119,7 @@ public class XR_Patchbay : MonoBehaviour
     {
         if(pinfo != null)
         {
-            patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo.gameObject, TriggerPressed);
+            patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo, TriggerPressed);
         }
         // With the trigger up, the point gets a second call carrying false in the same frame and
         // is then dropped. Later frames make no calls until a new hover or select sets pinfo.
@@ -127,7 +127,7 @@ public class XR_Patchbay : MonoBehaviour
         {
             if (pinfo != null)
             {
-                patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo.gameObject, TriggerPressed);
+                patchbayObj.GetComponent<Patchbay_Logic>().PatchCableController(sphere, pinfo, TriggerPressed);
                 pinfo = null;
             }
         }
