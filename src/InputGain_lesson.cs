@@ -28,7 +28,7 @@ public class InputGain_Lesson : LessonCore {
         ClearMat();
     }
 
-    public override void TriggerSection(int num)
+    public override void TriggerSection(int section)
     {
         if (currParam) { ClearMat(); }
         if (didit)
@@ -36,8 +36,8 @@ public class InputGain_Lesson : LessonCore {
             ClearMat();
         }
 
-        if (num > 0) { OnDisable(); }
-        panels[num].SetActive(true);
+        if (section > 0) { OnDisable(); }
+        panels[section].SetActive(true);
         currParam = paramObjs[index];
         AddMat();
     }
@@ -47,9 +47,9 @@ public class InputGain_Lesson : LessonCore {
 		
         if(currParam != null)
         {
-            if (currParam.gameObject.GetComponent<KnobInputController>())
+            if (currParam.GetComponent<KnobInputController>())
             {
-                if (currParam.gameObject.GetComponent<KnobInputController>().mKnobRotation > 60 && didit)
+                if (currParam.GetComponent<KnobInputController>().mKnobRotation > 60 && didit)
                 {
                     Debug.Log("Val Reached");
                     ClearMat();
@@ -68,9 +68,9 @@ public class InputGain_Lesson : LessonCore {
                         GameObject.Find("Main Camera").GetComponent<CameraController>().CamTarget(0);
                     }
                 }
-            }else if (currParam.gameObject.GetComponent<SliderInputController>())
+            }else if (currParam.GetComponent<SliderInputController>())
             {
-                if (currParam.gameObject.GetComponent<SliderInputController>().mSliderPosition > 60 && didit)
+                if (currParam.GetComponent<SliderInputController>().mSliderPosition > 60 && didit)
                 {
                     ClearMat();
                     panels[index].SetActive(false);

@@ -252,7 +252,7 @@ public class LauncherUI : MonoBehaviour
     }
 
     private void GetLocalVersion() {
-        var path = UnityEngine.Application.dataPath + @"/VAS_Version.json";
+        var path = Application.dataPath + @"/VAS_Version.json";
         if (File.Exists(path)) {
             var file = File.ReadAllText(path);
             var jsonInput = JSON.Parse(file);
@@ -292,11 +292,10 @@ public class LauncherUI : MonoBehaviour
 
     void Launch() {
         AnalManager.SendCustomEvent("Launch Core Studio Button");
-        string curPath = "";
-        curPath = Application.persistentDataPath + @"/Builds/Virtual Studio.app/Contents/MacOS/Virtual Studio";
+        string curPath = Application.persistentDataPath + @"/Builds/Virtual Studio.app/Contents/MacOS/Virtual Studio";
         if (File.Exists(curPath)) {
             Debug.Log("Core Studio File Found!" + curPath);
-            StartCoroutine(Speak("Hello"));
+            StartCoroutine(MakeStudioExecutable("Hello"));
             Process.Start(curPath, "-vrmode -enabled");
             AnalManager.SendCustomEvent("Core Studio Launch Succeeded");
             Application.Quit();
@@ -342,7 +341,7 @@ public class LauncherUI : MonoBehaviour
             DecompressFile();
             DeleteFiles();
             AddVersionFileToDL();
-            StartCoroutine(Speak("Hello"));
+            StartCoroutine(MakeStudioExecutable("Hello"));
             scrl.gameObject.SetActive(false);
             btnUpdate.interactable = false;
             btnUpdate.gameObject.SetActive(false);
@@ -386,7 +385,7 @@ public class LauncherUI : MonoBehaviour
         File.Delete(Application.persistentDataPath + @"/VAS.zip");
     }
 
-    private IEnumerator Speak(string command) {
+    private IEnumerator MakeStudioExecutable(string command) {
         ProcessStartInfo start = new ProcessStartInfo("/bin/bash") {
             WorkingDirectory = Application.persistentDataPath + "/Builds/",
             Arguments = $"-c \"chmod +x '{Application.persistentDataPath.Replace("'", "'\\''")}/Builds/Virtual Studio.app/Contents/MacOS/Virtual Studio'\"", UseShellExecute = false,

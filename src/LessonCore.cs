@@ -5,7 +5,7 @@ public abstract class LessonCore : MonoBehaviour {
     public int index;
     public int sectionCount;
 
-    public abstract void TriggerSection(int num);
+    public abstract void TriggerSection(int section);
 
     public virtual void NextSection()
     {

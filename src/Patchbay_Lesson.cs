@@ -33,7 +33,7 @@ public class Patchbay_Lesson : MonoBehaviour {
 
     private void Update()
     {
-        if(panels[0] && panels[0].GetComponent<PatchpointLogic>().connectedPP == panels[2].gameObject && panels[1].GetComponent<PatchpointLogic>().connectedPP == panels[3].gameObject)
+        if(panels[0] && panels[0].GetComponent<PatchpointLogic>().connectedPP == panels[2] && panels[1].GetComponent<PatchpointLogic>().connectedPP == panels[3])
         {
             ClearMat(panels[0]);
             ClearMat(panels[2]);

@@ -62,14 +62,14 @@ public class PunManager : MonoBehaviourPun
         {
             // get the object
             Debug.Log("Network Event Recieved: " + senderID + " " + PunManager.Instance.pView.ViewID + " " + objName + " " + value);
-            GameObject[] somth = GameObject.FindGameObjectsWithTag("Parameter");
+            GameObject[] parameters = GameObject.FindGameObjectsWithTag("Parameter");
 
 
-            foreach (GameObject g in somth)
+            foreach (GameObject g in parameters)
             {
                 if (g.name == objName)
                 {
-                    float currentVal = (float)g.GetComponent<IInputController>().GetValue();
+                    float currentVal = g.GetComponent<IInputController>().GetValue();
                     Debug.Log("Current Value " + currentVal);
                     float changeVal = 0;
                     if (val > currentVal)
@@ -104,13 +104,13 @@ public class PunManager : MonoBehaviourPun
     {
         if (PhotonNetwork.IsConnected)
         {
-            object[] reStr = new object[] { pView.ViewID, name, str };
+            object[] eventContent = new object[] { pView.ViewID, name, str };
             RaiseEventOptions raiseEvent = new RaiseEventOptions { Receivers = ReceiverGroup.All };
             Debug.Log("Raise Event Send: " + pView.ViewID + " " + name + " " + str);
 
             // The event is still logged, but nothing is raised unless isBroadcasting is set.
             if (isBroadcasting)
-                PhotonNetwork.RaiseEvent(0, reStr, raiseEvent, SendOptions.SendReliable);
+                PhotonNetwork.RaiseEvent(0, eventContent, raiseEvent, SendOptions.SendReliable);
         }
     }
     

@@ -15,22 +15,21 @@ public class TabController : MonoBehaviour
         SwitchTab(0);
     }
 
-    // Input will be the index of the array
-    public void SwitchTab(int input)
+    public void SwitchTab(int tabIndex)
     {
         for (int i = 0; i < buttons.Length; i++)
         {
 
-            if (i != input)
+            if (i != tabIndex)
             {
                 panels[i].SetActive(false);
                 buttons[i].color = Color.white;
             }
             else
             {
-                panels[input].SetActive(true);
-                buttons[input].color = Color.gray;
-                AnalManager.SendCustomEvent("Main Menu " + panels[input].name);
+                panels[tabIndex].SetActive(true);
+                buttons[tabIndex].color = Color.gray;
+                AnalManager.SendCustomEvent("Main Menu " + panels[tabIndex].name);
             }
 
             

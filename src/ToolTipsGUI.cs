@@ -12,8 +12,8 @@ public class ToolTipsGUI : MonoBehaviour
 
     public GameObject[] dynParams = new GameObject[] { };
     public int currentLesson;
-    System.Collections.IEnumerator shProcess;
-    HighlightPlus.HighlightEffect hightobj;
+    IEnumerator shProcess;
+    HighlightPlus.HighlightEffect channelHighlight;
     // Start is called before the first frame update
     void Start()
     {
@@ -84,15 +84,15 @@ public class ToolTipsGUI : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForSeconds(delay);
 
-        if (!hightobj)
+        if (!channelHighlight)
         {
-                hightobj = console.transform.Find("ChannelStrip_11").gameObject.AddComponent<HighlightPlus.HighlightEffect>();
-                hightobj.SetHighlighted(true);
-                hightobj.HitFX();
+                channelHighlight = console.transform.Find("ChannelStrip_11").gameObject.AddComponent<HighlightPlus.HighlightEffect>();
+                channelHighlight.SetHighlighted(true);
+                channelHighlight.HitFX();
         }
             if (doShow)
             {
-            Destroy(hightobj);
+            Destroy(channelHighlight);
 
 
             }
