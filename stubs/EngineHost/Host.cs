@@ -23,8 +23,8 @@ namespace EngineHost
         /// <summary>Runs frames until that much simulated time has passed (or Quit is requested).</summary>
         public static void RunSeconds(float seconds)
         {
-            double end = UnityEngine.Time.s_time + seconds - 1e-9;
-            while (UnityEngine.Time.s_time < end && !QuitRequested) Frame();
+            double end = Time.s_time + seconds - 1e-9;
+            while (Time.s_time < end && !QuitRequested) Frame();
         }
         /// <summary>For tests: destroys every object (scene, prefabs), time back to 0,
         /// input and GUI records cleared, QuitRequested false. Registered scenes stay.</summary>
@@ -52,23 +52,23 @@ namespace EngineHost
         public static GameObject MakePrefab(GameObject go) => Engine.MakePrefab(go);
 
         // ---- input for the next frame ----
-        public static Vector3 MousePosition { get => UnityEngine.Input.s_mouse; set => UnityEngine.Input.s_mouse = value; }
+        public static Vector3 MousePosition { get => Input.s_mouse; set => Input.s_mouse = value; }
         /// <summary>GetMouseButtonDown true in the next frame, GetMouseButton while held.</summary>
-        public static void PressMouse(int button = 0) { UnityEngine.Input.s_nextDown.Add(button); UnityEngine.Input.s_held.Add(button); }
+        public static void PressMouse(int button = 0) { Input.s_nextDown.Add(button); Input.s_held.Add(button); }
         /// <summary>GetMouseButtonUp true in the next frame.</summary>
-        public static void ReleaseMouse(int button = 0) { UnityEngine.Input.s_nextUp.Add(button); UnityEngine.Input.s_held.Remove(button); }
+        public static void ReleaseMouse(int button = 0) { Input.s_nextUp.Add(button); Input.s_held.Remove(button); }
         /// <summary>GetKeyDown(key) true in the next frame only; key as Unity's string names ("space", "return", "r", "left ctrl").</summary>
-        public static void PressKey(string key) => UnityEngine.Input.s_nextKeys.Add(key);
+        public static void PressKey(string key) => Input.s_nextKeys.Add(key);
         /// <summary>GetKey(key) while held.</summary>
         public static void HoldKey(string key, bool held)
         {
-            if (held) { if (UnityEngine.Input.s_keysHeld.Add(key)) UnityEngine.Input.s_nextKeys.Add(key); }
-            else UnityEngine.Input.s_keysHeld.Remove(key);
+            if (held) { if (Input.s_keysHeld.Add(key)) Input.s_nextKeys.Add(key); }
+            else Input.s_keysHeld.Remove(key);
         }
         /// <summary>Next frame: mouseScrollDelta.y, GetAxis("Mouse ScrollWheel"), and a ScrollWheel Event in OnGUI.</summary>
-        public static void Scroll(float dy) => UnityEngine.Input.s_nextScroll += dy;
+        public static void Scroll(float dy) => Input.s_nextScroll += dy;
         /// <summary>Next frame: Event.current.clickCount == 2.</summary>
-        public static void DoubleClick() => UnityEngine.Input.s_nextDouble = true;
+        public static void DoubleClick() => Input.s_nextDouble = true;
         /// <summary>What Physics.Raycast hits (null: nothing) and whose OnMouse* messages run.</summary>
         public static GameObject PointerTarget { get; set; }
         /// <summary>The hit point is the target's position plus this.</summary>
@@ -93,7 +93,7 @@ namespace EngineHost
         public static void Guard(Action a)
         {
             if (a == null) return;
-            try { a(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
+            try { a(); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -13,7 +13,7 @@ namespace EngineHost
     public static partial class Host
     {
         /// <summary>The last summed output block: 1024 stereo frames, interleaved (2048 floats).</summary>
-        public static float[] LastOutput { get; private set; } = new float[AudioSettings.BlockFrames * 2];
+        public static float[] LastOutput { get; private set; } = new float[Time.BlockFrames * 2];
 
         /// <summary>Output frames rendered so far, and audio steps run so far.</summary>
         internal static long AudioFramesDone, AudioSteps;
@@ -26,7 +26,7 @@ namespace EngineHost
         internal static void HookAudio()
         {
             AudioStep = RenderAudio;
-            OnReset += () => { AudioFramesDone = AudioSteps = 0; LastOutput = new float[AudioSettings.BlockFrames * 2]; };
+            OnReset += () => { AudioFramesDone = AudioSteps = 0; LastOutput = new float[Time.BlockFrames * 2]; };
         }
 
         /// <summary>Starts writing the summed output to a 16-bit stereo 48 kHz WAV file (replacing one
@@ -56,7 +56,7 @@ namespace EngineHost
 
         static void RenderAudio()
         {
-            var mix = new float[AudioSettings.BlockFrames * 2];
+            var mix = new float[Time.BlockFrames * 2];
             long start = AudioFramesDone;
             foreach (var go in ActiveObjects())
             {
@@ -77,7 +77,7 @@ namespace EngineHost
                 foreach (var s in sources) { s.lastBlock = block; s.lastBlockStep = AudioSteps + 1; }
                 for (int i = 0; i < mix.Length; i++) mix[i] += block[i];
             }
-            AudioFramesDone += AudioSettings.BlockFrames;
+            AudioFramesDone += Time.BlockFrames;
             AudioSteps++;
             LastOutput = mix;
             if (wav != null)

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public static class AudioSettings
     {
-        /// <summary>Frames per channel in one audio block; one block is rendered per frame.</summary>
-        internal const int BlockFrames = 1024;
-        public static int outputSampleRate => 48000;
+        public static int outputSampleRate => Time.SampleRate;
     }
 
     public enum FFTWindow { Rectangular, BlackmanHarris }
@@ -16,7 +14,6 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         /// <summary>True from Play/PlayDelayed until Stop or the end of a clip that does not loop.</summary>
         public bool isPlaying { get; private set; }
@@ -39,7 +36,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; position = 0; }
 
         /// <summary>True when the source sounds in the block that starts at output frame blockStart.</summary>
-        internal bool Sounds(long blockStart) => enabled && isPlaying && startFrame < blockStart + AudioSettings.BlockFrames;
+        internal bool Sounds(long blockStart) => enabled && isPlaying && startFrame < blockStart + Time.BlockFrames;
 
         /// <summary>Adds this block of the clip (stereo, volume applied) into block.</summary>
         internal void Render(float[] block, long blockStart)
@@ -56,8 +53,8 @@ namespace UnityEngine
                 }
                 int i = (int)position * ch;
                 float l = clip.data[i], r = ch > 1 ? clip.data[i + 1] : l;
-                block[2 * f] += l * volume;
-                block[2 * f + 1] += r * volume;
+                block[2 * f] += l;
+                block[2 * f + 1] += r;
                 position += step;
             }
         }

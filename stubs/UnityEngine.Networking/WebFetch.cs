@@ -18,7 +18,6 @@ namespace UnityEngine.Networking
         internal sealed class Result
         {
             public byte[] Body;
-            public long Code;
             public string Error;
             public bool NetworkError;
         }
@@ -33,7 +32,7 @@ namespace UnityEngine.Networking
             if (scheme == "" || scheme == "file")
             {
                 string path = LocalPath(url);
-                try { return new Result { Body = File.ReadAllBytes(path), Code = 200 }; }
+                try { return new Result { Body = File.ReadAllBytes(path) }; }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException)
                 { return Fail("Cannot connect to destination host (" + path + ")"); }
             }
@@ -54,7 +53,6 @@ namespace UnityEngine.Networking
                 return new Result
                 {
                     Body = body.ToArray(),
-                    Code = code,
                     Error = code >= 400 ? "HTTP/1.1 " + code + " " + response.ReasonPhrase : null,
                 };
             }

@@ -282,7 +282,6 @@ namespace UnityEngine
             var dst = new GameObject(src.m_name, src.m_transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             dst.m_activeSelf = src.m_activeSelf;
             dst.tag = src.tag;
-            dst.layer = src.layer;
             map[src] = dst;
             Transform st = src.m_transform, dt = dst.m_transform;
             map[st] = dt;

@@ -43,7 +43,6 @@ namespace UnityEngine
                 type = s_scroll != 0 ? EventType.ScrollWheel : s_double || s_down.Contains(0) ? EventType.MouseDown : EventType.Repaint,
                 delta = new Vector2(0, s_scroll),
                 clickCount = s_double ? 2 : s_down.Contains(0) ? 1 : 0,
-                mousePosition = new Vector2(s_mouse.x, Screen.height - s_mouse.y),
             };
         }
         internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_keysDown.Clear(); s_scroll = 0; s_double = false; }
@@ -83,6 +82,5 @@ namespace UnityEngine
         public EventType type { get; set; } = EventType.Repaint;
         public Vector2 delta { get; set; }
         public int clickCount { get; set; }
-        public Vector2 mousePosition { get; set; }
     }
 }

@@ -101,7 +101,6 @@ namespace UnityEngine
             if (now) Engine.Activate(this); else Engine.Deactivate(this);
         }
         public string tag { get => m_tag; set => m_tag = value; }
-        public int layer { get; set; }
 
         public T GetComponent<T>()
         {

@@ -40,8 +40,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Transform transform { get; internal set; }
-        public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -53,7 +51,7 @@ namespace UnityEngine
             hitInfo = default;
             if (!Object.Alive(target) || !target.activeInHierarchy) return false;
             var point = target.transform.position + EngineHost.Host.PointerOffset;
-            hitInfo = new RaycastHit { point = point, transform = target.transform, collider = target.GetComponent<Collider>(), distance = (point - ray.origin).magnitude };
+            hitInfo = new RaycastHit { point = point, transform = target.transform };
             return true;
         }
     }

@@ -52,7 +52,7 @@ public class EffectsTests
         float Angle() => reel.localEulerAngles.y;
         float a = Angle();
         Run("frames 1");
-        Assert.Equal(180 * 1024 / 48000f, (Angle() - a + 360) % 360, 3);
+        Assert.Equal(180 * Time.deltaTime, (Angle() - a + 360) % 360, 3);
         Run("point none", "press", "frames 5");
         a = Angle();
         Run("frames 5");

@@ -27,7 +27,7 @@ public class XrTests
         float released = Time.time;
         Assert.True(Find("Left Teleport Ray").activeSelf);
         while (Find("Left Teleport Ray").activeSelf && Time.time < released + 1) Host.Frame();
-        Assert.InRange(Time.time - released, 0.1f - 1e-4f, 0.1f + 1024f / 48000);
+        Assert.InRange(Time.time - released, 0.1f - 1e-4f, 0.1f + Time.deltaTime);
         Assert.True(Find("Left Hand Model").activeSelf);
         Find("LeftHand Controller").SetActive(false);   // switched off and on again: the button still works
         Find("LeftHand Controller").SetActive(true);
