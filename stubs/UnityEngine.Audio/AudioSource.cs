@@ -38,7 +38,7 @@ namespace UnityEngine
         /// <summary>True when the source sounds in the block that starts at output frame blockStart.</summary>
         internal bool Sounds(long blockStart) => enabled && isPlaying && startFrame < blockStart + Time.BlockFrames;
 
-        /// <summary>Adds this block of the clip (stereo, volume applied) into block.</summary>
+        /// <summary>Adds this block of the clip (stereo) into block.</summary>
         internal void Render(float[] block, long blockStart)
         {
             if (clip == null) return;
